@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Applies per-aspect-ratio scale, anchor offset, position and sprite size in Awake; each list is
+/// indexed by GUIResolution.ResolutionIndex.
+/// </summary>
+public class AnchorConfigure : MonoBehaviour
+{
+    #region Variables
+
+    /// <summary>
+    /// Size, Scale and Position must keep one entry per layout in the same order as GUIResolution's
+    /// table, or the index reads the wrong entry or goes out of range.
+    /// </summary>
+    public bool RunOnlyOnce = true;
+    /// <summary>
+    /// Размер сторон.
+    /// </summary>
+    public List<LayoutPair> Size = new List<LayoutPair>
+    {
+        new LayoutPair(Layout._2X3, new Vector2()),
+        new LayoutPair(Layout._3X4, new Vector2()),
+        new LayoutPair(Layout._3X5, new Vector2()),
+        new LayoutPair(Layout._9X16, new Vector2()),
+        new LayoutPair(Layout._10X16, new Vector2())
+    };
+
+    /// <summary>
+    /// Масштаб.
+    /// </summary>
+    public List<LayoutPair> Scale = new List<LayoutPair>
+    {
+        new LayoutPair(Layout._2X3, new Vector2(1,1)),
+        new LayoutPair(Layout._3X4, new Vector2(1,1)),
+        new LayoutPair(Layout._3X5, new Vector2(1,1)),
+        new LayoutPair(Layout._9X16, new Vector2(1,1)),
+        new LayoutPair(Layout._10X16,new Vector2(1,1))
+    };
+
+    /// <summary>
+    /// Положение.
+    /// </summary>
+    public List<LayoutPair> Position = new List<LayoutPair>
+    {
+        new LayoutPair(Layout._2X3, new Vector2()),
+        new LayoutPair(Layout._3X4, new Vector2()),
+        new LayoutPair(Layout._3X5, new Vector2()),
+        new LayoutPair(Layout._9X16, new Vector2()),
+        new LayoutPair(Layout._10X16, new Vector2())
+    };
+
+    #endregion
+
+    #region MonoBehaviour_Methods
+
+    private void Awake()
+    {
+        Transform ct = GetComponent<Transform>();
+
+        UIAnchor anc;
+        anc = GetComponent<UIAnchor>();
+
+        UISprite UIsp;
+        UIsp = GetComponent<UISprite>();
+
+
+        // ResolutionIndex must be set before this Awake runs, otherwise index 0 is used.
+        if (ct.localScale.x != Scale[GUIResolution.ResolutionIndex].Value.x || ct.localScale.y != Scale[GUIResolution.ResolutionIndex].Value.y)
+        {
+            ct.localScale = Scale[GUIResolution.ResolutionIndex].Value;
+        }
+
+        if (anc != null)
+        {
+            // With a UIAnchor the position is applied as a relative offset and the anchor is
+            // enabled to apply it.
+            anc.relativeOffset = Position[GUIResolution.ResolutionIndex].Value;
+            anc.enabled = true;
+        }
+
+        // A zero position means no override, so the transform keeps its scene position.
+        if (Position[GUIResolution.ResolutionIndex].Value.x != 0 || Position[GUIResolution.ResolutionIndex].Value.y != 0)
+        {
+            if (anc == null)
+            {
+                ct.localPosition = Position[GUIResolution.ResolutionIndex].Value;
+            }
+        }
+
+        if (UIsp == null) return;
+
+        // Width is set only where the aspect setting lets width drive; BasedOnHeight derives width
+        // itself.
+        if (UIsp.keepAspectRatio == UIWidget.AspectRatioSource.Free || UIsp.keepAspectRatio == UIWidget.AspectRatioSource.BasedOnWidth)
+        {
+            // The size is truncated to whole pixels, e.g. 120.7 becomes 120.
+            UIsp.width = (int)Size[GUIResolution.ResolutionIndex].Value.x;
+        }
+
+        if (UIsp.keepAspectRatio == UIWidget.AspectRatioSource.Free || UIsp.keepAspectRatio == UIWidget.AspectRatioSource.BasedOnHeight)
+        {
+            UIsp.height = (int)Size[GUIResolution.ResolutionIndex].Value.y;
+        }
+
+    }
+    #endregion
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// just a blocked cell
+/// </summary>
+public class BlockedCell : BaseBlockedCell
+{
+}

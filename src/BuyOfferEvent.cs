@@ -1,0 +1,6 @@
+/// <summary>
+/// Event with no data signalling an offer purchase.
+/// </summary>
+public class BuyOfferEvent : IEvent
+{
+}

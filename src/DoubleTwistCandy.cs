@@ -1,0 +1,10 @@
+/// <summary>
+/// bonus that consists of two twist-bonuses
+/// </summary>
+public class DoubleTwistCandy : BaseNotColoredSpecialCandy {
+
+    public DoubleTwistCandy()
+        :base()
+    {
+    }
+}

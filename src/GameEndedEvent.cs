@@ -1,0 +1,12 @@
+/// <summary>
+/// Raised when a game ends; IsWin defaults to true.
+/// </summary>
+public class GameEndedEvent : IEvent
+{
+    public bool IsWin; 
+
+    public GameEndedEvent(bool isWin = true)
+    {
+        IsWin = isWin;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Event with no data asking to hide the current hint.
+/// </summary>
+public class HideHintEvent : IEvent
+{
+}

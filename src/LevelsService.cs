@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Node;
+
+public static class LevelsService
+{
+    public static List<int> GetPerfectLevelIds()
+    {
+        // Always returns an empty list.
+        var perfectLevelIds = new List<int>();
+
+        return perfectLevelIds;
+    }
+}

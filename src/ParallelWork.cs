@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Runs all inner works side by side and is done when every one has closed and been removed.
+/// </summary>
+public class ParallelWork : BaseFieldWork
+{
+	private readonly List<IFieldWork> _works;
+
+	public ParallelWork(ICandyFieldView fieldView, ParallelCommand command) : base(fieldView, command)
+	{
+		_works = new List<IFieldWork>();
+		foreach (var innerCommand in command.Commands)
+		{
+			_works.Add(FieldWorkRegistry.CreateWorkForCommand(innerCommand, fieldView));
+		}
+	}
+
+	public override void ProcessWork()
+	{
+		// i is stepped back after Remove so the next work is not skipped.
+		for (var i = 0; i < _works.Count; i++)
+		{
+			var p = _works[i];
+			if (p.IsDone)
+			{
+				// Each work is closed once, on the first tick it reports done, and only then
+				// dropped.
+				p.CloseWork();
+				_works.Remove(p);
+				i--;
+			}
+			else
+			{
+				p.ProcessWork();
+			}
+		}
+	}
+
+	public override string ToString()
+	{
+		var result = base.ToString() + " {";
+		foreach (var work in _works)
+		{
+			result += work + ",";
+		}
+		return result + "}";
+	}
+
+	/// <summary>
+	/// An empty command is done at once.
+	/// </summary>
+	public override bool IsDone
+	{
+		get { return _works.Count == 0; }
+	}
+}
