@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// The component every scene holds, and the program's start: creates the real classes the scene
+/// needs and sets them going.
+/// </summary>
+public class GUIStarter : MonoBehaviour
+{
+    /// <summary>
+    /// The start scene: the main window and the map.
+    /// </summary>
+    public const string StartSceneName = "GUI";
+
+    /// <summary>
+    /// The scene of the game field.
+    /// </summary>
+    public const string GameSceneName = "Game";
+
+    private void Awake()
+    {
+        var height = GUIResolution.ResetHeight();
+        Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
+    }
+}

@@ -1,0 +1,32 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class StartTests
+{
+    /// <summary>Starts the program as the example does: a fresh data path, the scene hook, the first scene.</summary>
+    internal static void StartGame(string scene = GUIStarter.StartSceneName)
+    {
+        var dataPath = Path.Combine(Path.GetTempPath(), "match3-tests", Path.GetRandomFileName());
+        Directory.CreateDirectory(dataPath);
+        UnityHost.Reset(dataPath);
+        UnityHost.SceneHook = name => new GameObject("GUIStarter").AddComponent<GUIStarter>();
+        UnityHost.LoadScene(scene);
+    }
+
+    [Fact]
+    public void StartPicksTheLayoutForTheScreen()
+    {
+        Screen.width = 768;
+        Screen.height = 1024;
+        StartGame();
+        UnityHost.Run(2);
+
+        Assert.Equal(GUIStarter.StartSceneName, Application.loadedLevelName);
+        Assert.Equal(1, GUIResolution.ResolutionIndex);
+        Screen.width = 640;
+        Screen.height = 960;
+    }
+}
