@@ -193,7 +193,7 @@ public class DbAccess
         }
     }
 
-    private SqliteDataReader ExecuteQueryWithValues(string sqlQuery, List<string> values)
+    public SqliteDataReader ExecuteQueryWithValues(string sqlQuery, List<string> values)
     {
         try
         {
@@ -213,7 +213,7 @@ public class DbAccess
         }
     }
 
-    private void ExecuteWithValues(string sqlQuery, List<string> values)
+    public void ExecuteWithValues(string sqlQuery, List<string> values)
     {
         try
         {

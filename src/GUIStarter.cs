@@ -20,5 +20,6 @@ public class GUIStarter : MonoBehaviour
     {
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
+        Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
     }
 }
