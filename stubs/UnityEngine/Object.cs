@@ -602,7 +602,8 @@ namespace UnityEngine
             var wait = _routine.Current;
             if (wait is WaitForSeconds && Time.time < _resumeAt
                 || wait is Coroutine && !((Coroutine)wait).Finished
-                || wait is AsyncOperation && !((AsyncOperation)wait).isDone)
+                || wait is AsyncOperation && !((AsyncOperation)wait).isDone
+                || wait is WWW && !((WWW)wait).isDone)
             {
                 return;
             }
