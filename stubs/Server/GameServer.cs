@@ -177,11 +177,18 @@ namespace Server
                         reply = Error("bad field");
                     }
                 }
-                context.Response.StatusCode = reply == null ? 404 : 200;
                 var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply ?? Error("no such route")));
-                context.Response.ContentType = "application/json";
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                try
+                {
+                    context.Response.StatusCode = reply == null ? 404 : 200;
+                    context.Response.ContentType = "application/json";
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    // The client went away; the next request is served all the same.
+                }
             }
         }
 
