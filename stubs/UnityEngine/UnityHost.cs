@@ -22,9 +22,14 @@ namespace UnityEngine
             get { return _objects.Where(o => !o._destroyed).ToArray(); }
         }
 
-        /// <summary>Starts afresh: no objects, no prefs read, time at zero, the data kept at the given path.</summary>
+        /// <summary>Starts afresh: the old objects count as destroyed, no prefs read, time at zero, the data kept at the given path.</summary>
         public static void Reset(string dataPath, float timeStep = 1f / 30f, int seed = 0)
         {
+            foreach (var gameObject in _objects)
+            {
+                gameObject._destroyed = true;
+                gameObject._components.ForEach(c => c._destroyed = true);
+            }
             _objects.Clear();
             _toDestroy.Clear();
             _sceneToLoad = null;
