@@ -38,7 +38,7 @@ public abstract class UITweener : MonoBehaviour
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    private bool _started;
+    private bool _begun;
     private float _startTime;
     private float _factor;
     private bool _forward = true;
@@ -49,7 +49,7 @@ public abstract class UITweener : MonoBehaviour
         var tween = go.GetComponent<T>() ?? go.AddComponent<T>();
         tween.duration = duration;
         tween.style = Style.Once;
-        tween._started = false;
+        tween._begun = false;
         tween._factor = 0f;
         tween._forward = true;
         tween.enabled = true;
@@ -71,7 +71,7 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>Goes back to the start of the current direction, waiting for the delay again.</summary>
     public void ResetToBeginning()
     {
-        _started = false;
+        _begun = false;
         _factor = _forward ? 0f : 1f;
         Sample(_factor);
     }
@@ -87,9 +87,9 @@ public abstract class UITweener : MonoBehaviour
     private void Update()
     {
         var now = ignoreTimeScale ? Time.unscaledTime : Time.time;
-        if (!_started)
+        if (!_begun)
         {
-            _started = true;
+            _begun = true;
             _startTime = now + delay;
         }
         if (now < _startTime)

@@ -82,7 +82,7 @@ namespace UnityEngine
 
     public struct Matrix4x4
     {
-        private float[] _m;
+        internal float[] Elements;
 
         /// <summary>The matrix that scales, then rotates, then translates (row-major elements).</summary>
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
@@ -92,7 +92,7 @@ namespace UnityEngine
             var z = q * new Vector3(0f, 0f, s.z);
             return new Matrix4x4
             {
-                _m = new[]
+                Elements = new[]
                 {
                     x.x, y.x, z.x, pos.x,
                     x.y, y.y, z.y, pos.y,
