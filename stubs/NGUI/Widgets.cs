@@ -38,7 +38,7 @@ public class UIWidget : UIRect
 
     public Color color { get; set; } = Color.white;
 
-    public float alpha
+    internal float alpha
     {
         get { return color.a; }
         set { color = new Color(color.r, color.g, color.b, value); }

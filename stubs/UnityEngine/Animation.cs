@@ -15,11 +15,11 @@ namespace UnityEngine
         internal AnimationClip _clip;
         internal bool _playing;
 
-        public string name { get; internal set; }
+        internal string name { get; set; }
 
         public float time { get; set; }
 
-        public float speed { get; set; } = 1f;
+        internal float speed { get; set; } = 1f;
 
         public float length
         {

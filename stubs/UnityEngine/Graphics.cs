@@ -33,15 +33,15 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Ray(Vector3 origin, Vector3 direction) : this()
+        internal Ray(Vector3 origin, Vector3 direction) : this()
         {
             this.origin = origin;
             this.direction = direction;
         }
 
-        public Vector3 origin { get; set; }
+        internal Vector3 origin { get; set; }
 
-        public Vector3 direction { get; set; }
+        internal Vector3 direction { get; set; }
     }
 
     /// <summary>A box collider: a box of the given size around the object's position, scaled with it.</summary>
@@ -51,7 +51,7 @@ namespace UnityEngine
 
         public Vector3 size { get; set; } = Vector3.one;
 
-        public Bounds bounds
+        internal Bounds bounds
         {
             get { return new Bounds(transform.position, Vector3.Scale(size, transform.lossyScale)); }
         }
