@@ -101,7 +101,7 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
-    public string spriteName { get; set; }
+    public string spriteName { get; set; } = string.Empty;
 }
 
 public class UITexture : UIBasicSprite

@@ -24,7 +24,7 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 {
     internal readonly List<KeyValuePair<string, Vector2>> Sprites = new List<KeyValuePair<string, Vector2>>();
 
-    public string spriteCollectionName;
+    public string spriteCollectionName = string.Empty;
     public Texture[] textures = new Texture[0];
 }
 
