@@ -156,6 +156,11 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
+        public Animation animation
+        {
+            get { return GetComponent<Animation>(); }
+        }
+
         public bool activeSelf
         {
             get { return _activeSelf; }
@@ -329,6 +334,31 @@ namespace UnityEngine
         public Transform transform
         {
             get { return _gameObject.transform; }
+        }
+
+        public Animation animation
+        {
+            get { return GetComponent<Animation>(); }
+        }
+
+        public Camera camera
+        {
+            get { return GetComponent<Camera>(); }
+        }
+
+        public Collider collider
+        {
+            get { return GetComponent<Collider>(); }
+        }
+
+        public ParticleSystem particleSystem
+        {
+            get { return GetComponent<ParticleSystem>(); }
+        }
+
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
         }
 
         public T GetComponent<T>()

@@ -17,6 +17,8 @@ namespace UnityEngine
 
         internal static bool QuitRequested;
 
+        internal static Touch[] Touches = new Touch[0];
+
         internal static IEnumerable<GameObject> Objects
         {
             get { return _objects.Where(o => !o._destroyed).ToArray(); }
@@ -29,6 +31,8 @@ namespace UnityEngine
             _toDestroy.Clear();
             _sceneToLoad = null;
             QuitRequested = false;
+            Touches = new Touch[0];
+            GUI.Reset();
             Application.persistentDataPath = dataPath;
             Application.loadedLevelName = string.Empty;
             PlayerPrefs.Reload();
@@ -55,6 +59,24 @@ namespace UnityEngine
             return frames;
         }
 
+        /// <summary>Clicks an IMGUI button: the first GUI.Button with this caption answers true in the next frame.</summary>
+        public static void ClickButton(string caption)
+        {
+            GUI.Clicked = caption;
+        }
+
+        /// <summary>Types text into an IMGUI text field (counted from 0 in the order OnGUI draws them) for the next frame.</summary>
+        public static void TypeText(int field, string text)
+        {
+            GUI.Typed[field] = text;
+        }
+
+        /// <summary>Supplies Input.touches for the next frame.</summary>
+        public static void SetTouches(params Touch[] touches)
+        {
+            Touches = touches;
+        }
+
         public static void RunFrame()
         {
             Time.Advance();
@@ -76,8 +98,15 @@ namespace UnityEngine
                 }
                 behaviour._coroutines.RemoveAll(c => c.Finished);
             }
+            foreach (var animation in Objects.SelectMany(o => o._components).OfType<Animation>().ToList())
+            {
+                animation.Advance(Time.deltaTime);
+            }
             Send(behaviours, "LateUpdate");
+            GUI.BeginFrame();
             Send(behaviours, "OnGUI");
+            GUI.EndFrame();
+            Touches = new Touch[0];
             EndOfFrame();
         }
 
