@@ -30,7 +30,7 @@ public static class DataUtils
         return randomizedList.Take(subListSize).Select(kvp => kvp.Value);
     }
 
-    public static IEnumerable<Index2D> RandomizeList(List<Index2D> list)
+    public static IEnumerable<Index2D> RandomizeList(this List<Index2D> list)
     {
         var randomizedList = new List<KeyValuePair<float, Index2D>>();
 

@@ -20,5 +20,9 @@ public class GUIStarter : MonoBehaviour
     {
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
+        if (Application.loadedLevelName == GameSceneName && AppModel.LevelModel.Metadata != null)
+        {
+            new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
+        }
     }
 }

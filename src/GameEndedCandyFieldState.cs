@@ -1,4 +1,5 @@
 using UnityEngine;
+using MatchController.CandyFieldStates;
 
 /// <summary>
 /// Terminal state: it stays put until a moves or time booster grants a last chance, then hands

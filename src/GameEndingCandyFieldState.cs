@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
+using MatchController.CandyFieldStates;
 
 /// <summary>
 /// Runs repeatedly while the game ends: first fire every special candy on the field, then turn

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
+using MatchController.CandyFieldStates;
 
 /// <summary>
 /// Clears given or found matches, then goes to special activation or refill; with no matches the
@@ -87,7 +88,7 @@ public class MatchingCandyFieldState : BaseCandyFieldState
 				activationCommand.Append(matchIndex);
 				continue;
 			}
-			if (match.CombinationType == CombinationType.Simple)
+			if (CandyFactory.CreateCandyFromMatch(match) == null)
 			{
 				// Only simple matches queue a destroy animation; other matches still drop the
 				// candy from the model.

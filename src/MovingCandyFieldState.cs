@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using MatchController.CandyFieldStates;
 
 /// <summary>
 /// Makes one drop-and-spawn pass; it keeps making new passes until the field settles, then goes

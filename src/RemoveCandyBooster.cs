@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using MatchController.CandyFieldStates;
 
 /// <summary>
 /// Static helper for the booster that clears the candy or cell the player picks.

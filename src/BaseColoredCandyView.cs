@@ -1,0 +1,7 @@
+/// <summary>
+/// The view of a candy with a colour.
+/// </summary>
+public class BaseColoredCandyView : BaseCandyView
+{
+    public CandyColors Color;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An event published on the EventsBus.
+/// </summary>
+public interface IEvent
+{
+}

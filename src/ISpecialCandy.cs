@@ -1,0 +1,8 @@
+/// <summary>
+/// A piece that fires once activated.
+/// </summary>
+public interface ISpecialCandy : ICandy
+{
+    bool IsActivated { get; }
+    void Activate(bool isUserAction);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The view of a twist (a line-clearing special).
+/// </summary>
+public class TwistCandyView : BaseColoredCandyView
+{
+}
