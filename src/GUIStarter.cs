@@ -21,5 +21,9 @@ public class GUIStarter : MonoBehaviour
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
+        if (Application.loadedLevelName == GameSceneName && AppModel.LevelModel.Metadata != null)
+        {
+            new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
+        }
     }
 }
