@@ -21,6 +21,11 @@ public class GUIStarter : MonoBehaviour
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
+        if (FindObjectOfType<SocialRemoteService>() == null)
+        {
+            new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
+            new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
+        }
         if (Application.loadedLevelName == GameSceneName && AppModel.LevelModel.Metadata != null)
         {
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();

@@ -40,7 +40,7 @@ public static class JsonUtils
         return table.ContainsKey(key) ? int.Parse(table[key].ToString()) : defaultVal;
     }
 
-    public static Hashtable ForceGetHashtable(object obj)
+    public static Hashtable ForceGetHashtable(this object obj)
     {
         if (obj is Hashtable)
             return obj as Hashtable;

@@ -32,7 +32,7 @@ public class LogErrorRequest : IRemoteRequest
         }
         form.AddField("user_id", userId);
 
-        var task = new WWWRequestTask(string.Empty, form, OnComplete);
+        var task = new WWWRequestTask(RemoteSettings.LogServerURL, form, OnComplete);
         TaskManager.Instance.AddTask(task);
     }
 

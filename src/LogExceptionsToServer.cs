@@ -32,10 +32,10 @@ public class LogExceptionsToServer : MonoBehaviour
         {
             // The header is the first line of the stack trace, up to 50 characters, when the trace
             // is longer than 10 characters; otherwise it is the first 50 characters of the
-            // message. With a single-line trace, IndexOf returns -1 and Substring throws.
+            // message. A single-line trace is taken whole.
             string header = logType + ": " +
                             (stackTrace.Length > MinHeaderLen
-                                 ? stackTrace.Substring(0, Mathf.Min(stackTrace.IndexOf('\n'), MaxHeaderLen, stackTrace.Length))
+                                 ? stackTrace.Substring(0, Mathf.Min((stackTrace + "\n").IndexOf('\n'), MaxHeaderLen, stackTrace.Length))
                                  : log.Substring(0, Mathf.Min(log.Length, MaxHeaderLen)));
 
             // Duplicate headers are skipped, so a repeating error is reported only once per

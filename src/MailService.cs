@@ -28,6 +28,7 @@ public class MailService
         set
         {
             _actualMail = value;
+            _mailLoadTime = DateTime.Now;
             // Setting the mail always notifies listeners, including when set to null.
             SendUpdateMailAction();
         }
@@ -37,7 +38,7 @@ public class MailService
 
     public static bool IsMailAvailable
     {
-        get{ return false; }
+        get{ return _actualMail != null; }
     }
 
     public static bool InUpdating
@@ -50,6 +51,17 @@ public class MailService
 
     public static void GetMail(Action<Mail> callback = null)
     {
+        if (_inUpdating)
+            return;
+
+        _inUpdating = true;
+        new GetMailRequest(mail =>
+        {
+            _inUpdating = false;
+            ActualMail = mail;
+            if (callback != null)
+                callback(mail);
+        }, () => _inUpdating = false).Execute();
     }
 
     public static void RequestLife(IEnumerable<string> userIds, Action<string[]> callback, Action onError = null)

@@ -7,4 +7,5 @@ namespace Assets.Scripts.Utils { }
 namespace fruitmania.balls { }
 namespace Match3 { }
 namespace Node { }
+namespace P31RestKit { }
 namespace Utils { }

@@ -7,16 +7,29 @@ public static class RemoteSettings
 {
     public const string MarketURL = "https://play.google.com/store/apps/details?id=com.zenverex.runes";
     public const string UpdateURL = "https://play.google.com/store/apps/details?id=com.zenverex.runes";
-    public const string LogServerURL = "";
+    public static string LogServerURL { get { return SettingServerURL + "Log/"; } }
 
-    public const string DebugVKServerURL = "";
-    public const string ReleseVKServerURL = "";
+    public static string DebugVKServerURL { get { return SettingServerURL; } }
+    public static string ReleseVKServerURL { get { return SettingServerURL; } }
 
-    public const string DebugOKServerURL = "";
-    public const string ReleseOKServerURL = "";
+    public static string DebugOKServerURL { get { return SettingServerURL; } }
+    public static string ReleseOKServerURL { get { return SettingServerURL; } }
 
-    public const string DebugFBServerURL = "";
-    public const string ReleseFBServerURL = "";
+    public static string DebugFBServerURL { get { return SettingServerURL; } }
+    public static string ReleseFBServerURL { get { return SettingServerURL; } }
+
+    /// <summary>
+    /// The server's address ("http://host:port/"), read on each use from the setting
+    /// Resources/ServerURL; empty when it is missing.
+    /// </summary>
+    public static string SettingServerURL
+    {
+        get
+        {
+            var setting = Resources.Load("ServerURL", typeof(TextAsset)) as TextAsset;
+            return setting == null ? string.Empty : setting.text.Trim();
+        }
+    }
 
     public const string SyncControllerName = "Synchronization";
     public const string MailControllerName = "Mail";

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using System.Threading;
 using Node;
@@ -266,7 +267,7 @@ public class SyncGameService : MonoBehaviour
                     GameDbController.Instance.PushString(award.ToString());
                 }
             }));
-        });
+        }, null);
         request.Execute();
     }
 
@@ -328,8 +329,8 @@ public class SyncGameService : MonoBehaviour
 				
 				GameplaySettings.IsSocialGoldGained = true;
 
-                // Invoked without a null check, so it throws when nothing is subscribed.
-                OnSycnhronized();
+                if (OnSycnhronized != null)
+                    OnSycnhronized();
             });
 
         // Set right away, before the background UpdateData finishes.

@@ -64,9 +64,9 @@ public class TaskManager : MonoBehaviour
     /// Tasks must be added from the main thread, because the list is unsynchronized and is modified
     /// during Update.
     /// </summary>
-    public void AddTask(ITask task, float startDelay = 0f, Action<ITask> onComplete = null, TimeoutMode timeoutMode = TimeoutMode.Unscaled)
+    public void AddTask(ITask task, float startDelay = 0f, Action<ITask> complete = null, TimeoutMode timeoutMode = TimeoutMode.Unscaled)
     {
-        _tasks.Add(new TaskWrapper(task, startDelay, onComplete, timeoutMode));
+        _tasks.Add(new TaskWrapper(task, startDelay, complete, timeoutMode));
     }
 
     /// <summary>
