@@ -21,8 +21,14 @@ public class GUIStarter : MonoBehaviour
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
-        if (Application.loadedLevelName == GameSceneName && AppModel.LevelModel.Metadata != null)
+        if (Application.loadedLevelName == GameSceneName)
         {
+            // The level is set up by the targets popup; a scene started on its own plays the current level.
+            if (AppModel.LevelModel.Metadata == null)
+            {
+                GameplaySettings.Level = GameplaySettings.Level > 0 ? GameplaySettings.Level : GameplaySettings.LastPlayedLevel;
+                LevelDataLoader.SetupLevelModel(GameplaySettings.Level);
+            }
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
         }
     }
