@@ -1,6 +1,7 @@
 using System;
 using Debug = UnityEngine.Debug;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -77,11 +78,11 @@ public class RemoteTests : IDisposable
         UnityHost.Run(5);
 
         Assert.Equal(2, _server.LoggedErrors.Count);
-        Assert.StartsWith("Error: ", _server.LoggedErrors[0]["error_msg"]);
-        Assert.Contains("Level file is broken", _server.LoggedErrors[0]["log"]);
-        Assert.Equal("0", _server.LoggedErrors[0]["user_id"]);
-        Assert.StartsWith("Exception: ", _server.LoggedErrors[1]["error_msg"]);
-        Assert.Contains("no cell", _server.LoggedErrors[1]["log"]);
+        var error = _server.LoggedErrors.Single(e => e["error_msg"].StartsWith("Error: "));
+        Assert.Contains("Level file is broken", error["log"]);
+        Assert.Equal("0", error["user_id"]);
+        var exception = _server.LoggedErrors.Single(e => e["error_msg"].StartsWith("Exception: "));
+        Assert.Contains("no cell", exception["log"]);
     }
 
     [Fact]
