@@ -23,6 +23,8 @@ public class GUIStarter : MonoBehaviour
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
         if (FindObjectOfType<SocialRemoteService>() == null)
         {
+            // Made here, on the main thread, before the sync's worker thread hands work to it.
+            var actionQueue = ActionQueue.Instance;
             new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
             new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
         }

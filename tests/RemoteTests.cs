@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The game against the server stand-in on a free loopback port, signed in through the VK stand-in.</summary>
-public class RemoteTests : IDisposable
+public partial class RemoteTests : IDisposable
 {
     private readonly Server.GameServer _server = Server.GameServer.Start();
     private readonly string _settingFile = Path.Combine(Resources.Folder, "ServerURL.txt");
@@ -21,6 +21,7 @@ public class RemoteTests : IDisposable
         VKSdk.Friends.Clear();
         SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
         StartTests.StartGame();
+        GameDbController.Instance.ReinitDB(false);
         UnityHost.Run(1);
     }
 
