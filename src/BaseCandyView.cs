@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -16,27 +17,53 @@ public class BaseCandyView : MonoBehaviour, ICandyView
         get { return DefaultMatchEffect; }
     }
 
+    /// <summary>
+    /// A pooled view goes back to its pool; any other is destroyed.
+    /// </summary>
     public void DestroyCandy(bool playEffect)
     {
-        Destroy(gameObject);
+        var path = ObjectsPool.Instance.PathOf(gameObject);
+        if (path != null)
+        {
+            ObjectsPool.Instance.FreeObject(gameObject, path);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    public void Appear(Action<ICandyView> onAppeared)
+    {
+        GameTweenManager.Instance.AppearCandyTween(this, onAppeared);
+    }
+
+    /// <summary>
+    /// Resets a view going back to the pool: plain look, full size.
+    /// </summary>
+    public virtual void Clear()
+    {
+        ShowChild("Activated", false);
+        ShowChild("Glow", false);
+        transform.localScale = Vector3.one;
     }
 
     public void EnableActivatedState()
     {
-        ShowChild("Activated");
+        ShowChild("Activated", true);
     }
 
     public void ShowGlow(GlowMode mode)
     {
-        ShowChild("Glow");
+        ShowChild("Glow", true);
     }
 
-    private void ShowChild(string childName)
+    private void ShowChild(string childName, bool show)
     {
         var child = transform.FindChild(childName);
         if (child != null)
         {
-            child.gameObject.SetActive(true);
+            child.gameObject.SetActive(show);
         }
     }
 }

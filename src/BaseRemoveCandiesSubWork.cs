@@ -72,7 +72,7 @@ public class BaseRemoveCandiesSubWork : BaseFieldWork
 		return true;
 	}
 
-	protected void RemoveCandyWithCellsIfExists(Index2D index, string playEffect)
+	protected void RemoveCandyWithCellsIfExists(Index2D index, string playEffect = null)
 	{
 		RemoveCellsAtIndex(index);
 		// Only indexes listed as candies lose their piece; cell-only indexes keep it.
@@ -92,9 +92,8 @@ public class BaseRemoveCandiesSubWork : BaseFieldWork
 		bool result = false;
 		list.ForEach(delegate(KeyValuePair<Index2D, ICell> pair)
 		{
-			// Short-circuit: once one cell is removed, the other cells at this index are not
-			// processed.
-			result = (result || RemoveCellIfExists(pair.Key, pair.Value));
+			// Every cell at this index is removed, whether or not one before it was.
+			result = RemoveCellIfExists(pair.Key, pair.Value) || result;
 		});
 		return result;
 	}

@@ -33,7 +33,6 @@ public class DestroyItemsWork : BaseFieldWork
 			_removeCandiesSubWork = new DefaultRemoveCandiesSubWork(_fieldView, _commands);
 			return;
 		}
-		// Source types not listed leave the sub-work null, so this work never reports done.
 		switch (_commands.Source.SourceType)
 		{
 		case DestroyItemsCommand.RemoveSources.Twist:
@@ -59,6 +58,8 @@ public class DestroyItemsWork : BaseFieldWork
 		case DestroyItemsCommand.RemoveSources.JockerSerias:
 			_removeCandiesSubWork = new JockerSeriasRemoveCandiesSubWork(_fieldView, _commands);
 			break;
+		case DestroyItemsCommand.RemoveSources.Jocker:
+		case DestroyItemsCommand.RemoveSources.JockerByUser:
 		case DestroyItemsCommand.RemoveSources.JockerAll:
 			_removeCandiesSubWork = new JockerAllRemoveCandiesSubWork(_fieldView, _commands);
 			break;

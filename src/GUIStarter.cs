@@ -23,6 +23,14 @@ public class GUIStarter : MonoBehaviour
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
         if (Application.loadedLevelName == GameSceneName && AppModel.LevelModel.Metadata != null)
         {
+            // The pool records come from the scene; here there are none, so built inactive to set them before Awake.
+            var pool = new GameObject("ObjectsPoolInitializer");
+            pool.SetActive(false);
+            pool.AddComponent<ObjectsPoolInitializer>().PooledObjects = new PoolRecord[0];
+            pool.SetActive(true);
+            new GameObject("ViewFactory").AddComponent<ViewFactory>();
+            new GameObject("GameTweenManager").AddComponent<GameTweenManager>();
+            new GameObject("FieldBackBuilder").AddComponent<FieldBackBuilder>();
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
         }
     }

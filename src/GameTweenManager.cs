@@ -84,9 +84,8 @@ public class GameTweenManager : MonoBehaviour
             // 0.5.
             if (keyframe.time < time)
             {
-                // Key time is divided by part, not by the cut time, so keys only map exactly when
-                // the curve value equals time.
-                curve.AddKey(new Keyframe(keyframe.time / part, keyframe.value / timeValue, keyframe.inTangent, keyframe.outTangent));
+                // Key time is divided by the cut time, so the part runs over 0..1.
+                curve.AddKey(new Keyframe(keyframe.time / time, keyframe.value / timeValue, keyframe.inTangent, keyframe.outTangent));
             }
         }
         // The closing key at (1, 1) makes the shortened tween always end exactly on its finish
@@ -306,8 +305,7 @@ public class GameTweenManager : MonoBehaviour
         moveTween.Start(shell, 0.0f, 0.04f * distance, targetPos, _cannonStrikeCurve, callback, UITweener.Method.Linear);
 
         var rotateTween = new RotateTween();
-        // The spin gets the same callback as the move, so callback runs once when each tween
-        // finishes.
-        rotateTween.Start(shell, 0.04f * distance, new Vector3(0, 0, 360), _cannonRotationCurve, callback, UITweener.Method.Linear);
+        // The spin lasts as long as the move, whose end alone runs callback.
+        rotateTween.Start(shell, 0.04f * distance, new Vector3(0, 0, 360), _cannonRotationCurve, null, UITweener.Method.Linear);
     }
 }

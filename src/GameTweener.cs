@@ -20,6 +20,7 @@ public class BaseCandyTween : ICandyTween
         Target = target;
         Callback = callback;
         Tween = TweenManager.TweenScaleStart(Target.gameObject, method, time, finish);
+        Tween.delay = delay;
         Tween.onFinished.Add(this.EventCallback);
         Tween.animationCurve = animationCurve;
         // The tween follows Time.timeScale, so it stops when the game is paused.

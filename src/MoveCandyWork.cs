@@ -1,4 +1,5 @@
 using Assets.Scripts.Match3.Game;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>

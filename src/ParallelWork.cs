@@ -12,7 +12,12 @@ public class ParallelWork : BaseFieldWork
 		_works = new List<IFieldWork>();
 		foreach (var innerCommand in command.Commands)
 		{
-			_works.Add(FieldWorkRegistry.CreateWorkForCommand(innerCommand, fieldView));
+			// A work that can't be built has been logged by the registry and is left out.
+			var work = FieldWorkRegistry.CreateWorkForCommand(innerCommand, fieldView);
+			if (work != null)
+			{
+				_works.Add(work);
+			}
 		}
 	}
 

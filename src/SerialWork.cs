@@ -6,16 +6,13 @@ using System.Collections.Generic;
 /// </summary>
 public class SerialWork : BaseFieldWork
 {
-	private readonly List<IFieldWork> _works;
+	private readonly List<ICommand> _commands;
+	private IFieldWork _currentWork;
 	private int _currentWorkIndex;
 
 	public SerialWork(ICandyFieldView fieldView, SerialCommand command) : base(fieldView, command)
 	{
-		_works = new List<IFieldWork>();
-		foreach (ICommand serialWorkCommand in command.Commands)
-		{
-			_works.Add(FieldWorkRegistry.CreateWorkForCommand(serialWorkCommand, fieldView));
-		}
+		_commands = command.Commands;
 	}
 
 	public override void ProcessWork()
@@ -25,18 +22,27 @@ public class SerialWork : BaseFieldWork
 		{
 			return;
 		}
-		IFieldWork currentWork = _works[_currentWorkIndex];
-		currentWork.ProcessWork();
-		if (!currentWork.IsDone)
+		// Works act when built, so each is built only when its turn comes; one that can't be
+		// built has been logged by the registry and is skipped.
+		if (_currentWork == null)
 		{
-			return;
+			_currentWork = FieldWorkRegistry.CreateWorkForCommand(_commands[_currentWorkIndex], _fieldView);
 		}
-		currentWork.CloseWork();
+		if (_currentWork != null)
+		{
+			_currentWork.ProcessWork();
+			if (!_currentWork.IsDone)
+			{
+				return;
+			}
+			_currentWork.CloseWork();
+		}
+		_currentWork = null;
 		_currentWorkIndex++;
 	}
 
 	public override bool IsDone
 	{
-		get { return _currentWorkIndex >= _works.Count; }
+		get { return _currentWorkIndex >= _commands.Count; }
 	}
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The view of a jocker (the colour bomb).
+/// </summary>
+public class JockerCandyView : BaseCandyView
+{
+}
