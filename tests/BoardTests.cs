@@ -1,0 +1,150 @@
+using System.Collections.Generic;
+using System.Linq;
+using AppModel;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The board played through CandyFieldController in the "Game" scene: input on the EventsBus,
+/// output drained from the CommandsQueue.
+/// </summary>
+public class BoardTests : System.IDisposable
+{
+    // Letters are CandyColors: R Red, G Green, B Blue, Y Yellow. Rows alternate RG.. and BY.., so
+    // the board holds no run; each test changes a few cells.
+    private static readonly string[] Rows =
+    {
+        "RGRGRGRGR", "BYBYBYBYB", "RGRGRGRGR", "BYBYBYBYB", "RGRGRGRGR", "BYBYBYBYB", "RGRGRGRGR", "BYBYBYBYB", "RGRGRGRGR"
+    };
+
+    /// <summary>
+    /// Leaves the scene as a scene change does, so the field's states stop listening.
+    /// </summary>
+    public void Dispose()
+    {
+        foreach (var field in Object.FindObjectsOfType<CandyFieldController>())
+        {
+            Object.Destroy(field.gameObject);
+        }
+        UnityHost.RunFrame();
+    }
+
+    private static LevelMetadata Level(GameMode mode, params string[] changedRows)
+    {
+        var rows = (string[])Rows.Clone();
+        foreach (var row in changedRows)
+        {
+            rows[row[0] - '0'] = row.Substring(2);
+        }
+        return new LevelMetadata
+        {
+            GameMode = mode,
+            ScoreTargets = new[] { 1, 2, 3 },
+            MoveLimit = 10,
+            Slots = string.Concat(rows).Select(c => "RGBY".IndexOf(c)).ToArray(),
+            CellsMap = Enumerable.Range(0, 9).Select(y => Enumerable.Range(0, 9)
+                .Select(x => new CellMetadata { IsCellExists = true, IsSpawnPoint = y == 0 }).ToArray()).ToArray()
+        };
+    }
+
+    private static CandyFieldController Start(LevelMetadata level)
+    {
+        LevelModel.Metadata = level;
+        LevelModel.Bonuses = new ActivatedBonuses();
+        LevelModel.TimeBonusesCountAtScene = 0;
+        LevelModel.PopcornsOnFieldCount = 0;
+        StartTests.StartGame(GUIStarter.GameSceneName);
+        Settle();
+        return Object.FindObjectOfType<CandyFieldController>();
+    }
+
+    /// <summary>
+    /// Runs frames until the board waits for the player or the level has ended; returns the
+    /// commands pushed meanwhile.
+    /// </summary>
+    private static List<ICommand> Settle()
+    {
+        var commands = new List<ICommand>();
+        for (var frame = 0; frame < 600; frame++)
+        {
+            UnityHost.RunFrame();
+            while (CommandsQueue.Instance.Count > 0)
+            {
+                var command = CommandsQueue.Instance.Pop();
+                commands.Add(command);
+                if (command is StartNextTutorCommand || command is EndGameCommand)
+                {
+                    return commands;
+                }
+            }
+        }
+        return commands;
+    }
+
+    private static List<ICommand> Swap(int x, int y, InputUtils.TouchDirection direction, bool expected = true)
+    {
+        bool? result = null;
+        EventsBus.Publish(new MoveActionEvent(new Index2D(x, y), direction, r => result = r));
+        Assert.Equal(expected, result);
+        return Settle();
+    }
+
+    private static List<ICommand> Apply(Boosters booster, int x, int y)
+    {
+        bool? result = null;
+        EventsBus.Publish(new ApplyBoosterEvent(booster, r => result = r, new Index2D(x, y)));
+        Assert.True(result);
+        return Settle();
+    }
+
+    private static IEnumerable<T> All<T>(IEnumerable<ICommand> commands)
+    {
+        return commands.SelectMany(c => c is ParallelCommand ? All<ICommand>(((ParallelCommand)c).Commands) : new[] { c }).OfType<T>();
+    }
+
+    [Fact]
+    public void SwapThatMatchesScoresCountsTheMoveAndRefills()
+    {
+        var field = Start(Level(GameMode.Classic, "4 RGRRGRGRG"));
+
+        var commands = Swap(0, 4, InputUtils.TouchDirection.Right);
+
+        var removed = All<DestroyItemsCommand>(commands).SelectMany(c => c.CandyIndexes).ToList();
+        Assert.Contains(new Index2D(1, 4), removed);
+        Assert.Contains(new Index2D(3, 4), removed);
+        Assert.True(field.ActionsHub.Score > 0);
+        Assert.Equal(1, field.LevelStats.CandyMoves);
+        Assert.Equal(removed.Count, All<MoveInCandyCommand>(commands).Count());
+    }
+
+    [Fact]
+    public void SwapWithoutMatchIsSwappedBackAndNotCounted()
+    {
+        var field = Start(Level(GameMode.Classic, "4 RGRRGRGRG"));
+
+        EventsBus.Publish(new MoveActionEvent(new Index2D(0, 0), InputUtils.TouchDirection.Right, r => Assert.False(r)));
+
+        var switches = All<SwitchCandiesCommand>(new[] { CommandsQueue.Instance.Pop(), CommandsQueue.Instance.Pop() }).ToList();
+        Assert.Equal(new Index2D(0, 0), switches[0].FirstIndex);
+        Assert.Equal(new Index2D(1, 0), switches[1].FirstIndex);
+        Assert.Equal(0, field.LevelStats.CandyMoves);
+        Assert.Equal(0, field.ActionsHub.Score);
+    }
+
+    [Theory]
+    [InlineData(new[] { "3 BYRYBYBYB", "4 RRBRGRGRG" }, typeof(TwistCandy), 2, 4, DestroyItemsCommand.RemoveSources.Twist)]
+    [InlineData(new[] { "3 BYRYBYBYB", "4 RRBRRGRGR" }, typeof(JockerCandy), 2, 4, DestroyItemsCommand.RemoveSources.JockerByUser)]
+    [InlineData(new[] { "3 RYBYBYBYB", "4 BRRGRGRGR", "5 RYBYBYBYB" }, typeof(CrossCandy), 0, 6, DestroyItemsCommand.RemoveSources.Cross)]
+    public void BigMatchMakesASpecialThatFires(string[] rows, System.Type special, int x, int fallenTo, DestroyItemsCommand.RemoveSources source)
+    {
+        var field = Start(Level(GameMode.Classic, rows));
+
+        var spawned = All<SpawnCandiesCommand>(Swap(x, 3, InputUtils.TouchDirection.Bottom)).Single().SpawnInfos.Single();
+        Assert.IsType(special, spawned.Candy);
+        Assert.Equal(new Index2D(x, 4), spawned.CandyIndex);
+
+        var blast = All<DestroyItemsCommand>(Apply(Boosters.Manipulator, x, fallenTo)).First(c => c.Source != null);
+        Assert.Equal(source, blast.Source.SourceType);
+        Assert.True(blast.CandyIndexes.Count >= 5);
+    }
+}
