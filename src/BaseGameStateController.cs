@@ -113,9 +113,10 @@ public class BaseGameStateController : IGameStateController
             // negative.
             AppModel.LevelModel.ViewTimeLeft = Mathf.Max(0, AppModel.LevelModel.ViewTimeLeft - deltaTime);
 
+            // When time runs out the goal is judged: a lost level if it is not reached.
             if (GameResourceIsLeft)
             {
-                SetGameStateTo(GameState.Loose);
+                ProcessGameState();
                 AppModel.LevelModel.ControllerTimeLeft = 0;
             }
         }

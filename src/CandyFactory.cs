@@ -14,6 +14,7 @@ public static class CandyFactory {
             case CandyCombinations.Match4:
                 return CreateTwistCandy(match);
             case CandyCombinations.Match5:
+            case CandyCombinations.MatchCross5:
                 return new JockerCandy();
             case CandyCombinations.MatchCross:
                 return new CrossCandy(match.Color);
@@ -35,6 +36,7 @@ public static class CandyFactory {
             case CandyCombinations.Match3:
                 return match.MatchIndexes[match.MatchIndexes.Count/2];
             case CandyCombinations.Match5:
+            case CandyCombinations.MatchCross5:
                 // A five match that forms a cross centers on the crossing; a straight line uses
                 // the middle cell, for example index 2 of 5.
                 if (match is CrossMatchCombinationInfo) return (match as CrossMatchCombinationInfo).CrossIndex;

@@ -34,6 +34,7 @@ public class ScoreActionsHub : IScoreActionsHub
                 score += 200;
                 break;
             case CandyCombinations.Match5:
+            case CandyCombinations.MatchCross5:
                 score += 400;
                 break;
             case CandyCombinations.MatchCross:

@@ -135,6 +135,9 @@ public class BoardTests : System.IDisposable
     [InlineData(new[] { "3 BYRYBYBYB", "4 RRBRGRGRG" }, typeof(TwistCandy), 2, 4, DestroyItemsCommand.RemoveSources.Twist)]
     [InlineData(new[] { "3 BYRYBYBYB", "4 RRBRRGRGR" }, typeof(JockerCandy), 2, 4, DestroyItemsCommand.RemoveSources.JockerByUser)]
     [InlineData(new[] { "3 RYBYBYBYB", "4 BRRGRGRGR", "5 RYBYBYBYB" }, typeof(CrossCandy), 0, 6, DestroyItemsCommand.RemoveSources.Cross)]
+    [InlineData(new[] { "3 BYRYBYBYB", "4 RRBRRGRGR", "5 BYRYBYBYB" }, typeof(JockerCandy), 2, 6, DestroyItemsCommand.RemoveSources.JockerByUser)]
+    // An L's vertical arm is below the corner, so its special falls from the corner to row 6. A T
+    // of 5 and 3 makes a joker as a line of 5 does.
     public void BigMatchMakesASpecialThatFires(string[] rows, System.Type special, int x, int fallenTo, DestroyItemsCommand.RemoveSources source)
     {
         var field = Start(Level(GameMode.Classic, rows));
@@ -146,5 +149,75 @@ public class BoardTests : System.IDisposable
         var blast = All<DestroyItemsCommand>(Apply(Boosters.Manipulator, x, fallenTo)).First(c => c.Source != null);
         Assert.Equal(source, blast.Source.SourceType);
         Assert.True(blast.CandyIndexes.Count >= 5);
+    }
+
+    [Fact]
+    public void MixerMakesATwistAndMovesBoosterAddsFive()
+    {
+        var field = Start(Level(GameMode.Classic, "4 RGRRGRGRG"));
+
+        var changed = All<ChangeCandyBoosterCommand>(Apply(Boosters.Mixer, 0, 0)).Single();
+        Assert.Equal(CandyColors.Red, ((TwistCandy)changed.NewCandy).Color);
+        Apply(Boosters.Moves, 0, 0);
+        Assert.Equal(15, field.LevelStats.LeftMoves);
+    }
+
+    /// <summary>
+    /// One move (YYY on row 1 with the player's swap), then the goal is judged: reached, or not
+    /// (asking for more than the move can give).
+    /// </summary>
+    [Theory]
+    [InlineData(GameMode.Classic, true)]
+    [InlineData(GameMode.Classic, false)]
+    [InlineData(GameMode.DropDown, true)]
+    [InlineData(GameMode.DropDown, false)]
+    [InlineData(GameMode.LightUp, true)]
+    [InlineData(GameMode.LightUp, false)]
+    [InlineData(GameMode.Order, true)]
+    [InlineData(GameMode.Order, false)]
+    public void LevelIsWonOrLostByItsGoal(GameMode mode, bool reached)
+    {
+        var level = Level(mode, "1 YBYYBYBYB");
+        level.MoveLimit = 1;
+        var goal = reached ? 1 : 100;
+        level.ScoreTargets[0] = mode == GameMode.Classic && !reached ? 1000000 : 1;
+        // DropDown: the only spawn point deals a blackberry above the basket at (1, 1).
+        level.BlackberryCount = goal;
+        level.TotalIngredientsCount = mode == GameMode.DropDown ? 1 : 0;
+        level.NumIngredientsOnScreen = level.IngredientSpawnDensity = 1;
+        level.LightUpItems = new[] { new ItemMetadata { Id = ItemId.Jelly, Quantity = 3 * goal } };
+        level.ItemsToOrder = new[] { new ItemMetadata { Id = ItemId.YellowCandy, Quantity = 3 * goal } };
+        for (var x = 0; x < 9; x++)
+        {
+            level.CellsMap[0][x].IsSpawnPoint = mode != GameMode.DropDown || x == 1;
+            level.CellsMap[1][x].IsJelly = x >= 1 && x <= 3;
+        }
+        level.CellsMap[1][1].IsIngredientOut = true;
+        var field = Start(level);
+
+        var end = Swap(0, 1, InputUtils.TouchDirection.Right).Last() as EndGameCommand;
+
+        Assert.Equal(reached, end.IsWin);
+        Assert.Equal(reached ? GameState.Win : GameState.Loose, field.LevelStats.GameStatus);
+    }
+
+    /// <summary>
+    /// The clock starts at the first swap; when it runs out the score is judged.
+    /// </summary>
+    [Theory]
+    [InlineData(1, true)]
+    [InlineData(1000000, false)]
+    public void TimedLevelIsJudgedWhenTimeRunsOut(int target, bool won)
+    {
+        var level = Level(GameMode.Classic, "4 RGRRGRGRG");
+        level.TimeLimit = 5;
+        level.ScoreTargets[0] = target;
+        var field = Start(level);
+
+        Swap(0, 4, InputUtils.TouchDirection.Right);
+        var end = Settle().Last() as EndGameCommand;
+
+        Assert.Equal(won, end.IsWin);
+        Assert.True(Time.time > 5);
     }
 }
