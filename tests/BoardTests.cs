@@ -220,4 +220,37 @@ public class BoardTests : System.IDisposable
         Assert.Equal(won, end.IsWin);
         Assert.True(Time.time > 5);
     }
+
+    [Fact]
+    public void LastChanceGivesMovesAndPlayGoesOn()
+    {
+        var level = Level(GameMode.Classic, "4 RGRRGRGRG");
+        level.MoveLimit = 1;
+        level.ScoreTargets[0] = 1000000;
+        var field = Start(level);
+        Assert.False(((EndGameCommand)Swap(0, 4, InputUtils.TouchDirection.Right).Last()).IsWin);
+
+        bool? applied = null;
+        EventsBus.Publish(new ApplyBoosterEvent(Boosters.BonusMoves, r => applied = r));
+        Settle();
+
+        Assert.True(applied);
+        Assert.Equal(5, field.LevelStats.LeftMoves);
+        Assert.Equal(GameState.InProcess, field.LevelStats.GameStatus);
+    }
+
+    [Fact]
+    public void BoardWithoutMovesIsLostOnce()
+    {
+        var level = Level(GameMode.Classic);
+        level.Slots = new[] { 0, 1, 2 };
+        foreach (var cell in level.CellsMap.SelectMany(row => row).Skip(3))
+        {
+            cell.IsCellExists = false;
+        }
+        var field = Start(level);
+
+        Assert.Equal(GameState.Loose, field.LevelStats.GameStatus);
+        Assert.Empty(Settle().OfType<EndGameCommand>());
+    }
 }

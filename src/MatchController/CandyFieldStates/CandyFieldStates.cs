@@ -55,13 +55,13 @@ namespace MatchController.CandyFieldStates
         }
 
         /// <summary>
-        /// Marks the last chance as used and ends the level as lost.
+        /// Marks the last chance as used and ends the level as lost; the GameEnded state that
+        /// follows pushes the EndGameCommand.
         /// </summary>
         protected void Loose()
         {
             _levelProvider.LevelStats.LastChanceUsed = true;
             _levelProvider.LevelStats.GameStatus = GameState.Loose;
-            CommandsQueue.Instance.Push(new EndGameCommand(_levelProvider.LevelStats));
         }
 
         #region Remove cells
