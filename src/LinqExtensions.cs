@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The few LINQ helpers the scripts call by class name.
+/// The few LINQ helpers the scripts call by class name or as extensions where System.Linq is not
+/// imported.
 /// </summary>
 public static class LinqExtensions
 {
-    public static IEnumerable<TR> Select<TS, TR>(IEnumerable<TS> source, Func<TS, TR> selector)
+    public static IEnumerable<TR> Select<TS, TR>(this IEnumerable<TS> source, Func<TS, TR> selector)
     {
         foreach (var item in source)
         {
@@ -14,7 +15,7 @@ public static class LinqExtensions
         }
     }
 
-    public static List<TS> ToList<TS>(IEnumerable<TS> source)
+    public static List<TS> ToList<TS>(this IEnumerable<TS> source)
     {
         return new List<TS>(source);
     }

@@ -199,7 +199,7 @@ public class ViewFactory : MonoBehaviour
 
     private static BaseCandyView CreateTwistCandyView(TwistCandy candy)
     {
-        return CreateCandyView(candy.Disposition == AnimationsDisposition.Vertical ? "TwistVertical/" : "TwistHorisontal/", "Twist" + candy.Color + "Candy");
+        return CreateCandyView(candy.Disposition == Disposition.Vertical ? "TwistVertical/" : "TwistHorisontal/", "Twist" + candy.Color + "Candy");
     }
 
     private static BaseCandyView CreateOrdinaryCandyView(OrdynaryCandy candy)
