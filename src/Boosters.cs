@@ -1,13 +1,14 @@
 /// <summary>
-/// The in-game boosters; the last chance's BonusMoves and BonusTime are Moves and Time.
+/// The in-game boosters, in the order of the booster buttons (PartBooster casts the button's
+/// index); the last chance's BonusMoves and BonusTime are Moves and Time.
 /// </summary>
 public enum Boosters
 {
     Mixer,
     Manipulator,
     Retake,
-    Moves,
     Time,
+    Moves,
     BonusMoves = Moves,
     BonusTime = Time
 }
