@@ -58,10 +58,14 @@ public class AwardsService
     {
         switch (award.Id)
         {
-            // "money" goes to the balance; every other id is treated as an inventory item.
+            // "money" goes to the balance, "lifes" to the player; every other id is treated as an
+            // inventory item.
             case "money":
                 GameDbController.Instance.AddMoney(award.Count, synced);
                 MoneyService.OnMoneyUpdated();
+                break;
+            case "lifes":
+                PlayerLifes.Lifes += award.Count;
                 break;
             default:
                 GameDbController.Instance.AddToInventory(award.Id, award.Count, synced);

@@ -21,9 +21,37 @@ public class GUIStarter : MonoBehaviour
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
+        if (FindObjectOfType<GameNotificationsManager>() == null)
+        {
+            StartServices();
+        }
         if (Application.loadedLevelName == GameSceneName && AppModel.LevelModel.Metadata != null)
         {
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
         }
+    }
+
+    /// <summary>
+    /// The services that live across scenes, started once: texts, achievements and the rewards
+    /// service, ads, notifications.
+    /// </summary>
+    private static void StartServices()
+    {
+        Translator.Init();
+        var services = new GameObject("Services");
+        DontDestroyOnLoad(services);
+        services.AddComponent<TimeDelayedAchiements>();
+        services.AddComponent<AchievemntsService>();
+        services.AddComponent<SessionMManager>();
+        services.AddComponent<UnityAdInitializer>();
+        services.AddComponent<GameNotificationsManager>();
+    }
+
+    /// <summary>
+    /// Lives come back in every scene, whatever is on screen.
+    /// </summary>
+    private void Update()
+    {
+        PlayerLifes.RestoreElapsedLifes();
     }
 }

@@ -103,5 +103,7 @@ public static class GameNotificationService
     {
         ELANManager.CancelRepeatingNotification();
         ELANManager.CancelAllNotifications();
+        // A cancelled notification no longer holds back the next pause's one.
+        PlayerPrefs.DeleteKey(GameNotificationsManager.LastNotificationTimeKey);
     }
 }

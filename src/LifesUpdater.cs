@@ -30,10 +30,7 @@ public class LifesUpdater : MonoBehaviour
     _time.text = str1 + ":" + str2;
     if (_timeToRestore.TotalSeconds > 0.0)
       return;
-    // Whole periods elapsed decide the lives restored; 65 minutes with a 30 minute period restores
-    // 2.
-    int lifesCount = (int) ((DateTime.Now - _lastRestoreTime).TotalSeconds / PlayerLifes.OneLifeRestoreTime.TotalSeconds);
-    PlayerLifes.RestoreLifes(lifesCount);
+    PlayerLifes.RestoreElapsedLifes();
   }
 
   private void OnClick()

@@ -59,6 +59,19 @@ public static class PlayerLifes
 			UpdateLifesAction();
 	}
 
+	/// <summary>
+	/// Gives back the lives whose restore periods have passed; 65 minutes with a 30 minute period
+	/// restores 2. Called every frame, whatever is on screen.
+	/// </summary>
+	public static void RestoreElapsedLifes()
+	{
+		if (Lifes >= LifesMax)
+			return;
+		int lifesCount = (int) (TimeFromLastLifesUpdate.TotalSeconds / OneLifeRestoreTime.TotalSeconds);
+		if (lifesCount > 0)
+			RestoreLifes(lifesCount);
+	}
+
 	public static TimeSpan OneLifeRestoreTime = new TimeSpan(0, 30, 0);
 	public static Action UpdateLifesAction;
 
@@ -115,7 +128,7 @@ public static class PlayerLifes
 			var resotoredLifesCount = Mathf.CeilToInt((float)(value / OneLifeRestoreTime.TotalSeconds));
 			// Back-dates the timer so the partial period already passed is counted; 2700 seconds
 			// leaves 900 into the current life.
-			var restSecond = OneLifeRestoreTime.TotalSeconds - ((int)value % (int)OneLifeRestoreTime.TotalSeconds);
+			var restSecond = (OneLifeRestoreTime.TotalSeconds - ((int)value % (int)OneLifeRestoreTime.TotalSeconds)) % OneLifeRestoreTime.TotalSeconds;
 			PlayerPrefs.SetInt(LifesKey, LifesMax - resotoredLifesCount);
 			PlayerPrefs.SetString(LastUpdateLivesKey, DateTime.Now.AddSeconds(-restSecond).ToString());
 			if (UpdateLifesAction != null)
