@@ -21,6 +21,10 @@ public class GUIStarter : MonoBehaviour
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
+        if (FindObjectOfType<GameNotificationsManager>() == null)
+        {
+            StartServices();
+        }
         if (Application.loadedLevelName == GameSceneName)
         {
             // The level is set up by the targets popup; a scene started on its own plays the current level.
@@ -39,5 +43,29 @@ public class GUIStarter : MonoBehaviour
             new GameObject("FieldBackBuilder").AddComponent<FieldBackBuilder>();
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
         }
+    }
+
+    /// <summary>
+    /// The services that live across scenes, started once: texts, achievements and the rewards
+    /// service, ads, notifications.
+    /// </summary>
+    private static void StartServices()
+    {
+        Translator.Init();
+        var services = new GameObject("Services");
+        DontDestroyOnLoad(services);
+        services.AddComponent<TimeDelayedAchiements>();
+        services.AddComponent<AchievemntsService>();
+        services.AddComponent<SessionMManager>();
+        services.AddComponent<UnityAdInitializer>();
+        services.AddComponent<GameNotificationsManager>();
+    }
+
+    /// <summary>
+    /// Lives come back in every scene, whatever is on screen.
+    /// </summary>
+    private void Update()
+    {
+        PlayerLifes.RestoreElapsedLifes();
     }
 }
