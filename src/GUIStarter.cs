@@ -47,7 +47,7 @@ public class GUIStarter : MonoBehaviour
 
     /// <summary>
     /// The services that live across scenes, started once: texts, achievements and the rewards
-    /// service, ads, notifications.
+    /// service, ads, notifications, the social and error-log services.
     /// </summary>
     private static void StartServices()
     {
@@ -59,6 +59,10 @@ public class GUIStarter : MonoBehaviour
         services.AddComponent<SessionMManager>();
         services.AddComponent<UnityAdInitializer>();
         services.AddComponent<GameNotificationsManager>();
+        // Made here, on the main thread, before the sync's worker thread hands work to it.
+        var actionQueue = ActionQueue.Instance;
+        new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
+        new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
     }
 
     /// <summary>

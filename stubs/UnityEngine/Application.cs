@@ -77,9 +77,17 @@ namespace UnityEngine
             LogReceived = handler;
         }
 
+        /// <summary>Hands a message to the log callback; an exception in the callback is printed, not thrown.</summary>
         internal static void Log(string condition, string stackTrace, LogType type)
         {
-            LogReceived?.Invoke(condition, stackTrace, type);
+            try
+            {
+                LogReceived?.Invoke(condition, stackTrace, type);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Exception in the log callback: " + e);
+            }
         }
     }
 
