@@ -21,12 +21,9 @@ public class GUIStarter : MonoBehaviour
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
-        if (FindObjectOfType<SocialRemoteService>() == null)
+        if (FindObjectOfType<GameNotificationsManager>() == null)
         {
-            // Made here, on the main thread, before the sync's worker thread hands work to it.
-            var actionQueue = ActionQueue.Instance;
-            new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
-            new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
+            StartServices();
         }
         if (Application.loadedLevelName == GameSceneName)
         {
@@ -46,5 +43,33 @@ public class GUIStarter : MonoBehaviour
             new GameObject("FieldBackBuilder").AddComponent<FieldBackBuilder>();
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
         }
+    }
+
+    /// <summary>
+    /// The services that live across scenes, started once: texts, achievements and the rewards
+    /// service, ads, notifications, the social and error-log services.
+    /// </summary>
+    private static void StartServices()
+    {
+        Translator.Init();
+        var services = new GameObject("Services");
+        DontDestroyOnLoad(services);
+        services.AddComponent<TimeDelayedAchiements>();
+        services.AddComponent<AchievemntsService>();
+        services.AddComponent<SessionMManager>();
+        services.AddComponent<UnityAdInitializer>();
+        services.AddComponent<GameNotificationsManager>();
+        // Made here, on the main thread, before the sync's worker thread hands work to it.
+        var actionQueue = ActionQueue.Instance;
+        new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
+        new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
+    }
+
+    /// <summary>
+    /// Lives come back in every scene, whatever is on screen.
+    /// </summary>
+    private void Update()
+    {
+        PlayerLifes.RestoreElapsedLifes();
     }
 }
