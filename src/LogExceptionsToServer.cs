@@ -62,7 +62,7 @@ public class LogExceptionsToServer : MonoBehaviour
             sb.Append(" ; Level: ");
             sb.Append(GameplaySettings.Level);
             sb.Append(" ; Policy: ");
-			sb.Append(CandyColorHelper.ActivePolicy == null ? string.Empty : CandyColorHelper.ActivePolicy.Name);
+			sb.Append(CandyColorHelper.ActivePolicy.Name);
         }
         sb.Append("\n\n Log: \n");
         sb.Append(log);
