@@ -251,7 +251,7 @@ public class MapViewController
   {
     // A level without saved info is locked; the last played level is shown as next, every other
     // unlocked one as complete.
-    item.CurrentState = info == null ? MapButton.State.Lock : (lastLevel == item.Id ? MapButton.State.Next : MapButton.State.Complete);
+    item.CurrentState = info == null ? MapButton.State.Close : (lastLevel == item.Id ? MapButton.State.Active : MapButton.State.Open);
     if (info == null)
       return;
     item.StarsCount = info.StarsCount;
@@ -264,7 +264,7 @@ public class MapViewController
     LevelInfo info2 = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == meta.LevelId));
     // A bonus level opens once the level after its AfterLevelId is unlocked, and counts as
     // complete once it has its own info.
-    item.CurrentState = info1 == null ? MapButton.State.Lock : (info2 == null ? MapButton.State.Next : MapButton.State.Complete);
+    item.CurrentState = info1 == null ? MapButton.State.Close : (info2 == null ? MapButton.State.Active : MapButton.State.Open);
     item.LevelId = meta.LevelId;
     if (info2 == null)
       return;
@@ -279,7 +279,7 @@ public class MapViewController
     LevelInfo levelInfo2 = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == sector.LastLevelIndex + 1));
     // A lock is open when the first level of the next sector is unlocked; it is shown as next when
     // the sector's last level has at least one star.
-    item.CurrentState = levelInfo2 != null ? MapButton.State.Complete : (levelInfo1 == null || levelInfo1.StarsCount == 0 ? MapButton.State.Lock : MapButton.State.Next);
+    item.CurrentState = levelInfo2 != null ? MapButton.State.Open : (levelInfo1 == null || levelInfo1.StarsCount == 0 ? MapButton.State.Close : MapButton.State.Active);
     item.LockId = sector.LastLevelIndex;
   }
 

@@ -3,6 +3,9 @@ using UnityEngine;
 
 public class PartBooster : PartInapp
 {
+  /// <summary>The older booster set whose names the booster tutors' prefabs carry.</summary>
+  public enum BoosterType { BoosterSingleCandy, BoosterSingleCandyLowQuality, BoosterSimilarCandy }
+
   private const float BlinkTime = 0.7f;
   private PartBooster[] _boosters;
   private Boosters _type;

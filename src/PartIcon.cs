@@ -11,7 +11,7 @@ public class PartIcon : AdvancedBehaviour
     _IsDestroyed = true;
   }
 
-  protected void SetIcon(Texture2D texture)
+  protected void SetIcon(Texture2D texture = null)
   {
     if (_icon == null)
       return;

@@ -116,7 +116,7 @@ public class PopupLastChance : BasePopup
                 }
                 else
                 {
-                    EventsBus.Publish(new ApplyBoosterEvent(AppModel.LevelModel.Metadata.IsTimeLimitedLevel ? Boosters.BonusTime : Boosters.BonusMoves));
+                    EventsBus.Publish(new ApplyBoosterEvent(AppModel.LevelModel.Metadata.IsTimeLimitedLevel ? Boosters.BonusTime : Boosters.BonusMoves, null));
                     Manager.HideWidget<PopupLastChance>();
                     Statistic.LastChanceUsed(GameplaySettings.Level, CandyColorHelper.ActivePolicy.Name, false);
                     ActionsManager.LogAction("level_last_chance_used", 1);
@@ -140,7 +140,7 @@ public class PopupLastChance : BasePopup
             // The true flag marks the booster as coming from an ad.
             EventsBus.Publish(new ApplyBoosterEvent(AppModel.LevelModel.Metadata.IsTimeLimitedLevel
 							? Boosters.BonusTime
-							: Boosters.BonusMoves, true));
+							: Boosters.BonusMoves, null, null, true));
 			Manager.HideWidget<PopupLastChance>();
         }
         else

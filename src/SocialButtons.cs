@@ -51,7 +51,7 @@ public static class SocialButtons
     {
         // Refreshes the buttons half a second later in unscaled time, so the refresh still happens
         // while the game is paused with a time scale of zero.
-        TaskManager.Instance.AddTask(new RunActionTask(BtnsVisible), 0.5f, timeMode: TaskManager.TimeoutMode.Unscaled);
+        TaskManager.Instance.AddTask(new RunActionTask(BtnsVisible), 0.5f, timeoutMode: TaskManager.TimeoutMode.Unscaled);
     }
 
     public static void Stop()

@@ -96,7 +96,7 @@ public class PopupRequest : BasePopup
             request.Clear();
         }
         // Unused assets are unloaded a second later in unscaled time, after the rows are cleared.
-        TaskManager.Instance.AddTask(new RunActionTask(() => Resources.UnloadUnusedAssets()), 1, unscalledTime:TaskManager.TimeoutMode.Unscaled);
+        TaskManager.Instance.AddTask(new RunActionTask(() => Resources.UnloadUnusedAssets()), 1, timeoutMode:TaskManager.TimeoutMode.Unscaled);
         base.Close();
     }
 

@@ -268,6 +268,11 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            GameObject prefab;
+            if (UnityHost.Prefabs.TryGetValue(path, out prefab) && systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+            {
+                return prefab;
+            }
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
             {
                 return null;

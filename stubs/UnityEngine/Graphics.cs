@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's cameras, renderers, materials, textures, particles, colliders, physics rays and touch input.
+// Stand-in for the Unity engine's cameras, renderers, materials, textures, particles, colliders, physics rays, touch and key input.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -186,5 +186,16 @@ namespace UnityEngine
         {
             get { return UnityHost.Touches; }
         }
+
+        /// <summary>True in the frame in which the host pressed the key (UnityHost.PressKey).</summary>
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return UnityHost.Keys.Contains(key);
+        }
+    }
+
+    public enum KeyCode
+    {
+        Escape
     }
 }

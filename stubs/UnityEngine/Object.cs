@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         internal bool _destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public override string ToString()
         {
@@ -329,6 +329,13 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return _gameObject; }
+        }
+
+        /// <summary>The name of the component's game object.</summary>
+        public override string name
+        {
+            get { return _gameObject.name; }
+            set { _gameObject.name = value; }
         }
 
         public Transform transform

@@ -19,6 +19,10 @@ namespace UnityEngine
 
         internal static Touch[] Touches = new Touch[0];
 
+        internal static readonly List<KeyCode> Keys = new List<KeyCode>();
+
+        internal static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
+
         internal static IEnumerable<GameObject> Objects
         {
             get { return _objects.Where(o => !o._destroyed).ToArray(); }
@@ -37,6 +41,8 @@ namespace UnityEngine
             _sceneToLoad = null;
             QuitRequested = false;
             Touches = new Touch[0];
+            Keys.Clear();
+            Prefabs.Clear();
             GUI.Reset();
             Application.persistentDataPath = dataPath;
             Application.loadedLevelName = string.Empty;
@@ -82,6 +88,22 @@ namespace UnityEngine
             Touches = touches;
         }
 
+        /// <summary>Makes a built object the prefab that Resources.Load gives at this path; it leaves the scene, as an asset.</summary>
+        public static void AddPrefab(string path, GameObject prefab)
+        {
+            foreach (var transform in prefab.GetComponentsInChildren<Transform>(true))
+            {
+                _objects.Remove(transform.gameObject);
+            }
+            Prefabs[path] = prefab;
+        }
+
+        /// <summary>Presses a key (the device's back key is Escape) for the next frame.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Keys.Add(key);
+        }
+
         public static void RunFrame()
         {
             Time.Advance();
@@ -112,6 +134,7 @@ namespace UnityEngine
             Send(behaviours, "OnGUI");
             GUI.EndFrame();
             Touches = new Touch[0];
+            Keys.Clear();
             EndOfFrame();
         }
 
