@@ -61,6 +61,7 @@ public class GUIStarter : MonoBehaviour
         services.AddComponent<GameNotificationsManager>();
         // Made here, on the main thread, before the sync's worker thread hands work to it.
         var actionQueue = ActionQueue.Instance;
+        new GameObject("RemoteService").AddComponent<RemoteService>();
         new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
         new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
     }

@@ -123,6 +123,7 @@ public class RemoteService : SingletonGameObject
 
     private void OnDestroy()
     {
+        SocialNetwork.OnUserAuthorized -= SocialNetworkOnOnUserAuthorized;
         GameDbController.Instance.CloseAll();
     }
 
