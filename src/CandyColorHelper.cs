@@ -8,7 +8,7 @@ public static class CandyColorHelper
 {
     private static readonly CandyColors[] _colors = (CandyColors[])Enum.GetValues(typeof(CandyColors));
 
-    public static IColorGenerationPolicy ActivePolicy { get; private set; }
+    public static IColorGenerationPolicy ActivePolicy { get; private set; } = new NeytralColorGenerationPolicy();
 
     public static void SetupRandomGenerationPolicy(IColorGenerationPolicy policy)
     {

@@ -21,6 +21,10 @@ public class GUIStarter : MonoBehaviour
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
+        if (FindObjectOfType<GameNotificationsManager>() == null)
+        {
+            StartServices();
+        }
         if (Application.loadedLevelName == GameSceneName)
         {
             // The level is set up by the targets popup; a scene started on its own plays the current level.
@@ -29,7 +33,43 @@ public class GUIStarter : MonoBehaviour
                 GameplaySettings.Level = GameplaySettings.Level > 0 ? GameplaySettings.Level : GameplaySettings.LastPlayedLevel;
                 LevelDataLoader.SetupLevelModel(GameplaySettings.Level);
             }
+            // The pool records come from the scene; here there are none, so built inactive to set them before Awake.
+            var pool = new GameObject("ObjectsPoolInitializer");
+            pool.SetActive(false);
+            pool.AddComponent<ObjectsPoolInitializer>().PooledObjects = new PoolRecord[0];
+            pool.SetActive(true);
+            new GameObject("ViewFactory").AddComponent<ViewFactory>();
+            new GameObject("GameTweenManager").AddComponent<GameTweenManager>();
+            new GameObject("FieldBackBuilder").AddComponent<FieldBackBuilder>();
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
         }
+    }
+
+    /// <summary>
+    /// The services that live across scenes, started once: texts, achievements and the rewards
+    /// service, ads, notifications, the social and error-log services.
+    /// </summary>
+    private static void StartServices()
+    {
+        Translator.Init();
+        var services = new GameObject("Services");
+        DontDestroyOnLoad(services);
+        services.AddComponent<TimeDelayedAchiements>();
+        services.AddComponent<AchievemntsService>();
+        services.AddComponent<SessionMManager>();
+        services.AddComponent<UnityAdInitializer>();
+        services.AddComponent<GameNotificationsManager>();
+        // Made here, on the main thread, before the sync's worker thread hands work to it.
+        var actionQueue = ActionQueue.Instance;
+        new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
+        new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
+    }
+
+    /// <summary>
+    /// Lives come back in every scene, whatever is on screen.
+    /// </summary>
+    private void Update()
+    {
+        PlayerLifes.RestoreElapsedLifes();
     }
 }
