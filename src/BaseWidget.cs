@@ -26,7 +26,8 @@ public abstract class BaseWidget
 
     /// <summary>
     /// Builds the widget for the manager; the Body stays hidden until Show. After the scene's
-    /// OnLevelLoaded, the Body's behaviours hear it here. Throws when the prefab is missing.
+    /// OnLevelLoaded, the Body's behaviours hear it here. Throws FileNotFoundException when the
+    /// prefab is missing.
     /// </summary>
     internal void Create(WindowManager manager, bool isLevelLoaded)
     {
@@ -51,7 +52,7 @@ public abstract class BaseWidget
         var prefab = Resources.Load(Folder + Name) as GameObject;
         if (prefab == null)
         {
-            throw new System.InvalidOperationException(Name + " can't open: its prefab Resources/" + Folder + Name + " is missing");
+            throw new System.IO.FileNotFoundException(Name + " can't open: its prefab is missing", "Resources/" + Folder + Name);
         }
         Body = (GameObject)Object.Instantiate(prefab);
         Body.name = Name;

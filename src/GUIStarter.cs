@@ -16,6 +16,9 @@ public class GUIStarter : MonoBehaviour
     /// </summary>
     public const string GameSceneName = "Game";
 
+    private static string _lastScene;
+    private WindowManager _windows;
+
     private void Awake()
     {
         var height = GUIResolution.ResetHeight();
@@ -25,6 +28,17 @@ public class GUIStarter : MonoBehaviour
         {
             StartServices();
         }
+        // The scene's screens; back from a level the start scene opens on the map.
+        _windows = new GameObject("WindowManager").AddComponent<WindowManager>();
+        if (Application.loadedLevelName == StartSceneName && _lastScene == GameSceneName)
+        {
+            _windows.OpenWindow<WindowMap>();
+        }
+        else if (Application.loadedLevelName == StartSceneName)
+        {
+            _windows.OpenWindow<WindowMain>();
+        }
+        _lastScene = Application.loadedLevelName;
         if (Application.loadedLevelName == GameSceneName)
         {
             // The level is set up by the targets popup; a scene started on its own plays the current level.
@@ -38,6 +52,8 @@ public class GUIStarter : MonoBehaviour
             pool.SetActive(false);
             pool.AddComponent<ObjectsPoolInitializer>().PooledObjects = new PoolRecord[0];
             pool.SetActive(true);
+            // Shown before the field wakes, which publishes the targets the window shows.
+            _windows.OpenWindow<WindowGame>();
             new GameObject("ViewFactory").AddComponent<ViewFactory>();
             new GameObject("GameTweenManager").AddComponent<GameTweenManager>();
             new GameObject("FieldBackBuilder").AddComponent<FieldBackBuilder>();
@@ -63,6 +79,14 @@ public class GUIStarter : MonoBehaviour
         var actionQueue = ActionQueue.Instance;
         new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
         new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
+    }
+
+    /// <summary>
+    /// The scene's first screens are built: their parts set themselves up (OnLevelLoaded).
+    /// </summary>
+    private void Start()
+    {
+        _windows.LevelLoaded();
     }
 
     /// <summary>

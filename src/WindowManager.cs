@@ -124,7 +124,7 @@ public class WindowManager : MonoBehaviour
         return true;
     }
 
-    /// <summary>The widget of this type, built on first use; null when it can't be built.</summary>
+    /// <summary>The widget of this type, built on first use; null when its prefab is missing.</summary>
     private BaseWidget GetWidget(Type widgetType)
     {
         BaseWidget widget;
@@ -137,10 +137,10 @@ public class WindowManager : MonoBehaviour
         {
             widget.Create(this, _isLevelLoaded);
         }
-        catch (Exception e)
+        catch (System.IO.FileNotFoundException e)
         {
-            // A screen whose prefab is missing, or that fails to build, is logged and not opened.
-            Debug.LogException(e);
+            // A screen whose prefab is missing is logged and not opened.
+            Debug.LogWarning(e.Message + ": " + e.FileName);
             return null;
         }
         _widgets[widgetType] = widget;
