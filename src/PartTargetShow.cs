@@ -258,8 +258,8 @@ public class PartTargetShow : MonoBehaviour
 	private void SetText(int value, int total)
 	{
 		_label.text = value + "/" + total;
-		// Green only on an exact match; any other count is shown in red.
-		_label.color = value == total ? Color.green : new Color(1f, 0.32f, 0.44f);
+		// Green once the target is reached, as the check shows; short of it, red.
+		_label.color = value >= total ? Color.green : new Color(1f, 0.32f, 0.44f);
 	}
 
 	private void SetCheck(int value, int total)

@@ -110,8 +110,6 @@ public class PopupPause : BasePopup
 
     private void OnReplay()
     {
-        // Set even with no lives, so the targets popup follows whenever this popup later closes.
-        _isReplay = true;
         // With no lives the lives popup opens and the restart is not counted.
         if (PlayerLifes.Lifes == 0)
         {
@@ -119,6 +117,8 @@ public class PopupPause : BasePopup
         }
         else
         {
+            // The targets popup follows once this popup has closed.
+            _isReplay = true;
             GameDbController.Instance.IncrementLevelLooses(GameplaySettings.Level);
             Statistic.LevelRestarted(GameplaySettings.Level, CandyColorHelper.ActivePolicy.Name);
             ActionsManager.LogAction("level_restarted", 1);

@@ -45,7 +45,7 @@ public class ScoreBar : MonoBehaviour
 
 		// Stars update only once the bar has nearly caught up, so they do not light before the bar
 		// reaches them.
-		if (_currentScores - _targetScores > 0.01f)
+		if (_targetScores - _currentScores > 0.01f)
 			return;
 		for (var i = 0; i < _scoreTargets.Length; i++)
 		{

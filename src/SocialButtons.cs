@@ -25,8 +25,7 @@ public static class SocialButtons
 
     public static void Start(Dictionary<string, UIButton> btns)
     {
-        // Captured once per Start, so the first-authorize statistic is sent on every connect click
-        // until something else writes this key.
+        // Captured once per Start; the first connect click writes the key.
         _isFirstAuthorize = !PlayerPrefs.HasKey(FirstAuthorizeKey);
         _btns = new List<UIButton>();
         foreach (var name in Names)
@@ -147,6 +146,8 @@ public static class SocialButtons
         if (_isFirstAuthorize)
         {
             Statistic.CustomEvent("first_start_social_authorize");
+            PlayerPrefs.SetInt(FirstAuthorizeKey, 1);
+            _isFirstAuthorize = false;
         }
         // Handlers are attached just before authorizing, so a result that arrives synchronously is
         // still caught.

@@ -65,6 +65,7 @@ public class WindowMain : BaseWindow
 
     public override void Destroy()
     {
+        EventsBus.RemoveEventListener(OnBuyOffer);
         PopupManager.HideAction -= HidePopupOptions;
         SocialButtons.AuthorizationCompleted -= SocialButtonsOnAuthorizationCompleted;
         SocialButtons.Stop();

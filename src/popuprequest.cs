@@ -140,8 +140,8 @@ public class PopupRequest : BasePopup
         }
 
         UpdateRequestedLifeFriends(userIds);
-        // Each request sent adds one life at once.
-        PlayerLifes.Lifes += userIds.Count;
+        // The friends' lives come by mail when they answer.
+        MailService.RequestLife(userIds, null);
 
         return true;
     }
