@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's immediate-mode GUI (GUI, Matrix4x4) and asset caching (Caching, AssetBundle): the host clicks and types, what is shown goes to the log.
+// Stand-in for the Unity engine's immediate-mode GUI (GUI, Matrix4x4) and asset caching (Caching, AssetBundle): the host clicks and types, what is shown is printed on standard output.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -76,7 +76,7 @@ namespace UnityEngine
                 return;
             }
             _shown[key] = text;
-            Debug.Log("GUI." + kind + ": " + text);
+            System.Console.WriteLine("GUI." + kind + ": " + text);
         }
     }
 
