@@ -21,9 +21,23 @@ public class GUIStarter : MonoBehaviour
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
+        // Before the services, so that the error log to the server takes the log callback after the
+        // console's file log.
+        if (Application.loadedLevelName == StartSceneName && Debug.isDebugBuild && FindObjectOfType<ShowConsoleButton>() == null)
+        {
+            new GameObject("ShowConsoleButton").AddComponent<ShowConsoleButton>();
+        }
         if (FindObjectOfType<GameNotificationsManager>() == null)
         {
             StartServices();
+        }
+        if (Application.loadedLevelName == "DebugConsole")
+        {
+            new GameObject("DebugConsole").AddComponent<DebugConsole>();
+        }
+        if (Application.loadedLevelName == "TestRemoteScene")
+        {
+            new GameObject("TestRemoteScene").AddComponent<TestRemoteScene>();
         }
         if (Application.loadedLevelName == GameSceneName)
         {

@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class DebugConsoleTests
+{
+    [Fact]
+    public void AddMoneyThenDbLogShowsTheCoinsInTheMoneyTable()
+    {
+        StartTests.StartGame("DebugConsole");
+        GameDbController.Instance.ReinitDB(false);
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            UnityHost.ClickButton("Add Money");
+            UnityHost.Run(1);
+            UnityHost.ClickButton("DB log");
+            UnityHost.Run(1);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.Contains("Start table trace: Money\nId Amount SyncedAmount \n1\t10000\t0\t", output.ToString());
+    }
+}
