@@ -35,5 +35,6 @@ public class LanguageXmlReader
             data[text.GetAttribute("key")] = text.InnerText;
         }
         Data = data;
+        Debug.Log("Texts read: " + asset.name + ", " + data.Count + " keys");
     }
 }

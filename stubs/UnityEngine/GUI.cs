@@ -6,8 +6,8 @@ namespace UnityEngine
     /// <summary>
     /// Controls drawn in OnGUI. A button answers true in the frame in which the host clicked its caption
     /// (UnityHost.ClickButton); a text field answers the text the host typed into it in that frame
-    /// (UnityHost.TypeText, fields counted in the order they are drawn), else its current text. Labels and
-    /// text areas write their text to the log when it changes.
+    /// (UnityHost.TypeText, fields counted in the order they are drawn), else its current text. Each control
+    /// prints its caption or text when it changes.
     /// </summary>
     public static class GUI
     {
@@ -22,6 +22,7 @@ namespace UnityEngine
 
         public static bool Button(Rect position, string text)
         {
+            Show("Button", text);
             if (Clicked == null || Clicked != text)
             {
                 return false;
@@ -44,7 +45,9 @@ namespace UnityEngine
         public static string TextField(Rect position, string text)
         {
             string typed;
-            return Typed.TryGetValue(_fieldIndex++, out typed) ? typed : text;
+            var result = Typed.TryGetValue(_fieldIndex++, out typed) ? typed : text;
+            Show("TextField", result);
+            return result;
         }
 
         /// <summary>Starts counting the frame's controls afresh.</summary>
