@@ -28,13 +28,12 @@ namespace UnityEngine
             get { return _objects.Where(o => !o._destroyed).ToArray(); }
         }
 
-        /// <summary>Starts afresh: the old objects count as destroyed, no prefs read, time at zero, the data kept at the given path.</summary>
+        /// <summary>Starts afresh: the old objects are destroyed, no prefs read, time at zero, the data kept at the given path.</summary>
         public static void Reset(string dataPath, float timeStep = 1f / 30f, int seed = 0)
         {
-            foreach (var gameObject in _objects)
+            foreach (var gameObject in Objects.Where(o => o.transform.parent == null))
             {
-                gameObject._destroyed = true;
-                gameObject._components.ForEach(c => c._destroyed = true);
+                DestroyNow(gameObject);
             }
             _objects.Clear();
             _toDestroy.Clear();
