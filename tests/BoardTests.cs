@@ -54,6 +54,8 @@ public class BoardTests : System.IDisposable
         LevelModel.TimeBonusesCountAtScene = 0;
         LevelModel.PopcornsOnFieldCount = 0;
         StartTests.StartGame(GUIStarter.GameSceneName);
+        // The test reads the model's commands itself, in place of the board's view.
+        Object.FindObjectOfType<CandyFieldView>().enabled = false;
         Settle();
         return Object.FindObjectOfType<CandyFieldController>();
     }
