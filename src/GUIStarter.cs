@@ -25,8 +25,22 @@ public class GUIStarter : MonoBehaviour
         {
             StartServices();
         }
-        if (Application.loadedLevelName == GameSceneName && AppModel.LevelModel.Metadata != null)
+        if (Application.loadedLevelName == GameSceneName)
         {
+            // The level is set up by the targets popup; a scene started on its own plays the current level.
+            if (AppModel.LevelModel.Metadata == null)
+            {
+                GameplaySettings.Level = GameplaySettings.Level > 0 ? GameplaySettings.Level : GameplaySettings.LastPlayedLevel;
+                LevelDataLoader.SetupLevelModel(GameplaySettings.Level);
+            }
+            // The pool records come from the scene; here there are none, so built inactive to set them before Awake.
+            var pool = new GameObject("ObjectsPoolInitializer");
+            pool.SetActive(false);
+            pool.AddComponent<ObjectsPoolInitializer>().PooledObjects = new PoolRecord[0];
+            pool.SetActive(true);
+            new GameObject("ViewFactory").AddComponent<ViewFactory>();
+            new GameObject("GameTweenManager").AddComponent<GameTweenManager>();
+            new GameObject("FieldBackBuilder").AddComponent<FieldBackBuilder>();
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
         }
     }
