@@ -76,6 +76,23 @@ public class ServicesTests
     }
 
     [Fact]
+    public void ALevelWinPaysEachNewStarTierOnceAndLivesAwardsReachThePlayer()
+    {
+        StartTests.StartGame();
+        Db.UpdateMoney(0, -1);
+        var tiers = GameMapMetaManager.Instance.Meta.Awards[2];
+
+        Assert.Equal(tiers.Star1Count, AwardsService.GetLevelWinAward(2, null, 1).Count);
+        AwardsService.GetLevelWinAward(2, new LevelInfo(2, 100, 1), 3);
+        Assert.Null(AwardsService.GetLevelWinAward(2, new LevelInfo(2, 100, 3), 3));
+        Assert.Equal(tiers.Star1Count + tiers.Star2Count + tiers.Star3Count, Db.GetMoney());
+
+        PlayerLifes.Lifes = 1;
+        AwardsService.ApplyAward(new AwardMeta("lifes", 2));
+        Assert.Equal(3, PlayerLifes.Lifes);
+    }
+
+    [Fact]
     public void SwitchingTheLanguageChangesTheTexts()
     {
         StartTests.StartGame();
