@@ -34,6 +34,14 @@ public class GUIStarter : MonoBehaviour
         {
             StartServices();
         }
+        if (Application.loadedLevelName == "DebugConsole")
+        {
+            new GameObject("DebugConsole").AddComponent<DebugConsole>();
+        }
+        if (Application.loadedLevelName == "TestRemoteScene")
+        {
+            new GameObject("TestRemoteScene").AddComponent<TestRemoteScene>();
+        }
         // The scene's screens; back from a level the start scene opens on the map.
         _windows = new GameObject("WindowManager").AddComponent<WindowManager>();
         if (Application.loadedLevelName == StartSceneName && _lastScene == GameSceneName)
@@ -45,14 +53,6 @@ public class GUIStarter : MonoBehaviour
             _windows.OpenWindow<WindowMain>();
         }
         _lastScene = Application.loadedLevelName;
-        if (Application.loadedLevelName == "DebugConsole")
-        {
-            new GameObject("DebugConsole").AddComponent<DebugConsole>();
-        }
-        if (Application.loadedLevelName == "TestRemoteScene")
-        {
-            new GameObject("TestRemoteScene").AddComponent<TestRemoteScene>();
-        }
         if (Application.loadedLevelName == GameSceneName)
         {
             // The level is set up by the targets popup; a scene started on its own plays the current level.
@@ -71,7 +71,9 @@ public class GUIStarter : MonoBehaviour
             new GameObject("ViewFactory").AddComponent<ViewFactory>();
             new GameObject("GameTweenManager").AddComponent<GameTweenManager>();
             new GameObject("FieldBackBuilder").AddComponent<FieldBackBuilder>();
+            new GameObject("CandyFieldView").AddComponent<CandyFieldView>();
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
+            new GameObject("LevelController").AddComponent<LevelController>();
         }
     }
 

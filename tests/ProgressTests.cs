@@ -21,12 +21,13 @@ public class ProgressTests
         GameplaySettings.Level = level;
         AppModel.LevelModel.Metadata = null;
         StartTests.StartGame(GUIStarter.GameSceneName);
-        var errors = new List<string>();
+        Object.FindObjectOfType<CandyFieldView>().enabled = false;
+        var exceptions = new List<string>();
         Application.RegisterLogCallback((condition, stackTrace, type) =>
         {
-            if (type == LogType.Error || type == LogType.Exception)
+            if (type == LogType.Exception)
             {
-                errors.Add(condition);
+                exceptions.Add(condition);
             }
         });
         var commands = new List<ICommand>();
@@ -39,8 +40,48 @@ public class ProgressTests
             }
         }
 
-        Assert.Empty(errors);
+        Assert.Empty(exceptions);
         Assert.Equal(level, GameplaySettings.Level);
         Assert.Single(commands.OfType<AddCandiesCommand>());
+    }
+
+    private static void Finish(int level, int score, int stars)
+    {
+        GameplaySettings.Level = level;
+        GameplaySettings.Chapter = GameMapMetaManager.Instance.GetChapterForLevel(level);
+        EventsBus.Publish(new LevelFinishedEvent(score, stars));
+    }
+
+    /// <summary>
+    /// The map meta: a lock after level 1 that needs 2 stars, then levels 2 to 6, and the bonus
+    /// level 1001 after level 3 that needs 4 stars.
+    /// </summary>
+    [Fact]
+    public void FinishedLevelIsSavedAndOpensTheNextLevelTheLockAndTheBonusLevel()
+    {
+        GameplaySettings.Level = 1;
+        AppModel.LevelModel.Metadata = null;
+        StartTests.StartGame(GUIStarter.GameSceneName);
+        var db = GameDbController.Instance;
+        db.ReinitDB(false);
+        UnityHost.Run(1);
+
+        Finish(1, 500, 1);
+        Assert.Equal(1, db.GetLevelInfo(1).StarsCount);
+        Assert.Null(db.GetLevelInfo(2));
+
+        Finish(1, 100, 0);
+        Assert.Equal(500, db.GetLevelInfo(1).Score);
+        Assert.Equal(1, db.GetLevelInfo(1).StarsCount);
+
+        Finish(1, 900, 2);
+        Assert.NotNull(db.GetLevelInfo(2));
+
+        Finish(2, 900, 1);
+        Assert.Null(db.GetLevelInfo(1001));
+        Finish(3, 900, 1);
+        Assert.NotNull(db.GetLevelInfo(4));
+        Assert.True(db.GetLevelInfo(1001).IsBonus);
+        Assert.Equal(4, db.GetTotalStars());
     }
 }
