@@ -16,15 +16,43 @@ public class GUIStarter : MonoBehaviour
     /// </summary>
     public const string GameSceneName = "Game";
 
+    private static string _lastScene;
+    private WindowManager _windows;
+
     private void Awake()
     {
         var height = GUIResolution.ResetHeight();
         Debug.Log("GUIStarter: " + Application.loadedLevelName + ", resolution " + GUIResolution.ResolutionIndex + " (height " + height + ")");
         Debug.Log("GUIStarter: database open, last unlocked level " + GameDbController.Instance.GetLastUnlockedLevelIndex());
+        // Before the services, so that the error log to the server takes the log callback after the
+        // console's file log.
+        if (Application.loadedLevelName == StartSceneName && Debug.isDebugBuild && FindObjectOfType<ShowConsoleButton>() == null)
+        {
+            new GameObject("ShowConsoleButton").AddComponent<ShowConsoleButton>();
+        }
         if (FindObjectOfType<GameNotificationsManager>() == null)
         {
             StartServices();
         }
+        if (Application.loadedLevelName == "DebugConsole")
+        {
+            new GameObject("DebugConsole").AddComponent<DebugConsole>();
+        }
+        if (Application.loadedLevelName == "TestRemoteScene")
+        {
+            new GameObject("TestRemoteScene").AddComponent<TestRemoteScene>();
+        }
+        // The scene's screens; back from a level the start scene opens on the map.
+        _windows = new GameObject("WindowManager").AddComponent<WindowManager>();
+        if (Application.loadedLevelName == StartSceneName && _lastScene == GameSceneName)
+        {
+            _windows.OpenWindow<WindowMap>();
+        }
+        else if (Application.loadedLevelName == StartSceneName)
+        {
+            _windows.OpenWindow<WindowMain>();
+        }
+        _lastScene = Application.loadedLevelName;
         if (Application.loadedLevelName == GameSceneName)
         {
             // The level is set up by the targets popup; a scene started on its own plays the current level.
@@ -38,10 +66,14 @@ public class GUIStarter : MonoBehaviour
             pool.SetActive(false);
             pool.AddComponent<ObjectsPoolInitializer>().PooledObjects = new PoolRecord[0];
             pool.SetActive(true);
+            // Shown before the field wakes, which publishes the targets the window shows.
+            _windows.OpenWindow<WindowGame>();
             new GameObject("ViewFactory").AddComponent<ViewFactory>();
             new GameObject("GameTweenManager").AddComponent<GameTweenManager>();
             new GameObject("FieldBackBuilder").AddComponent<FieldBackBuilder>();
+            new GameObject("CandyFieldView").AddComponent<CandyFieldView>();
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
+            new GameObject("LevelController").AddComponent<LevelController>();
         }
     }
 
@@ -64,6 +96,14 @@ public class GUIStarter : MonoBehaviour
         new GameObject("RemoteService").AddComponent<RemoteService>();
         new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
         new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
+    }
+
+    /// <summary>
+    /// The scene's first screens are built: their parts set themselves up (OnLevelLoaded).
+    /// </summary>
+    private void Start()
+    {
+        _windows.LevelLoaded();
     }
 
     /// <summary>
