@@ -22,8 +22,6 @@ public partial class RemoteTests : IDisposable
         SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
         StartTests.StartGame();
         GameDbController.Instance.ReinitDB(false);
-        // The scene's window manager, which shows the award popups (GUIStarter does not make it yet).
-        new GameObject("WindowManager").AddComponent<WindowManager>();
         UnityHost.Run(1);
     }
 
