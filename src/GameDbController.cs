@@ -128,11 +128,16 @@ public class GameDbController
             new SyncInventoryInfo(r.GetString(0), Convert.ToInt32(r[1]), Convert.ToInt32(r[2])));
     }
 
+    /// <summary>
+    /// The listeners are views, told on the main thread, since the sync changes the inventory on a
+    /// worker thread.
+    /// </summary>
     private void OnInventoryUpdated(string itemId)
     {
-        if (UpdateInventoryAction != null)
+        var handler = UpdateInventoryAction;
+        if (handler != null)
         {
-            UpdateInventoryAction(itemId);
+            ActionQueue.Instance.AddAction(() => handler(itemId));
         }
     }
 

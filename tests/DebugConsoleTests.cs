@@ -9,7 +9,6 @@ public class DebugConsoleTests
     public void AddMoneyThenDbLogShowsTheCoinsInTheMoneyTable()
     {
         StartTests.StartGame("DebugConsole");
-        GameDbController.Instance.ReinitDB(false);
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);

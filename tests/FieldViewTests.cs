@@ -39,7 +39,6 @@ public class FieldViewTests
         Action<IEvent> onFinished = e => finished = (LevelFinishedEvent)e;
         EventsBus.AddEventListener(typeof(LevelFinishedEvent), onFinished);
         StartTests.StartGame(GUIStarter.GameSceneName);
-        GameDbController.Instance.ReinitDB(false);
         UnityHost.Run(30);
 
         EventsBus.Publish(new MoveActionEvent(new Index2D(0, 4), InputUtils.TouchDirection.Right));

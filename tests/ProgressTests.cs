@@ -63,7 +63,6 @@ public class ProgressTests
         AppModel.LevelModel.Metadata = null;
         StartTests.StartGame(GUIStarter.GameSceneName);
         var db = GameDbController.Instance;
-        db.ReinitDB(false);
         UnityHost.Run(1);
 
         Finish(1, 500, 1);

@@ -6,18 +6,19 @@ using Xunit;
 
 public class StartTests
 {
-    /// <summary>Starts the program as the example does: a fresh data path, the scene hook, the first scene.</summary>
+    /// <summary>Starts the program as the example does: a fresh data path (and database), the scene hook, the first scene.</summary>
     internal static void StartGame(string scene = GUIStarter.StartSceneName)
     {
         var dataPath = Path.Combine(Path.GetTempPath(), "match3-tests", Path.GetRandomFileName());
         Directory.CreateDirectory(dataPath);
         UnityHost.Reset(dataPath);
+        GameDbController.Instance.ReinitDB(false);
         UnityHost.SceneHook = name => new GameObject("GUIStarter").AddComponent<GUIStarter>();
         UnityHost.LoadScene(scene);
     }
 
     [Fact]
-    public void StartPicksTheLayoutForTheScreen()
+    public void StartSetsTheLayoutTheScreensAndTheServicesGoing()
     {
         Screen.width = 768;
         Screen.height = 1024;
@@ -26,6 +27,10 @@ public class StartTests
 
         Assert.Equal(GUIStarter.StartSceneName, Application.loadedLevelName);
         Assert.Equal(1, GUIResolution.ResolutionIndex);
+        Assert.NotNull(WindowManager.Instance);
+        Assert.NotNull(Object.FindObjectOfType<ShowConsoleButton>());
+        Assert.NotNull(Object.FindObjectOfType<GameNotificationsManager>());
+        Assert.Equal(1, GameDbController.Instance.GetLastUnlockedLevelIndex());
         Screen.width = 640;
         Screen.height = 960;
     }
