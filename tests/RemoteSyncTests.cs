@@ -41,11 +41,7 @@ public partial class RemoteTests
 
         // Another device, still signed in with VK, with nothing saved: VK is taken as the network.
         SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
-        RunUntilSynced(() =>
-        {
-            StartTests.StartGame();
-            db.ReinitDB(false);
-        });
+        RunUntilSynced(() => StartTests.StartGame());
         Assert.Equal(money, db.GetMoney());
         Assert.Equal(2, db.CountInInventory(InventoryItems.BearBoosterId));
         Assert.Equal(500, db.GetLevelInfo(1).Score);

@@ -21,7 +21,6 @@ public partial class RemoteTests : IDisposable
         VKSdk.Friends.Clear();
         SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
         StartTests.StartGame();
-        GameDbController.Instance.ReinitDB(false);
         UnityHost.Run(1);
     }
 
