@@ -115,7 +115,10 @@ public static class GameSoundsManager
         }
     }
 
-    private static void Play(string name)
+    /// <summary>
+    /// Plays the sound of that name.
+    /// </summary>
+    public static void Play(string name)
     {
         if (!GameplaySettings.IsSoundOn)
         {
