@@ -16,7 +16,7 @@ public class ProgressTests
     [InlineData(5)]
     [InlineData(6)]
     [InlineData(1001)]
-    public void ShippedLevelLoadsAndFillsTheBoard(int level)
+    public void ShippedLevelLoadsAndPlays(int level)
     {
         GameplaySettings.Level = level;
         AppModel.LevelModel.Metadata = null;
@@ -30,6 +30,26 @@ public class ProgressTests
                 exceptions.Add(condition);
             }
         });
+        var commands = RunFrames();
+        List<KeyValuePair<Index2D, Index2D>> moves = null;
+        EventsBus.Publish(new CheckCombinationsEvent(found => moves = found));
+        var from = moves[0].Key;
+        var to = moves[0].Value;
+        var direction = to.x > from.x ? InputUtils.TouchDirection.Right : to.x < from.x ? InputUtils.TouchDirection.Left
+            : to.y > from.y ? InputUtils.TouchDirection.Bottom : InputUtils.TouchDirection.Top;
+        bool? moved = null;
+        EventsBus.Publish(new MoveActionEvent(from, direction, result => moved = result));
+        commands.AddRange(RunFrames());
+
+        Assert.Empty(exceptions);
+        Assert.Equal(level, GameplaySettings.Level);
+        Assert.Single(commands.OfType<AddCandiesCommand>());
+        Assert.True(moved);
+        Assert.Equal(1, Object.FindObjectOfType<CandyFieldController>().LevelStats.CandyMoves);
+    }
+
+    private static List<ICommand> RunFrames()
+    {
         var commands = new List<ICommand>();
         for (var frame = 0; frame < 100; frame++)
         {
@@ -39,10 +59,7 @@ public class ProgressTests
                 commands.Add(CommandsQueue.Instance.Pop());
             }
         }
-
-        Assert.Empty(exceptions);
-        Assert.Equal(level, GameplaySettings.Level);
-        Assert.Single(commands.OfType<AddCandiesCommand>());
+        return commands;
     }
 
     private static void Finish(int level, int score, int stars)
