@@ -115,9 +115,15 @@ public static class CandyFieldFiller
     public static void FillFieldWithCandies(ICandyField field, ILevelProvider levelProvider)
     {
         Helper helper = null;
+        var stats = levelProvider.LevelStats;
+        var blackberries = stats.SpawnedBlackberryCount;
+        var watermelons = stats.SpawnedWatermelonsCount;
 
         for (var i = 0; i < 100; ++i)
         {
+            // Only the kept attempt's fruits count as spawned.
+            stats.SpawnedBlackberryCount = blackberries;
+            stats.SpawnedWatermelonsCount = watermelons;
             helper = new Helper(field, levelProvider, AppModel.LevelModel.Bonuses);
             if (CandyFieldCombinations.CheckCobinationsExists(field)) break;
         }

@@ -179,7 +179,7 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
         // The bonus-time flag is carried over, so recolouring never adds or removes a bonus.
         var newCandy = new OrdynaryCandy(color, prevCandy.WithBonusTime);
         _field.Candies.SetItem(changedIndex, newCandy);
-        UpdateCellsStateIndex(index.x, index.y);
+        UpdateCellsStateIndex(changedIndex.x, changedIndex.y);
         commands.Add(new ChangeCandyColorCommand(index, changedIndex, newCandy));
         return true;
     }

@@ -255,4 +255,19 @@ public class BoardTests : System.IDisposable
         Assert.Equal(GameState.Loose, field.LevelStats.GameStatus);
         Assert.Empty(Settle().OfType<EndGameCommand>());
     }
+
+    [Fact]
+    public void FillsWithoutAMoveDealTheFruitsOnce()
+    {
+        // The board as dealt holds no move, so every fill attempt fails.
+        var level = Level(GameMode.DropDown);
+        level.BlackberryCount = 1;
+        level.TotalIngredientsCount = 1;
+        level.NumIngredientsOnScreen = 1;
+        level.IngredientSpawnDensity = 1;
+
+        var field = Start(level);
+
+        Assert.Equal(1, field.LevelStats.SpawnedFruitsCount);
+    }
 }
