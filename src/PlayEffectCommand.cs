@@ -1,5 +1,6 @@
 /// <summary>
-/// Shows a special's blast effect at a cell.
+/// Shows a special's blast effect at a cell. The twist's line blows go by two names:
+/// TwistHorisontalBlow and TwistVerticalBlow are HorisontalBlow and VerticalBlow.
 /// </summary>
 public class PlayEffectCommand : ICommand
 {
@@ -11,8 +12,8 @@ public class PlayEffectCommand : ICommand
         DoubleCrossBlow,
         DoubleTwistBlow,
         CrossTwistBlow,
-        TwistHorisontalBlow,
-        TwistVerticalBlow
+        TwistHorisontalBlow = HorisontalBlow,
+        TwistVerticalBlow = VerticalBlow
     }
 
     public PlayEffectCommand(Effects effect, Index2D fieldIndex)

@@ -43,12 +43,10 @@ public class PlayEffectWork : BaseFieldWork
 				EffectsManager.PlayEffect("MegaBearExplosionEffect", position);
 				GameSoundsManager.PlayDoubleCrossBlowEffect();
 				break;
-			case PlayEffectCommand.Effects.HorisontalBlow:
 			case PlayEffectCommand.Effects.TwistHorisontalBlow:
 				EffectsManager.PlayEffect("TwistStrikeHorizontalEffect", position);
 				GameSoundsManager.PlayTwistBlowEffect();
 				break;
-			case PlayEffectCommand.Effects.VerticalBlow:
 			case PlayEffectCommand.Effects.TwistVerticalBlow:
 				EffectsManager.PlayEffect("TwistStrikeVerticalEffect", position);
 				GameSoundsManager.PlayTwistBlowEffect();
