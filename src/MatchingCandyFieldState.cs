@@ -88,7 +88,7 @@ public class MatchingCandyFieldState : BaseCandyFieldState
 				activationCommand.Append(matchIndex);
 				continue;
 			}
-			if (CandyFactory.CreateCandyFromMatch(match) == null)
+			if (match.CombinationType == CandyCombinations.Match3)
 			{
 				// Only simple matches queue a destroy animation; other matches still drop the
 				// candy from the model.
