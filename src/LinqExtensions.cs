@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The few LINQ helpers the scripts call by class name or as extensions where System.Linq is not
-/// imported.
+/// The few LINQ helpers the scripts call by class name.
 /// </summary>
 public static class LinqExtensions
 {
-    public static IEnumerable<TR> Select<TS, TR>(this IEnumerable<TS> source, Func<TS, TR> selector)
+    public static IEnumerable<TR> Select<TS, TR>(IEnumerable<TS> source, Func<TS, TR> selector)
     {
         foreach (var item in source)
         {
@@ -15,7 +14,7 @@ public static class LinqExtensions
         }
     }
 
-    public static List<TS> ToList<TS>(this IEnumerable<TS> source)
+    public static List<TS> ToList<TS>(IEnumerable<TS> source)
     {
         return new List<TS>(source);
     }
