@@ -102,7 +102,7 @@ public class CandyFieldView : MonoBehaviour, ICandyFieldView
 
     private void Update()
     {
-        for (var i = 0; i < MaxWorksPerFrame && (_work != null || CommandsQueue.Instance.Count > 0); i++)
+        for (var i = 0; i < MaxWorksPerFrame && HasActiveWork; i++)
         {
             if (_work == null)
             {
@@ -132,7 +132,7 @@ public class CandyFieldView : MonoBehaviour, ICandyFieldView
             }
             _work = null;
         }
-        if (_work == null && CommandsQueue.Instance.Count == 0)
+        if (!HasActiveWork)
         {
             WaitForHint();
         }
