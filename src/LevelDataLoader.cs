@@ -16,7 +16,6 @@ public static class LevelDataLoader
         var asset = (TextAsset)Resources.Load(path, typeof(TextAsset));
         AppModel.LevelModel.Metadata = (LevelMetadata)Read(JSON.JsonDecode(asset.text), typeof(LevelMetadata));
         AppModel.LevelModel.TimeLeft = AppModel.LevelModel.Metadata.TimeLimit;
-        AppModel.LevelModel.StartLevelTime = Time.time;
         AppModel.LevelModel.GameIsEnding = false;
         AppModel.LevelModel.PopcornsOnFieldCount = 0;
         AppModel.LevelModel.TimeBonusesCountAtScene = 0;
