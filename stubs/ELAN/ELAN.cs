@@ -1,4 +1,4 @@
-// Stand-in for ELAN, the local Android notifications plugin (ELANNotification, ELANManager): records what is scheduled and cancelled.
+// Stand-in for ELAN, the local Android notifications plugin (ELANNotification, ELANManager): records what is scheduled; a cancel takes it off.
 using System.Collections.Generic;
 
 public class ELANNotification
@@ -21,24 +21,14 @@ public class ELANNotification
 public static class ELANManager
 {
     public static readonly List<ELANNotification> Scheduled = new List<ELANNotification>();
-    public static readonly List<ELANNotification> Cancelled = new List<ELANNotification>();
 
     public static void CancelRepeatingNotification()
     {
-        Cancel(Scheduled.FindAll(n => n.repetition > 0));
+        Scheduled.RemoveAll(n => n.repetition > 0);
     }
 
     public static void CancelAllNotifications()
     {
-        Cancel(new List<ELANNotification>(Scheduled));
-    }
-
-    private static void Cancel(List<ELANNotification> notifications)
-    {
-        foreach (var notification in notifications)
-        {
-            Scheduled.Remove(notification);
-            Cancelled.Add(notification);
-        }
+        Scheduled.Clear();
     }
 }
