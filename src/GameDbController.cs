@@ -156,7 +156,7 @@ public class GameDbController
     /// </summary>
     public void UpdateLevelInfo(LevelInfo info, bool synced = true)
     {
-        _db.ExecuteWithValues("INSERT OR IGNORE INTO Levels VALUES (@p0, @p1, 0, 0, 0, 0, @p2)", Values(info.LevelId, info.IsBonus ? 1 : 0, synced ? 1 : 0));
+        _db.ExecuteWithValues("INSERT OR IGNORE INTO Levels VALUES (@p0, 0, 0, 0, 0, 0, 0)", Values(info.LevelId));
         _db.ExecuteWithValues("UPDATE Levels SET Score = MAX(Score, CAST(@p0 AS INTEGER)), StarsCount = MAX(StarsCount, CAST(@p1 AS INTEGER)), IsPassed = MAX(IsPassed, CAST(@p2 AS INTEGER)), " +
             "IsBonus = @p3, IsSynced = @p4 WHERE LevelId = @p5",
             Values(info.Score, info.StarsCount, info.IsPassed ? 1 : 0, info.IsBonus ? 1 : 0, synced ? 1 : 0, info.LevelId));
@@ -237,7 +237,7 @@ public class GameDbController
 
     public SocialUserInfo GetFriendInfo(string id)
     {
-        return Read("SELECT * FROM FriendsInfo WHERE UserId = @p0", ReadFriendInfo, id).FirstOrDefault();
+        return Read("SELECT * FROM FriendsInfo WHERE UserId = @p0", r => ReadFriendInfo(r, 0), id).FirstOrDefault();
     }
 
     public void UpdateFriendLevelInfos(string friendId, List<LevelInfo> infos)
@@ -270,25 +270,16 @@ public class GameDbController
     /// </summary>
     public Dictionary<int, KeyValuePair<LevelInfo, SocialUserInfo>> GetBestFriendsProgress()
     {
-        var best = new Dictionary<int, KeyValuePair<LevelInfo, SocialUserInfo>>();
-        var progress = Read("SELECT p.*, i.* FROM FriendsProgress p JOIN FriendsInfo i ON i.UserId = p.UserId " +
+        return Read("SELECT p.*, i.* FROM FriendsProgress p JOIN FriendsInfo i ON i.UserId = p.UserId " +
             "WHERE p.LevelId = (SELECT MAX(LevelId) FROM FriendsProgress WHERE UserId = p.UserId)",
-            r => new KeyValuePair<LevelInfo, SocialUserInfo>(ReadFriendLevel(r), ReadFriendInfo(r, 4)));
-        foreach (var friend in progress.Where(f => !best.ContainsKey(f.Key.LevelId)))
-        {
-            best[friend.Key.LevelId] = friend;
-        }
-        return best;
+            r => new KeyValuePair<LevelInfo, SocialUserInfo>(ReadFriendLevel(r), ReadFriendInfo(r, 4)))
+            .GroupBy(f => f.Key.LevelId)
+            .ToDictionary(g => g.Key, g => g.First());
     }
 
     private static LevelInfo ReadFriendLevel(SqliteDataReader r)
     {
         return new LevelInfo(Convert.ToInt32(r[1]), Convert.ToInt32(r[2]), Convert.ToInt32(r[3]));
-    }
-
-    private static SocialUserInfo ReadFriendInfo(SqliteDataReader r)
-    {
-        return ReadFriendInfo(r, 0);
     }
 
     private static SocialUserInfo ReadFriendInfo(SqliteDataReader r, int first)
@@ -350,7 +341,7 @@ public class GameDbController
 
     private int ReadInt(string query, params object[] values)
     {
-        return Read(query, r => r.IsDBNull(0) ? 0 : Convert.ToInt32(r[0]), values).FirstOrDefault();
+        return Read(query, r => Convert.ToInt32(r[0]), values).FirstOrDefault();
     }
 
     private List<T> Read<T>(string query, Func<SqliteDataReader, T> read, params object[] values)
