@@ -20,6 +20,7 @@ public class TouchControl : MonoBehaviour
 
     private static TouchControl _instance;
     private bool _isSwipeRead;
+    private CandyFieldView _view;
 
     public StateType State { get; set; }
 
@@ -35,6 +36,12 @@ public class TouchControl : MonoBehaviour
             }
             return _instance;
         }
+    }
+
+    /// <summary>The scene's board view, looked up until it is there rather than every frame.</summary>
+    private CandyFieldView View
+    {
+        get { return _view != null ? _view : (_view = FindObjectOfType<CandyFieldView>()); }
     }
 
     private void Awake()
@@ -71,7 +78,7 @@ public class TouchControl : MonoBehaviour
         {
             _isSwipeRead = false;
         }
-        var view = FindObjectOfType<CandyFieldView>();
+        var view = View;
         var camera = FindObjectOfType<tk2dCamera>();
         if (view == null || camera == null)
         {
@@ -94,13 +101,12 @@ public class TouchControl : MonoBehaviour
     /// <summary>True for a cell of the board.</summary>
     public bool ContainsIndex(Index2D index)
     {
-        var view = FindObjectOfType<CandyFieldView>();
-        return view != null && view.CandyViews.Contains(index);
+        return View != null && View.CandyViews.Contains(index);
     }
 
     /// <summary>True for a cell of the board that holds a candy.</summary>
     public bool ContainsItem(Index2D index)
     {
-        return ContainsIndex(index) && FindObjectOfType<CandyFieldView>().CandyViews.GetItem(index) != null;
+        return ContainsIndex(index) && View.CandyViews.GetItem(index) != null;
     }
 }
