@@ -100,7 +100,7 @@ public static class MoneyService
         if (!Spend(GameMapMetaManager.Instance.GetLockMeta(level).UnlockCost))
             return false;
 
-        GameDbController.Instance.UpdateLevelInfo(isBonus ? new LevelInfo(level, 0, 0, false, true, 0) : new LevelInfo(level + 1, 0, 0, false, false, 0), false);
+        GameDbController.Instance.UpdateLevelInfo(new LevelInfo(isBonus ? level : level + 1, 0, 0, false, isBonus), false);
         return true;
     }
 
