@@ -85,20 +85,14 @@ namespace UnityEngine
             return UnityHost.FindObjects(typeof(T)).Cast<T>().ToArray();
         }
 
-        /// <summary>Copies an object; a game object is copied with its children and components.</summary>
+        /// <summary>Copies a game object with its children and components.</summary>
         public static Object Instantiate(Object original)
         {
             if (IsNull(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            var go = original as GameObject;
-            if (go == null)
-            {
-                var copy = (Object)original.MemberwiseClone();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            var go = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             var clone = go.CloneTree(null, map);
             clone.name = go.name + "(Clone)";
@@ -265,7 +259,6 @@ namespace UnityEngine
         private void AddComponentInternal(Component component)
         {
             component._gameObject = this;
-            component.name = name;
             _components.Add(component);
         }
 
@@ -540,11 +533,6 @@ namespace UnityEngine
             copy._isEnabledNow = false;
             typeof(MonoBehaviour).GetField("_coroutines", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, new List<Coroutine>());
             return copy;
-        }
-
-        internal bool HasMessage(string message)
-        {
-            return Find(GetType(), message) != null;
         }
 
         /// <summary>Calls a message by name, as the engine does; an exception is logged and the frame goes on.</summary>
