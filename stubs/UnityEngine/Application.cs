@@ -301,7 +301,7 @@ namespace UnityEngine
 
         public static AsyncOperation UnloadUnusedAssets()
         {
-            return new AsyncOperation { isDone = true };
+            return new AsyncOperation();
         }
     }
 

@@ -451,14 +451,6 @@ namespace UnityEngine
         internal bool _isEnabledNow;
         internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
 
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            var coroutine = new Coroutine(this, routine, null);
-            _coroutines.Add(coroutine);
-            coroutine.Step();
-            return coroutine;
-        }
-
         public Coroutine StartCoroutine(string methodName)
         {
             var method = Find(GetType(), methodName);
@@ -545,12 +537,7 @@ namespace UnityEngine
             }
             try
             {
-                var result = method.Invoke(this, method.GetParameters().Length == 0 ? null : args);
-                var routine = result as IEnumerator;
-                if (routine != null)
-                {
-                    StartCoroutine(routine);
-                }
+                method.Invoke(this, method.GetParameters().Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {
@@ -598,7 +585,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
     }
 
     /// <summary>A running coroutine: stepped once a frame after Update until its enumerator ends.</summary>
@@ -624,11 +610,7 @@ namespace UnityEngine
                 Finished = true;
                 return;
             }
-            var wait = _routine.Current;
-            if (wait is WaitForSeconds && Time.time < _resumeAt
-                || wait is Coroutine && !((Coroutine)wait).Finished
-                || wait is AsyncOperation && !((AsyncOperation)wait).isDone
-                || wait is WWW && !((WWW)wait).isDone)
+            if (_routine.Current is WaitForSeconds && Time.time < _resumeAt)
             {
                 return;
             }

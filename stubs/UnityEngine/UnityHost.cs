@@ -10,7 +10,6 @@ namespace UnityEngine
         private static readonly List<GameObject> _objects = new List<GameObject>();
         private static readonly List<Object> _toDestroy = new List<Object>();
         private static string _sceneToLoad;
-        private static AsyncOperation _sceneLoading;
 
         /// <summary>Fills a newly loaded scene with its objects; called with the scene's name.</summary>
         public static Action<string> SceneHook;
@@ -166,7 +165,7 @@ namespace UnityEngine
         internal static AsyncOperation RequestScene(string name)
         {
             _sceneToLoad = name;
-            return _sceneLoading = new AsyncOperation();
+            return new AsyncOperation();
         }
 
         private static List<MonoBehaviour> Behaviours()
@@ -206,7 +205,6 @@ namespace UnityEngine
                 return;
             }
             var name = _sceneToLoad;
-            var loading = _sceneLoading;
             _sceneToLoad = null;
             foreach (var gameObject in Objects.Where(o => o.transform.parent == null && !o._keepOnLoad))
             {
@@ -219,7 +217,6 @@ namespace UnityEngine
             {
                 SceneHook(name);
             }
-            loading.isDone = true;
             foreach (var behaviour in Behaviours().Where(b => b.IsRunning))
             {
                 behaviour.Call("OnLevelWasLoaded", 0);
