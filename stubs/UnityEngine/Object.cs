@@ -593,6 +593,7 @@ namespace UnityEngine
         private readonly MonoBehaviour _owner;
         private readonly IEnumerator _routine;
         private float _resumeAt = -1f;
+        private int _steppedFrame = -1;
         internal readonly string MethodName;
         internal bool Finished;
 
@@ -610,10 +611,11 @@ namespace UnityEngine
                 Finished = true;
                 return;
             }
-            if (_routine.Current is WaitForSeconds && Time.time < _resumeAt)
+            if (_steppedFrame == Time.frameCount || _routine.Current is WaitForSeconds && Time.time < _resumeAt)
             {
                 return;
             }
+            _steppedFrame = Time.frameCount;
             bool more;
             try
             {
