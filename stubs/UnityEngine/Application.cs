@@ -255,8 +255,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-
-        public byte[] bytes { get; internal set; }
     }
 
     /// <summary>Loads text assets from the Resources folder beside the binaries; other assets are absent and load as null.</summary>
@@ -290,8 +288,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            var bytes = File.ReadAllBytes(file);
-            return new TextAsset { name = Path.GetFileName(path), bytes = bytes, text = System.Text.Encoding.UTF8.GetString(bytes) };
+            return new TextAsset { name = Path.GetFileName(path), text = System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(file)) };
         }
 
         public static Object[] FindObjectsOfTypeAll(Type type)

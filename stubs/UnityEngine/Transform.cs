@@ -85,11 +85,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform Find(string name)
-        {
-            return FindChild(name);
-        }
-
         public Transform GetChild(int index)
         {
             return _children[index];
