@@ -85,20 +85,14 @@ namespace UnityEngine
             return UnityHost.FindObjects(typeof(T)).Cast<T>().ToArray();
         }
 
-        /// <summary>Copies an object; a game object is copied with its children and components.</summary>
+        /// <summary>Copies a game object with its children and components.</summary>
         public static Object Instantiate(Object original)
         {
             if (IsNull(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            var go = original as GameObject;
-            if (go == null)
-            {
-                var copy = (Object)original.MemberwiseClone();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            var go = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             var clone = go.CloneTree(null, map);
             clone.name = go.name + "(Clone)";
@@ -265,7 +259,6 @@ namespace UnityEngine
         private void AddComponentInternal(Component component)
         {
             component._gameObject = this;
-            component.name = name;
             _components.Add(component);
         }
 
@@ -458,14 +451,6 @@ namespace UnityEngine
         internal bool _isEnabledNow;
         internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
 
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            var coroutine = new Coroutine(this, routine, null);
-            _coroutines.Add(coroutine);
-            coroutine.Step();
-            return coroutine;
-        }
-
         public Coroutine StartCoroutine(string methodName)
         {
             var method = Find(GetType(), methodName);
@@ -542,11 +527,6 @@ namespace UnityEngine
             return copy;
         }
 
-        internal bool HasMessage(string message)
-        {
-            return Find(GetType(), message) != null;
-        }
-
         /// <summary>Calls a message by name, as the engine does; an exception is logged and the frame goes on.</summary>
         internal void Call(string message, params object[] args)
         {
@@ -557,12 +537,7 @@ namespace UnityEngine
             }
             try
             {
-                var result = method.Invoke(this, method.GetParameters().Length == 0 ? null : args);
-                var routine = result as IEnumerator;
-                if (routine != null)
-                {
-                    StartCoroutine(routine);
-                }
+                method.Invoke(this, method.GetParameters().Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {
@@ -610,7 +585,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
     }
 
     /// <summary>A running coroutine: stepped once a frame after Update until its enumerator ends.</summary>
@@ -619,6 +593,7 @@ namespace UnityEngine
         private readonly MonoBehaviour _owner;
         private readonly IEnumerator _routine;
         private float _resumeAt = -1f;
+        private int _steppedFrame = -1;
         internal readonly string MethodName;
         internal bool Finished;
 
@@ -636,14 +611,11 @@ namespace UnityEngine
                 Finished = true;
                 return;
             }
-            var wait = _routine.Current;
-            if (wait is WaitForSeconds && Time.time < _resumeAt
-                || wait is Coroutine && !((Coroutine)wait).Finished
-                || wait is AsyncOperation && !((AsyncOperation)wait).isDone
-                || wait is WWW && !((WWW)wait).isDone)
+            if (_steppedFrame == Time.frameCount || _routine.Current is WaitForSeconds && Time.time < _resumeAt)
             {
                 return;
             }
+            _steppedFrame = Time.frameCount;
             bool more;
             try
             {
