@@ -3,8 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The widget framework through a real popup, PopupExit, whose body the test builds as its prefab
-/// would: a label and a button per name the code looks up.
+/// The widget framework through a real popup, PopupExit, built from its shipped prefab.
 /// </summary>
 public class WidgetTests
 {
@@ -13,15 +12,6 @@ public class WidgetTests
     private static void ShowExitPopup()
     {
         StartTests.StartGame();
-        var body = new GameObject("PopupExit");
-        foreach (var name in new[] { "Message", "Yes", "No" })
-        {
-            var child = new GameObject(name);
-            child.transform.parent = body.transform;
-            child.AddComponent<UILabel>();
-            child.AddComponent<UIButton>();
-        }
-        UnityHost.AddPrefab("Prefabs/GUI/PopupExit", body);
         _confirmed = false;
         PopupExit.Show(ConfirmType.Replay, () => _confirmed = true);
     }

@@ -1,13 +1,32 @@
-// Stand-in for the Unity engine's legacy animation (Animation, AnimationClip, AnimationState): clips play over frames for their length.
+// Stand-in for the Unity engine's legacy animation (Animation, AnimationClip, AnimationState, AnimationEvent, WrapMode): clips play over frames for their length.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>A clip. Its curves are not written here; it has a name and a length in seconds.</summary>
+    public enum WrapMode
+    {
+        Default,
+        Once,
+        Loop
+    }
+
+    /// <summary>Calls the method of that name on the animated object's behaviours when the clip passes its time.</summary>
+    public class AnimationEvent
+    {
+        public float time { get; set; }
+
+        public string functionName { get; set; }
+    }
+
+    /// <summary>A clip. Its curves are not written here; it has a name, a length in seconds, a wrap mode (Loop starts it over at its end) and events.</summary>
     public class AnimationClip : Object
     {
         public float length { get; set; }
+
+        public WrapMode wrapMode { get; set; }
+
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
     }
 
     public class AnimationState
@@ -27,7 +46,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Plays clips by name: a state's time runs by Time.deltaTime each frame while the component is enabled, and the state stops at its end.</summary>
+    /// <summary>
+    /// Plays clips by name: a state's time runs by Time.deltaTime each frame while the component is enabled,
+    /// sends the clip's events it passes, and stops at its end unless its clip loops. With playAutomatically
+    /// the default clip plays when the object is enabled.
+    /// </summary>
     public class Animation : Behaviour
     {
         private List<AnimationState> _states = new List<AnimationState>();
@@ -44,6 +67,20 @@ namespace UnityEngine
                 if (value != null && this[value.name] == null)
                 {
                     AddClip(value, value.name);
+                }
+            }
+        }
+
+        public bool playAutomatically { get; set; }
+
+        /// <summary>The clips the component holds, each a state under its own name.</summary>
+        internal AnimationClip[] clips
+        {
+            set
+            {
+                foreach (var added in value)
+                {
+                    AddClip(added, added.name);
                 }
             }
         }
@@ -155,10 +192,17 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (var state in _states.Where(s => s._playing))
+            foreach (var state in _states.Where(s => s._playing).ToList())
             {
+                var from = state.time;
                 state.time += deltaTime * state.speed;
-                if (state.speed >= 0f ? state.time >= state.length : state.time <= 0f)
+                SendEvents(state, from);
+                if (state.speed > 0f && state.time >= state.length && state.length > 0f && state._clip.wrapMode == WrapMode.Loop)
+                {
+                    state.time -= state.length;
+                    SendEvents(state, 0f);
+                }
+                else if (state.speed >= 0f ? state.time >= state.length : state.time <= 0f)
                 {
                     Stop(state);
                 }
@@ -168,6 +212,23 @@ namespace UnityEngine
                 var next = _queued[0];
                 _queued.RemoveAt(0);
                 Play(next);
+            }
+        }
+
+        internal override void Wake()
+        {
+            if (playAutomatically && enabled)
+            {
+                Play();
+            }
+        }
+
+        /// <summary>Sends the events from the time the state had (including 0 at the start) up to its time now.</summary>
+        private void SendEvents(AnimationState state, float from)
+        {
+            foreach (var e in state._clip.events.Where(e => state.speed > 0f && (e.time > from || from == 0f && e.time == 0f) && e.time <= state.time))
+            {
+                gameObject.SendMessage(e.functionName);
             }
         }
 

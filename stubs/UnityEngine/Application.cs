@@ -257,7 +257,7 @@ namespace UnityEngine
         public string text { get; internal set; }
     }
 
-    /// <summary>Loads text assets from the Resources folder beside the binaries; other assets are absent and load as null.</summary>
+    /// <summary>Loads prefabs and text assets from the Resources folder beside the binaries; other assets are absent and load as null.</summary>
     public static class Resources
     {
         private static readonly string[] _textExtensions = { ".txt", ".json", ".xml", ".bytes" };
@@ -275,7 +275,7 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             GameObject prefab;
-            if (UnityHost.Prefabs.TryGetValue(path, out prefab) && systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+            if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) && (UnityHost.Prefabs.TryGetValue(path, out prefab) || (prefab = PrefabLoader.Load(path)) != null))
             {
                 return prefab;
             }

@@ -85,7 +85,11 @@ namespace UnityEngine
             return UnityHost.FindObjects(typeof(T)).Cast<T>().ToArray();
         }
 
-        /// <summary>Copies a game object with its children and components.</summary>
+        /// <summary>
+        /// Copies a game object with its children and components, as the engine does: the engine's own
+        /// components whole, the game's as new components with their serialized fields (public or
+        /// [SerializeField]) copied; references inside the copied tree point at the copy.
+        /// </summary>
         public static Object Instantiate(Object original)
         {
             if (IsNull(original))
@@ -107,6 +111,14 @@ namespace UnityEngine
                 {
                     foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
+                        if (!IsEngineType(type))
+                        {
+                            if (IsSerialized(field))
+                            {
+                                field.SetValue(component, CopyValue(field.GetValue(pair.Key), map));
+                            }
+                            continue;
+                        }
                         var value = field.GetValue(component) as Object;
                         Object mapped;
                         if (value != null && map.TryGetValue(value, out mapped))
@@ -119,13 +131,77 @@ namespace UnityEngine
             clone.Activate();
             return clone;
         }
+
+        internal static bool IsEngineType(Type type)
+        {
+            return type.Assembly == typeof(Object).Assembly;
+        }
+
+        private static bool IsSerialized(FieldInfo field)
+        {
+            return !field.IsInitOnly && !field.IsNotSerialized && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && IsSerializable(field.FieldType);
+        }
+
+        private static bool IsSerializable(Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsSerializable(type.GetElementType());
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return IsSerializable(type.GetGenericArguments()[0]);
+            }
+            return type.IsValueType || type == typeof(string) || IsEngineType(type)
+                || type.IsSerializable && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type);
+        }
+
+        private static object CopyValue(object value, Dictionary<Object, Object> map)
+        {
+            var obj = value as Object;
+            Object mapped;
+            if (obj != null)
+            {
+                return map.TryGetValue(obj, out mapped) ? mapped : obj;
+            }
+            var array = value as Array;
+            if (array != null)
+            {
+                var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+                for (var i = 0; i < array.Length; i++)
+                {
+                    copy.SetValue(CopyValue(array.GetValue(i), map), i);
+                }
+                return copy;
+            }
+            var list = value as IList;
+            if (list != null)
+            {
+                var copy = (IList)Activator.CreateInstance(list.GetType());
+                foreach (var item in list)
+                {
+                    copy.Add(CopyValue(item, map));
+                }
+                return copy;
+            }
+            if (value == null || value.GetType().IsValueType || value is string || IsEngineType(value.GetType()))
+            {
+                return value;
+            }
+            var instance = Activator.CreateInstance(value.GetType(), true);
+            foreach (var field in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(IsSerialized))
+            {
+                field.SetValue(instance, CopyValue(field.GetValue(value), map));
+            }
+            return instance;
+        }
     }
 
     public class GameObject : Object
     {
         internal readonly List<Component> _components = new List<Component>();
         internal bool _keepOnLoad;
-        private bool _activeSelf = true;
+        internal bool _activeSelf = true;
 
         public GameObject() : this("New Game Object")
         {
@@ -256,7 +332,7 @@ namespace UnityEngine
             }
         }
 
-        private void AddComponentInternal(Component component)
+        internal void AddComponentInternal(Component component)
         {
             component._gameObject = this;
             _components.Add(component);
@@ -399,9 +475,10 @@ namespace UnityEngine
             _gameObject.SendMessage(methodName);
         }
 
+        /// <summary>A copy for the engine's own components; a new component for the game's, whose fields Instantiate copies.</summary>
         internal virtual Component CloneFor(GameObject owner)
         {
-            var copy = (Component)MemberwiseClone();
+            var copy = IsEngineType(GetType()) ? (Component)MemberwiseClone() : (Component)Activator.CreateInstance(GetType());
             copy._gameObject = owner;
             owner._components.Add(copy);
             return copy;
@@ -439,6 +516,13 @@ namespace UnityEngine
 
         internal virtual void OnEnabledChanged(bool value)
         {
+        }
+
+        internal override Component CloneFor(GameObject owner)
+        {
+            var copy = (Behaviour)base.CloneFor(owner);
+            copy._enabled = _enabled;
+            return copy;
         }
     }
 

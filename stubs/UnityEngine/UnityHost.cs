@@ -86,16 +86,6 @@ namespace UnityEngine
             Touches = touches;
         }
 
-        /// <summary>Makes a built object the prefab that Resources.Load gives at this path; it leaves the scene, as an asset.</summary>
-        public static void AddPrefab(string path, GameObject prefab)
-        {
-            foreach (var transform in prefab.GetComponentsInChildren<Transform>(true))
-            {
-                _objects.Remove(transform.gameObject);
-            }
-            Prefabs[path] = prefab;
-        }
-
         /// <summary>Presses a key (the device's back key is Escape) for the next frame.</summary>
         public static void PressKey(KeyCode key)
         {
@@ -148,6 +138,12 @@ namespace UnityEngine
         internal static void Register(GameObject gameObject)
         {
             _objects.Add(gameObject);
+        }
+
+        /// <summary>Takes an object out of the scene, as an asset.</summary>
+        internal static void Forget(GameObject gameObject)
+        {
+            _objects.Remove(gameObject);
         }
 
         internal static void DestroyAtEndOfFrame(Object obj)
