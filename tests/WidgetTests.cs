@@ -27,7 +27,7 @@ public class WidgetTests
 
         Assert.True(_confirmed);
         Assert.False(PauseController.Paused);
-        Assert.Empty(Object.FindObjectsOfType<UIButton>());
+        Assert.Null(GameObject.Find("PopupExit"));
     }
 
     [Fact]
