@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,7 @@ using UnityEngine;
 public class ActionQueue : MonoBehaviour
 {
     private static ActionQueue _instance;
+    private static Thread _mainThread;
     private readonly Queue<Action> _actions = new Queue<Action>();
 
     public static ActionQueue Instance
@@ -20,10 +22,19 @@ public class ActionQueue : MonoBehaviour
                 var go = new GameObject("ActionQueue");
                 DontDestroyOnLoad(go);
                 _instance = go.AddComponent<ActionQueue>();
+                _mainThread = Thread.CurrentThread;
             }
 
             return _instance;
         }
+    }
+
+    /// <summary>
+    /// True on the main thread, the one that made the queue.
+    /// </summary>
+    public static bool IsMainThread
+    {
+        get { return Thread.CurrentThread == _mainThread; }
     }
 
     /// <summary>

@@ -129,13 +129,17 @@ public class GameDbController
     }
 
     /// <summary>
-    /// The listeners are views, told on the main thread, since the sync changes the inventory on a
-    /// worker thread.
+    /// The listeners are views, told at once on the main thread; the sync changes the inventory on a
+    /// worker thread, which hands the call on to the main thread.
     /// </summary>
     private void OnInventoryUpdated(string itemId)
     {
         var handler = UpdateInventoryAction;
-        if (handler != null)
+        if (handler != null && ActionQueue.IsMainThread)
+        {
+            handler(itemId);
+        }
+        else if (handler != null)
         {
             ActionQueue.Instance.AddAction(() => handler(itemId));
         }
