@@ -94,14 +94,14 @@ public class GameMapMetaManager
     }
 
     /// <summary>
-    /// The chapter, from 0 (the tutorial), that holds the level; a bonus level belongs to the
-    /// chapter of the level it follows.
+    /// The chapter that holds the level, from 1: chapter 0, the tutorial, has no island and no levels
+    /// on the map. A bonus level belongs to the chapter of the level it follows.
     /// </summary>
     public int GetChapterForLevel(int level)
     {
         var bonus = _meta.BonusLevels.FirstOrDefault(b => b.LevelId == level);
         var pathLevel = bonus != null ? bonus.AfterLevelId : level;
-        var chapter = _meta.Chapters.FindIndex(c => c.Last().LastLevelIndex >= pathLevel);
+        var chapter = _meta.Chapters.FindIndex(c => c.Any(s => s.LastLevelIndex >= pathLevel));
         return chapter < 0 ? _meta.Chapters.Count - 1 : chapter;
     }
 
