@@ -86,4 +86,26 @@ public partial class RemoteTests
         UnityHost.Run(5);
         Assert.Equal(bonus.Value, GameDbController.Instance.GetMoney());
     }
+
+    [Fact]
+    public void ASyncFromAClientBelowTheServersMinimumVersionShowsTheRequiredUpdate()
+    {
+        var body = new GameObject("PopupCheckVersion");
+        foreach (var name in new[] { "Message", "Yes", "No" })
+        {
+            var child = new GameObject(name);
+            child.transform.parent = body.transform;
+            child.AddComponent<UILabel>();
+            child.AddComponent<UIButton>();
+        }
+        UnityHost.AddPrefab("Prefabs/GUI/PopupCheckVersion", body);
+        _server.MinClientVersion = new Version(TrackedBundleVersion.current.version + ".1");
+
+        SignInAndSync();
+        RunUntil(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.name == "Message"));
+
+        Assert.Equal(Translator.Translate("checkMessageCritical"), UnityEngine.Object.FindObjectsOfType<UILabel>().Single(l => l.name == "Message").text);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UIButton>(), b => b.name == "No");
+        Assert.True(PauseController.Paused);
+    }
 }

@@ -48,6 +48,12 @@ namespace Server
         /// <summary>The server's clock (UTC); a test may replace it to pass days.</summary>
         public Func<DateTime> Clock = () => DateTime.UtcNow;
 
+        /// <summary>A sync from a client_version lower than this is answered update_required; null: none is.</summary>
+        public Version MinClientVersion;
+
+        /// <summary>The update_required answered then: 2 requires the update, 1 offers it.</summary>
+        public int UpdateRequired = 2;
+
         public int Port { get; private set; }
 
         public string Url
@@ -55,9 +61,12 @@ namespace Server
             get { return "http://127.0.0.1:" + Port + "/"; }
         }
 
+        /// <summary>Arguments: the port (8080), the minimum client version (none), the update_required below it (2).</summary>
         public static void Main(string[] args)
         {
             var server = Start(args.Length > 0 ? int.Parse(args[0]) : 8080);
+            server.MinClientVersion = args.Length > 1 ? new Version(args[1]) : null;
+            server.UpdateRequired = args.Length > 2 ? int.Parse(args[2]) : 2;
             Console.WriteLine("Game server stand-in on " + server.Url);
             Thread.Sleep(Timeout.Infinite);
         }
@@ -326,7 +335,7 @@ namespace Server
                 levels[friendId] = _users[friendId].Levels;
             }
             user.Version++;
-            return new Dictionary<string, object>
+            var reply = new Dictionary<string, object>
             {
                 { "version", user.Version },
                 { "server", new Dictionary<string, object> { { "time", Now } } },
@@ -335,6 +344,11 @@ namespace Server
                 { "levels", levels },
                 { "post", user.Post() }
             };
+            if (MinClientVersion != null && new Version(Field(form, "client_version")) < MinClientVersion)
+            {
+                reply["update_required"] = UpdateRequired;
+            }
+            return reply;
         }
 
         /// <summary>Gives today's bonus once, when the day asked for is the one due.</summary>
