@@ -28,6 +28,7 @@ public class StartTests
         Assert.Equal(GUIStarter.StartSceneName, Application.loadedLevelName);
         Assert.Equal(1, GUIResolution.ResolutionIndex);
         Assert.NotNull(WindowManager.Instance);
+        Assert.NotNull(GameObject.Find("WindowMain"));
         Assert.NotNull(Object.FindObjectOfType<ShowConsoleButton>());
         Assert.NotNull(Object.FindObjectOfType<GameNotificationsManager>());
         Assert.Equal(1, GameDbController.Instance.GetLastUnlockedLevelIndex());

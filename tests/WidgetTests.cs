@@ -40,4 +40,21 @@ public class WidgetTests
         Assert.False(_confirmed);
         Assert.False(PauseController.Paused);
     }
+
+    [Fact]
+    public void MainWindowMapTargetsAndPlayLoadTheLevel()
+    {
+        StartTests.StartGame();
+        // Level 2 is open, so the first Play goes to the map and not straight into level 1.
+        GameDbController.Instance.UpdateLevelInfo(new LevelInfo(2, 0, 0, true, false, 0), false);
+        UnityHost.Run(1);
+        foreach (var name in new[] { "Play", "Level_1", "Play" })
+        {
+            GameObject.Find(name).SendMessage("OnClick");
+            UnityHost.Run(1);
+        }
+
+        Assert.Equal(GUIStarter.GameSceneName, Application.loadedLevelName);
+        Assert.Equal(1, GameplaySettings.LastPlayedLevel);
+    }
 }
