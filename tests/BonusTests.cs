@@ -6,8 +6,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// A pre-level bonus bought in the targets popup, through PopupTargets and PopupBooster built from
-/// prefabs the test makes: the objects, components and serialized fields their code reads.
+/// A pre-level bonus bought in the targets popup, through the shipped PopupTargets and a PopupBooster
+/// built from a prefab the test makes: the objects, components and serialized fields its code reads.
 /// </summary>
 public class BonusTests
 {
@@ -52,35 +52,6 @@ public class BonusTests
         UnityHost.AddPrefab("Prefabs/GUI/" + name, body);
     }
 
-    private static void AddPopupTargets(GameObject body)
-    {
-        var panel = Child(body, "Panel", typeof(TweenPosition));
-        Child(panel, "Placeholder");
-        var row = Child(Child(Child(panel, "Boxes", typeof(UIGrid)), "Box", typeof(ScrollItemBox), typeof(UIGrid)), "Row", typeof(PartRecord));
-        foreach (var field in new[] { "_place", "_name", "_score" })
-        {
-            Set(row, typeof(PartRecord), field, Child(row, field, typeof(UILabel)));
-        }
-        Set(row, typeof(PartRecord), "_sendHeartsIcon", Child(row, "Hearts"));
-        Child(Child(body, "Body"), "Background");
-        var targets = Child(body, "Targets", typeof(UIGrid));
-        var target = Child(targets, "Target", typeof(PartTargetShow));
-        Set(target, typeof(PartTargetShow), "_icon", Child(target, "Icon", typeof(UISprite)));
-        Set(target, typeof(PartTargetShow), "_grid", targets);
-        Set(target, typeof(PartTargetShow), "_stars", Child(target, "Stars"));
-        var bonus = Child(Child(body, "Bonuses", typeof(UIGrid)), "Bonus", typeof(PartBonus), typeof(UIToggle), typeof(UIButton));
-        Set(bonus, typeof(PartBonus), "_labelCount", Child(bonus, "Count", typeof(UILabel)));
-        Set(bonus, typeof(PartBonus), "_ico", Child(bonus, "Icon", typeof(UISprite)));
-        foreach (var field in new[] { "_spriteCount", "_button", "_icoButton" })
-        {
-            Set(bonus, typeof(PartBonus), field, Child(bonus, field));
-        }
-        foreach (var name in new[] { "LevelName", "Play", "TaskLabel", "BoosterLabel", "FBLabel" })
-        {
-            Child(body, name, typeof(UILabel), typeof(UIButton));
-        }
-    }
-
     private static void AddPopupBooster(GameObject body)
     {
         Child(body, "Panel", typeof(TweenPosition));
@@ -96,10 +67,10 @@ public class BonusTests
     {
         StartTests.StartGame();
         UnityHost.Run(1);
-        AddPrefab("PopupTargets", AddPopupTargets);
         AddPrefab("PopupBooster", AddPopupBooster);
         var db = GameDbController.Instance;
         db.UpdateMoney(MoneyService.GetPrice("booster7", 1), -1);
+        db.UpdateLevelInfo(new LevelInfo(2, 0, 0, true, false, 0), false);
         GameplaySettings.Level = 2;
         WindowManager.Instance.ShowWidget<PopupTargets>();
         var twist = Object.FindObjectsOfType<PartBonus>().Single(b => b.Id == "booster7");
@@ -110,7 +81,7 @@ public class BonusTests
 
         Assert.True(twist.IsActive);
         Assert.Equal(1, db.CountInInventory("booster7"));
-        Object.FindObjectsOfType<UIButton>().Single(b => b.name == "Play").SendMessage("OnClick");
+        GameObject.Find("PopupTargets").transform.FindChild("Body/Play").SendMessage("OnClick");
         Assert.True(AppModel.LevelModel.Bonuses.Twist);
         Assert.Equal(0, db.CountInInventory("booster7"));
     }

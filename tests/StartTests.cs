@@ -13,6 +13,8 @@ public class StartTests
         Directory.CreateDirectory(dataPath);
         UnityHost.Reset(dataPath);
         GameDbController.Instance.ReinitDB(false);
+        // A new process has no scene behind it: back from a level, the start scene would open the map.
+        typeof(GUIStarter).GetField("_lastScene", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         UnityHost.SceneHook = name => new GameObject("GUIStarter").AddComponent<GUIStarter>();
         UnityHost.LoadScene(scene);
     }

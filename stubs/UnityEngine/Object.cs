@@ -132,6 +132,13 @@ namespace UnityEngine
             return clone;
         }
 
+        /// <summary>A new object of the type, made by its parameterless constructor where it has one, as the engine's serializer makes it.</summary>
+        internal static object NewInstance(Type type)
+        {
+            return type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
+        }
+
         internal static bool IsEngineType(Type type)
         {
             return type.Assembly == typeof(Object).Assembly;
@@ -188,7 +195,7 @@ namespace UnityEngine
             {
                 return value;
             }
-            var instance = Activator.CreateInstance(value.GetType(), true);
+            var instance = NewInstance(value.GetType());
             foreach (var field in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(IsSerialized))
             {
                 field.SetValue(instance, CopyValue(field.GetValue(value), map));

@@ -146,7 +146,7 @@ namespace UnityEngine
             var members = token as JObject;
             if (members != null)
             {
-                var instance = Activator.CreateInstance(type, true);
+                var instance = Object.NewInstance(type);
                 foreach (var member in members.Properties())
                 {
                     SetMember(instance, member.Name, member.Value, root);
