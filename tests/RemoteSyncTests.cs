@@ -39,9 +39,15 @@ public partial class RemoteTests
         RunUntil(() => db.GetMoney() > 300);
         var money = db.GetMoney();
 
-        // Another device, still signed in with VK, with nothing saved: VK is taken as the network.
+        // The next start: the VK session lasts, so VK is taken as the network and the start syncs.
         SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
-        RunUntilSynced(() => StartTests.StartGame());
+        RunUntilSynced(() => StartTests.StartGame(again: true));
+        Assert.Equal("vk", SocialNetwork.CurrentNetworkId);
+
+        // Another device, with nothing saved: signing in with VK there brings the progress back.
+        SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
+        StartTests.StartGame();
+        SignInAndSync();
         Assert.Equal(money, db.GetMoney());
         Assert.Equal(2, db.CountInInventory(InventoryItems.BearBoosterId));
         Assert.Equal(500, db.GetLevelInfo(1).Score);

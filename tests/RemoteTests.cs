@@ -17,7 +17,6 @@ public partial class RemoteTests : IDisposable
     {
         _setting = File.ReadAllText(_settingFile);
         File.WriteAllText(_settingFile, _server.Url);
-        VKSdk.Logout();
         VKSdk.Friends.Clear();
         SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
         StartTests.StartGame();

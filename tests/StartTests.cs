@@ -6,13 +6,16 @@ using Xunit;
 
 public class StartTests
 {
-    /// <summary>Starts the program as the example does: a fresh data path (and database), the scene hook, the first scene.</summary>
-    internal static void StartGame(string scene = GUIStarter.StartSceneName)
+    /// <summary>Starts the program as the example does: a fresh data path (and database), or the last start's as it was left, the scene hook, the first scene.</summary>
+    internal static void StartGame(string scene = GUIStarter.StartSceneName, bool again = false)
     {
-        var dataPath = Path.Combine(Path.GetTempPath(), "match3-tests", Path.GetRandomFileName());
+        var dataPath = again ? Application.persistentDataPath : Path.Combine(Path.GetTempPath(), "match3-tests", Path.GetRandomFileName());
         Directory.CreateDirectory(dataPath);
         UnityHost.Reset(dataPath);
-        GameDbController.Instance.ReinitDB(false);
+        if (!again)
+        {
+            GameDbController.Instance.ReinitDB(false);
+        }
         UnityHost.SceneHook = name => new GameObject("GUIStarter").AddComponent<GUIStarter>();
         UnityHost.LoadScene(scene);
     }

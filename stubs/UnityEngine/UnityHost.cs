@@ -145,6 +145,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Runs a plugin's answer on a later frame, through an object of its own, as a plugin that shows its own screen (a sign-in) answers.</summary>
+        internal static void AnswerLater(string plugin, Action answer)
+        {
+            var gameObject = new GameObject(plugin);
+            Object.DontDestroyOnLoad(gameObject);
+            gameObject.AddComponent<PluginAnswer>().Answer = answer;
+        }
+
         internal static void Register(GameObject gameObject)
         {
             _objects.Add(gameObject);
@@ -267,6 +275,18 @@ namespace UnityEngine
                 behaviour.Call("OnDestroy");
             }
             component._destroyed = true;
+        }
+    }
+
+    /// <summary>A plugin's object that runs its answer in its first Update, then goes.</summary>
+    internal class PluginAnswer : MonoBehaviour
+    {
+        internal Action Answer;
+
+        private void Update()
+        {
+            Destroy(gameObject);
+            Answer();
         }
     }
 }

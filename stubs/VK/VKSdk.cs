@@ -1,7 +1,9 @@
-// Stand-in for the VK sign-in SDK (login, friends, app friends, user profiles): a login signs in one local test user, whose friends the host or a test registers.
+// Stand-in for the VK sign-in SDK (login, friends, app friends, user profiles): a login signs in one local test user on a later frame and keeps the session in a file under the data path; the user's friends are the ones the host or a test registers.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 
 /// <summary>A VK user's profile, as the SDK answers it.</summary>
 public class VKUser
@@ -24,29 +26,42 @@ public static class VKSdk
     /// <summary>The test user's friends: the host or a test adds them.</summary>
     public static readonly List<VKUser> Friends = new List<VKUser>();
 
+    /// <summary>The session, as the SDK keeps it across starts: the user's id and the access token, a line each.</summary>
+    private static string SessionFile
+    {
+        get { return Path.Combine(Application.persistentDataPath ?? ".", "VKSession.txt"); }
+    }
+
     /// <summary>The signed-in user's id, or null.</summary>
-    public static string UserId { get; private set; }
+    public static string UserId
+    {
+        get { return IsLoggedIn ? File.ReadAllLines(SessionFile)[0] : null; }
+    }
 
     /// <summary>The access token of this login, or null.</summary>
-    public static string AccessToken { get; private set; }
+    public static string AccessToken
+    {
+        get { return IsLoggedIn ? File.ReadAllLines(SessionFile)[1] : null; }
+    }
 
     public static bool IsLoggedIn
     {
-        get { return AccessToken != null; }
+        get { return File.Exists(SessionFile); }
     }
 
-    /// <summary>Signs in the test user with a new token and calls back.</summary>
+    /// <summary>Signs in the test user with a new token and calls back on a later frame, after the SDK's own login screen.</summary>
     public static void Login(Action onLoggedIn)
     {
-        UserId = TestUser.Id;
-        AccessToken = Guid.NewGuid().ToString("N");
-        onLoggedIn();
+        UnityHost.AnswerLater("VKSdk", () =>
+        {
+            File.WriteAllLines(SessionFile, new[] { TestUser.Id, Guid.NewGuid().ToString("N") });
+            onLoggedIn();
+        });
     }
 
     public static void Logout()
     {
-        UserId = null;
-        AccessToken = null;
+        File.Delete(SessionFile);
     }
 
     /// <summary>Up to count friends (all when count is negative); none when logged out.</summary>
