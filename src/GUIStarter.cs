@@ -79,7 +79,8 @@ public class GUIStarter : MonoBehaviour
 
     /// <summary>
     /// The services that live across scenes, started once: texts, achievements and the rewards
-    /// service, ads, notifications, the social and error-log services.
+    /// service, ads, notifications, the Facebook bridge with the permissions the game asks for, the
+    /// social and error-log services.
     /// </summary>
     private static void StartServices()
     {
@@ -93,6 +94,7 @@ public class GUIStarter : MonoBehaviour
         services.AddComponent<GameNotificationsManager>();
         // Made here, on the main thread, before the sync's worker thread hands work to it.
         var actionQueue = ActionQueue.Instance;
+        new GameObject("FBBridge").AddComponent<FBBridge>().Requirements = new[] { "public_profile", "user_friends" };
         new GameObject("RemoteService").AddComponent<RemoteService>();
         new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
         new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();

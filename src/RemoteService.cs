@@ -62,6 +62,10 @@ public class RemoteService : SingletonGameObject
         {
             SocialNetwork.SetDefaultSocialNetwork("vk");
         }
+        else if (SocialNetwork.Get.Platform == string.Empty && FBSocialNetwork.Instance.IsLoggedIn)
+        {
+            SocialNetwork.SetDefaultSocialNetwork("fb");
+        }
 
         SyncGameService.Instance.OnGetAppFriends += OnOnGetAppFriends;
         SyncGameService.Instance.OnSycnhronized += OnGameStateSycnhronized;

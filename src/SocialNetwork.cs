@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// The registry of social networks: the current one (none until a network signs in or is made the
@@ -7,7 +8,7 @@ using System;
 public static class SocialNetwork
 {
     private static ISocialNetwork _current = new EmptySocialNetwork();
-    private static VKSocialNetwork _vk;
+    private static readonly Dictionary<string, ISocialNetwork> _networks = new Dictionary<string, ISocialNetwork>();
 
     public static event Action<string, string> OnUserAuthorized;
     public static event Action<string> OnUserAuthorizationFailed;
@@ -25,41 +26,43 @@ public static class SocialNetwork
     }
 
     /// <summary>
-    /// "vk" is the only network here; any other id gives the empty network.
+    /// "vk" and "fb" are the networks here; any other id gives the empty network.
     /// </summary>
     public static ISocialNetwork GetNetwork(string id)
     {
-        if (id != "vk")
+        if (id != "vk" && id != "fb")
         {
             return new EmptySocialNetwork();
         }
-        if (_vk == null)
+        ISocialNetwork network;
+        if (!_networks.TryGetValue(id, out network))
         {
-            _vk = VKSocialNetwork.Instance;
-            _vk.OnUserAuthorized += userId =>
+            network = id == "vk" ? (ISocialNetwork)VKSocialNetwork.Instance : FBSocialNetwork.Instance;
+            _networks[id] = network;
+            network.OnUserAuthorized += userId =>
             {
                 // The network that signs in becomes the current one before anyone hears of it.
-                _current = _vk;
+                _current = network;
                 if (OnUserAuthorized != null)
                     OnUserAuthorized(id, userId);
             };
-            _vk.OnUserAuthorizationFailed += () =>
+            network.OnUserAuthorizationFailed += () =>
             {
                 if (OnUserAuthorizationFailed != null)
                     OnUserAuthorizationFailed(id);
             };
-            _vk.SocialNetworkReady += () =>
+            network.SocialNetworkReady += () =>
             {
                 if (OnSocialNetworkReady != null)
                     OnSocialNetworkReady(id);
             };
-            _vk.AccessTokenExpired += () =>
+            network.AccessTokenExpired += () =>
             {
                 if (OnAccessTokenExpired != null)
                     OnAccessTokenExpired(id);
             };
         }
-        return _vk;
+        return network;
     }
 
     public static void SetDefaultSocialNetwork(string id)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -53,6 +54,28 @@ public partial class RemoteTests
         Assert.Equal(500, db.GetLevelInfo(1).Score);
         Assert.Equal(3, db.GetLevelInfo(1).StarsCount);
         Assert.Equal(2, db.GetLastUnlockedLevelIndex());
+    }
+
+    [Fact]
+    public void TheFacebookButtonSignsInGetsTheKeyAndSyncsAndTheSignInLasts()
+    {
+        FB.Friends.Add(new FBUser { Id = "2000", FirstName = "Bob", Picture = string.Empty, Installed = true });
+        var button = new GameObject("FB").AddComponent<UIButton>();
+        EventDelegate.Add(button.onClick, SocialButtons.OnClick);
+        SocialButtons.Start(new Dictionary<string, UIButton> { { "FB", button } });
+        RunUntilSynced(() => button.SendMessage("OnClick"));
+        SocialButtons.Stop();
+
+        Assert.Equal("fb", SocialNetwork.CurrentNetworkId);
+        Assert.False(string.IsNullOrEmpty(RemoteService.ServerAuthTocken));
+        Assert.Equal("Bob", GameDbController.Instance.GetFriendInfo("2000").FirstName);
+        // Signed in, the connect button hides, enabled again for the next time it shows.
+        Assert.False(button.gameObject.activeSelf);
+        Assert.True(button.isEnabled);
+
+        SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
+        RunUntilSynced(() => StartTests.StartGame(again: true));
+        Assert.Equal("fb", SocialNetwork.CurrentNetworkId);
     }
 
     [Fact]

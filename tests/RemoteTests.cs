@@ -18,6 +18,7 @@ public partial class RemoteTests : IDisposable
         _setting = File.ReadAllText(_settingFile);
         File.WriteAllText(_settingFile, _server.Url);
         VKSdk.Friends.Clear();
+        FB.Friends.Clear();
         SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
         StartTests.StartGame();
         UnityHost.Run(1);

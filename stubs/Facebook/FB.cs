@@ -1,21 +1,94 @@
-// Stand-in for the Facebook SDK (FB, FBResult, FacebookDelegate): a login signs in one local test user.
+// Stand-in for the Facebook SDK (FB, FBResult, FacebookDelegate): a login signs in one local test user on a later frame and keeps the session in a file under the data path; the user's friends are the ones the host or a test registers.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
 public delegate void FacebookDelegate(FBResult result);
 
 public class FBResult
 {
 }
 
+/// <summary>A Facebook user's profile, as the SDK answers it.</summary>
+public class FBUser
+{
+    public string Id;
+    public string FirstName;
+    public string Picture;
+
+    /// <summary>True when the user has the game installed (an "app friend").</summary>
+    public bool Installed;
+}
+
 public static class FB
 {
-    public static bool IsLoggedIn { get; private set; }
+    public const string AppId = "1";
 
-    /// <summary>Signs in the local test user, whatever the scope, and calls back.</summary>
+    /// <summary>The local test user that a login signs in.</summary>
+    public static readonly FBUser TestUser = new FBUser { Id = "1000", FirstName = "Test", Picture = string.Empty, Installed = true };
+
+    /// <summary>The test user's friends: the host or a test adds them.</summary>
+    public static readonly List<FBUser> Friends = new List<FBUser>();
+
+    /// <summary>The session, as the SDK keeps it across starts: the user's id and the access token, a line each.</summary>
+    private static string SessionFile
+    {
+        get { return Path.Combine(Application.persistentDataPath ?? ".", "FacebookSession.txt"); }
+    }
+
+    /// <summary>The signed-in user's id, or null.</summary>
+    public static string UserId
+    {
+        get { return IsLoggedIn ? File.ReadAllLines(SessionFile)[0] : null; }
+    }
+
+    /// <summary>The access token of this login, or null.</summary>
+    public static string AccessToken
+    {
+        get { return IsLoggedIn ? File.ReadAllLines(SessionFile)[1] : null; }
+    }
+
+    public static bool IsLoggedIn
+    {
+        get { return File.Exists(SessionFile); }
+    }
+
+    /// <summary>Signs in the test user with a new token, whatever the scope, and calls back on a later frame, after the SDK's own login screen.</summary>
     public static void Login(string scope = "", FacebookDelegate callback = null)
     {
-        IsLoggedIn = true;
-        if (callback != null)
+        UnityHost.AnswerLater("FB", () =>
         {
-            callback(new FBResult());
-        }
+            File.WriteAllLines(SessionFile, new[] { TestUser.Id, Guid.NewGuid().ToString("N") });
+            if (callback != null)
+            {
+                callback(new FBResult());
+            }
+        });
+    }
+
+    public static void Logout()
+    {
+        File.Delete(SessionFile);
+    }
+
+    /// <summary>Up to count friends (all when count is negative); none when logged out.</summary>
+    public static FBUser[] GetFriends(int count)
+    {
+        var friends = IsLoggedIn ? Friends : new List<FBUser>();
+        return (count < 0 ? friends : friends.Take(count)).ToArray();
+    }
+
+    /// <summary>The ids of the friends who have the game.</summary>
+    public static string[] GetAppFriends()
+    {
+        return GetFriends(-1).Where(f => f.Installed).Select(f => f.Id).ToArray();
+    }
+
+    /// <summary>The profiles of the given ids among the test user and the friends.</summary>
+    public static FBUser[] GetUsers(string[] ids)
+    {
+        return Friends.Concat(new[] { TestUser }).Where(u => IsLoggedIn && ids.Contains(u.Id)).ToArray();
     }
 }
