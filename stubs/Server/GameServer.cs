@@ -42,6 +42,9 @@ namespace Server
         private readonly HashSet<string> _paidReceipts = new HashSet<string>();
         private readonly HashSet<string> _usedReceipts = new HashSet<string>();
 
+        /// <summary>Where a line is written for each request answered: standard output when run as a program.</summary>
+        private TextWriter _log = TextWriter.Null;
+
         /// <summary>The fields of every error log posted, in order.</summary>
         public readonly List<Dictionary<string, string>> LoggedErrors = new List<Dictionary<string, string>>();
 
@@ -58,6 +61,7 @@ namespace Server
         public static void Main(string[] args)
         {
             var server = Start(args.Length > 0 ? int.Parse(args[0]) : 8080);
+            server._log = Console.Out;
             Console.WriteLine("Game server stand-in on " + server.Url);
             Thread.Sleep(Timeout.Infinite);
         }
@@ -165,18 +169,20 @@ namespace Server
                     var at = pair.IndexOf('=');
                     form[WebUtility.UrlDecode(at < 0 ? pair : pair.Substring(0, at))] = at < 0 ? string.Empty : WebUtility.UrlDecode(pair.Substring(at + 1));
                 }
+                var route = context.Request.Url.AbsolutePath.TrimStart('/');
                 object reply;
                 lock (_users)
                 {
                     try
                     {
-                        reply = Answer(context.Request.Url.AbsolutePath.TrimStart('/'), form);
+                        reply = Answer(route, form);
                     }
                     catch (FormatException)
                     {
                         reply = Error("bad field");
                     }
                 }
+                Print(route, form, reply);
                 var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply ?? Error("no such route")));
                 try
                 {
@@ -190,6 +196,17 @@ namespace Server
                     // The client went away; the next request is served all the same.
                 }
             }
+        }
+
+        /// <summary>Writes the route, the user (after the platform, when posted) and whether the reply is an error.</summary>
+        private void Print(string route, Dictionary<string, string> form, object reply)
+        {
+            var user = new[] { "uid", "user_id", "userId" }.Select(k => Field(form, k)).FirstOrDefault(u => u != string.Empty) ?? "-";
+            var platform = Field(form, "platform");
+            object error = "no such route";
+            var answer = reply as Dictionary<string, object>;
+            var failed = answer == null || answer.TryGetValue("error", out error);
+            _log.WriteLine(route + " " + (platform == string.Empty ? string.Empty : platform + " ") + "user " + user + ": " + (failed ? "error " + error : "ok"));
         }
 
         /// <summary>The reply to a route, or null when there is no such route.</summary>
