@@ -54,11 +54,10 @@ public class PopupMail : BasePopup
         //add reference lists if necessary
         if (_mails.Length < itemsCount)
         {
-            // Adds enough boxes for the extra items plus one spare; e.g. 4 rows and 10 items need
-            // ceil(6/4)+1 = 3 boxes.
-            CreateGroup<ScrollItemBox>(Mathf.CeilToInt((itemsCount - _mails.Length) / (float)LimitInBox) + 1);
-            // Re-read so the array includes rows from the new boxes.
-            _mails = Body.GetComponentsInChildren<PartMail>();
+            // Adds boxes until every item has a row; e.g. 10 items need ceil(10/4) = 3 boxes.
+            CreateGroup<ScrollItemBox>(Mathf.CeilToInt(itemsCount / (float)LimitInBox));
+            // Re-read so the array includes rows from the new boxes, and the hidden ones.
+            _mails = Body.GetComponentsInChildren<PartMail>(true);
         }
 
         //fill reference lists

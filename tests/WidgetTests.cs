@@ -40,4 +40,22 @@ public class WidgetTests
         Assert.False(_confirmed);
         Assert.False(PauseController.Paused);
     }
+
+    [Fact]
+    public void MailThatOutgrowsTheRowsItWasShownWithGetsARowForEachItem()
+    {
+        StartTests.StartGame();
+        var mail = new Mail();
+        MailService.ActualMail = mail;
+        foreach (var count in new[] { 6, 20 })
+        {
+            while (mail.Requests.Count < count)
+            {
+                mail.Requests.Add(new MailRequest(mail.Requests.Count.ToString(), 0, 1));
+            }
+            WindowManager.Instance.ShowWidget<PopupMail>();
+            Assert.Equal(count, Object.FindObjectsOfType<PartMail>().Length);
+            WindowManager.Instance.HideWidget<PopupMail>();
+        }
+    }
 }
