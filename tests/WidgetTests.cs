@@ -57,4 +57,22 @@ public class WidgetTests
         Assert.Equal(GUIStarter.GameSceneName, Application.loadedLevelName);
         Assert.Equal(1, GameplaySettings.LastPlayedLevel);
     }
+
+    [Fact]
+    public void MailThatOutgrowsTheRowsItWasShownWithGetsARowForEachItem()
+    {
+        StartTests.StartGame();
+        var mail = new Mail();
+        MailService.ActualMail = mail;
+        foreach (var count in new[] { 6, 20 })
+        {
+            while (mail.Requests.Count < count)
+            {
+                mail.Requests.Add(new MailRequest(mail.Requests.Count.ToString(), 0, 1));
+            }
+            WindowManager.Instance.ShowWidget<PopupMail>();
+            Assert.Equal(count, Object.FindObjectsOfType<PartMail>().Length);
+            WindowManager.Instance.HideWidget<PopupMail>();
+        }
+    }
 }
