@@ -152,7 +152,7 @@ namespace UnityEngine
             {
                 return IsSerializable(type.GetGenericArguments()[0]);
             }
-            return type.IsValueType || type == typeof(string) || IsEngineType(type)
+            return type.IsValueType || type == typeof(string) || IsEngineType(type) || typeof(Object).IsAssignableFrom(type)
                 || type.IsSerializable && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type);
         }
 
