@@ -246,17 +246,18 @@ namespace UnityEngine
             var gameObject = obj as GameObject;
             if (gameObject != null)
             {
-                foreach (var child in gameObject.transform._children.ToArray())
-                {
-                    DestroyNow(child.gameObject);
-                }
                 if (gameObject.activeInHierarchy)
                 {
                     gameObject.Deactivate();
                 }
+                // The parent's OnDestroy comes first, while its children still stand.
                 foreach (var component in gameObject._components.ToArray())
                 {
                     DestroyComponent(component);
+                }
+                foreach (var child in gameObject.transform._children.ToArray())
+                {
+                    DestroyNow(child.gameObject);
                 }
                 gameObject.transform.Attach(null);
                 gameObject._destroyed = true;
