@@ -119,15 +119,6 @@ public partial class RemoteTests
     [Fact]
     public void ASyncFromAClientBelowTheServersMinimumVersionShowsTheRequiredUpdate()
     {
-        var body = new GameObject("PopupCheckVersion");
-        foreach (var name in new[] { "Message", "Yes", "No" })
-        {
-            var child = new GameObject(name);
-            child.transform.parent = body.transform;
-            child.AddComponent<UILabel>();
-            child.AddComponent<UIButton>();
-        }
-        UnityHost.AddPrefab("Prefabs/GUI/PopupCheckVersion", body);
         _server.MinClientVersion = new Version(TrackedBundleVersion.current.version + ".1");
 
         SignInAndSync();

@@ -86,16 +86,6 @@ namespace UnityEngine
             Touches = touches;
         }
 
-        /// <summary>Makes a built object the prefab that Resources.Load gives at this path; it leaves the scene, as an asset.</summary>
-        public static void AddPrefab(string path, GameObject prefab)
-        {
-            foreach (var transform in prefab.GetComponentsInChildren<Transform>(true))
-            {
-                Forget(transform.gameObject);
-            }
-            Prefabs[path] = prefab;
-        }
-
         /// <summary>Presses a key (the device's back key is Escape) for the next frame.</summary>
         public static void PressKey(KeyCode key)
         {
