@@ -161,6 +161,8 @@ public static class SocialButtons
 
     private static void LogOut()
     {
+        // Both services let the user go, as when the token expires, so the next sign-in is authorized anew.
+        RemoteService.LogOut();
         SocialRemoteService.LogOut();
         BtnsVisible();
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -56,22 +55,30 @@ public partial class RemoteTests
         Assert.Equal(2, db.GetLastUnlockedLevelIndex());
     }
 
+    /// <summary>A touch on the active object of that name, and a frame.</summary>
+    private static void Click(string name)
+    {
+        GameObject.Find(name).SendMessage("OnClick");
+        UnityHost.Run(1);
+    }
+
     [Fact]
-    public void TheFacebookButtonSignsInGetsTheKeyAndSyncsAndTheSignInLasts()
+    public void AfterAVkSignOutTheMainWindowsFacebookButtonSignsInGetsItsKeyAndSyncsAndTheSignInLasts()
     {
         FB.Friends.Add(new FBUser { Id = "2000", FirstName = "Bob", Picture = string.Empty, Installed = true });
-        var button = new GameObject("FB").AddComponent<UIButton>();
-        EventDelegate.Add(button.onClick, SocialButtons.OnClick);
-        SocialButtons.Start(new Dictionary<string, UIButton> { { "FB", button } });
-        RunUntilSynced(() => button.SendMessage("OnClick"));
-        SocialButtons.Stop();
+        RunUntilSynced(() => Click("VK"));
+        var vkKey = RemoteService.ServerAuthTocken;
+        Click("SocialExit");
+        Click("Yes");
+        RunUntilSynced(() => Click("FB"));
 
         Assert.Equal("fb", SocialNetwork.CurrentNetworkId);
         Assert.False(string.IsNullOrEmpty(RemoteService.ServerAuthTocken));
+        Assert.NotEqual(vkKey, RemoteService.ServerAuthTocken);
         Assert.Equal("Bob", GameDbController.Instance.GetFriendInfo("2000").FirstName);
-        // Signed in, the connect button hides, enabled again for the next time it shows.
-        Assert.False(button.gameObject.activeSelf);
-        Assert.True(button.isEnabled);
+        // Signed in, the connect button hides and the exit button shows, enabled.
+        Assert.Null(GameObject.Find("FB"));
+        Assert.True(GameObject.Find("SocialExit").GetComponent<UIButton>().isEnabled);
 
         SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
         RunUntilSynced(() => StartTests.StartGame(again: true));
