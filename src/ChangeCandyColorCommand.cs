@@ -3,7 +3,7 @@
 /// </summary>
 public class ChangeCandyColorCommand : ICommand
 {
-    public ChangeCandyColorCommand(Index2D candyIndex, Index2D changerIndex, ICandy newCandy)
+    public ChangeCandyColorCommand(Index2D changerIndex, Index2D candyIndex, ICandy newCandy)
     {
         CandyIndex = candyIndex;
         ChangerIndex = changerIndex;
