@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -68,13 +69,42 @@ public class GUIStarter : MonoBehaviour
             pool.SetActive(true);
             // Shown before the field wakes, which publishes the targets the window shows.
             _windows.OpenWindow<WindowGame>();
-            new GameObject("ViewFactory").AddComponent<ViewFactory>();
-            new GameObject("GameTweenManager").AddComponent<GameTweenManager>();
-            new GameObject("FieldBackBuilder").AddComponent<FieldBackBuilder>();
+            // The game camera shows the 9x9 field (a cell is a unit) across the screen's width; the
+            // UI camera's units are pixels.
+            var gameCamera = new GameObject("GameCamera");
+            gameCamera.AddComponent<Camera>().orthographicSize = 9f * Screen.height / Screen.width / 2f;
+            gameCamera.AddComponent<tk2dCamera>();
+            gameCamera.AddComponent<GameCamera>();
+            var uiCamera = new GameObject("UICamera");
+            uiCamera.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+            uiCamera.AddComponent<UICamera>();
+            AddWithPrefabs<ViewFactory>();
+            // The curves the works read: a move rises to its end; a landing's bounce and a blast's
+            // push go out and come back.
+            var tweens = new GameObject("GameTweenManager").AddComponent<GameTweenManager>();
+            tweens._moveCandyCurve = tweens._moveInCandyCurve = tweens._moveOutCandyCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            tweens._candiesBounceUpCurve = tweens._bearExplosionCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
+            AddWithPrefabs<FieldBackBuilder>();
             new GameObject("CandyFieldView").AddComponent<CandyFieldView>();
             new GameObject("CandyFieldController").AddComponent<CandyFieldController>();
             new GameObject("LevelController").AddComponent<LevelController>();
         }
+    }
+
+    /// <summary>
+    /// Adds the component with its prefab fields set before it wakes, as the scene holds them: each
+    /// the prefab of the field's name, under Prefabs/Candy/ for a view and Prefabs/Cell/ for the rest.
+    /// </summary>
+    private static void AddWithPrefabs<T>() where T : Component
+    {
+        var owner = new GameObject(typeof(T).Name);
+        owner.SetActive(false);
+        var component = owner.AddComponent<T>();
+        foreach (var field in typeof(T).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+        {
+            field.SetValue(component, Resources.Load((field.Name.EndsWith("View") ? "Prefabs/Candy/" : "Prefabs/Cell/") + field.Name));
+        }
+        owner.SetActive(true);
     }
 
     /// <summary>
