@@ -164,6 +164,18 @@ public class BoardTests : System.IDisposable
         Assert.Equal(15, field.LevelStats.LeftMoves);
     }
 
+    [Fact]
+    public void CrystalRecoloursACandyBesideIt()
+    {
+        var level = Level(GameMode.Classic, "4 RGRRGRGRG");
+        level.CellsMap[8][4].IsCrystal = true;
+        Start(level);
+
+        var change = All<ChangeCandyColorCommand>(Swap(0, 4, InputUtils.TouchDirection.Right)).First();
+        Assert.Equal(new Index2D(4, 8), change.ChangerIndex);
+        Assert.NotEqual(change.ChangerIndex, change.CandyIndex);
+    }
+
     /// <summary>
     /// One move (YYY on row 1 with the player's swap), then the goal is judged: reached, or not
     /// (asking for more than the move can give).

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The board's view in the running "Game" scene: CandyFieldView takes the model's commands off
-/// the queue and runs their works up to the level's end.
+/// The board's view in the running "Game" scene, built from the shipped prefabs: CandyFieldView
+/// takes the model's commands off the queue and runs their works up to the level's end.
 /// </summary>
 public class FieldViewTests
 {
@@ -26,29 +26,70 @@ public class FieldViewTests
         };
     }
 
-    [Theory]
-    [InlineData(1, GameState.Win, 3)]
-    [InlineData(100000, GameState.Loose, 0)]
-    public void LevelPlayedToItsEndEndsThroughEndGameWork(int firstTarget, GameState result, int stars)
+    private static void StartLevel(int firstTarget)
     {
         LevelModel.Metadata = Level(firstTarget);
         LevelModel.Bonuses = new ActivatedBonuses();
         GameplaySettings.CurrentLevelResult = null;
-        GameplaySettings.Level = 1;
+        // Not level 1, whose tutorial takes the touches once the task popup has shown.
+        GameplaySettings.Level = 2;
+        StartTests.StartGame(GUIStarter.GameSceneName);
+    }
+
+    /// <summary>A touch on the cell, at the screen point the scene's camera shows it at, for one frame.</summary>
+    private static void Touch(TouchPhase phase, int x, int y)
+    {
+        var camera = UnityEngine.Object.FindObjectOfType<tk2dCamera>().camera;
+        UnityHost.SetTouches(new Touch { phase = phase, position = camera.WorldToScreenPoint(GameFieldHelper.IndexToWorld(new Index2D(x, y), new Vector2(9f, 9f))) });
+        UnityHost.Run(1);
+    }
+
+    [Theory]
+    [InlineData(1, GameState.Win, 3)]
+    [InlineData(100000, GameState.Loose, 0)]
+    public void LevelPlayedToItsEndBySwipeEndsThroughEndGameWork(int firstTarget, GameState result, int stars)
+    {
         LevelFinishedEvent finished = null;
         Action<IEvent> onFinished = e => finished = (LevelFinishedEvent)e;
         EventsBus.AddEventListener(typeof(LevelFinishedEvent), onFinished);
-        StartTests.StartGame(GUIStarter.GameSceneName);
-        UnityHost.Run(30);
+        StartLevel(firstTarget);
+        UnityHost.Run(60);
+        var view = UnityEngine.Object.FindObjectOfType<CandyFieldView>();
+        var green = view.CandyViews.GetItem(1, 4);
 
-        EventsBus.Publish(new MoveActionEvent(new Index2D(0, 4), InputUtils.TouchDirection.Right));
+        Touch(TouchPhase.Began, 0, 4);
+        Touch(TouchPhase.Moved, 1, 4);
+        Touch(TouchPhase.Ended, 1, 4);
         UnityHost.Run(300);
         EventsBus.RemoveEventListener(onFinished);
 
+        Assert.Same(green, view.CandyViews.GetItem(0, 4));
+        Assert.True(Vector3.Distance(GameFieldHelper.IndexToWorld(new Index2D(0, 4), view.FieldDimensions), green.transform.localPosition) < 0.01f);
+        Assert.Equal(ScoreFormatting.Formatting(GameplaySettings.TotalScore), UnityEngine.Object.FindObjectOfType<ScoreBar>().transform.FindChild("Score").GetComponent<UILabel>().text);
         Assert.Equal(result, GameplaySettings.CurrentLevelResult.GameStatus);
         Assert.Equal(stars, GameplaySettings.Stars);
         Assert.Equal(result == GameState.Win ? (int?)stars : null, finished == null ? (int?)null : finished.Stars);
-        Assert.Equal(stars, GameDbController.Instance.GetLevelInfo(1).StarsCount);
-        Assert.False(UnityEngine.Object.FindObjectOfType<CandyFieldView>().HasActiveWork);
+        var info = GameDbController.Instance.GetLevelInfo(2);
+        Assert.Equal(stars, info == null ? 0 : info.StarsCount);
+        Assert.False(view.HasActiveWork);
+    }
+
+    [Fact]
+    public void HammerBoosterEndsThroughItsClipsEvents()
+    {
+        StartLevel(100000);
+        GameDbController.Instance.AddToInventory("bonus1", 1, false);
+        UnityHost.Run(60);
+        var view = UnityEngine.Object.FindObjectOfType<CandyFieldView>();
+        var above = view.CandyViews.GetItem(4, 3);
+
+        UnityEngine.Object.FindObjectsOfType<PartBooster>().First(b => b.Id == "bonus1").SendMessage("OnClick");
+        Touch(TouchPhase.Began, 4, 4);
+        Touch(TouchPhase.Ended, 4, 4);
+        UnityHost.Run(120);
+
+        Assert.False(view.HasActiveWork);
+        Assert.Same(above, view.CandyViews.GetItem(4, 4));
+        Assert.Equal(0, GameDbController.Instance.CountInInventory("bonus1"));
     }
 }
