@@ -35,7 +35,7 @@ public static class Program
         new Thread(ReadInput) { IsBackground = true }.Start();
 
         var step = 1f / 30f;
-        UnityHost.Reset(dataPath, step, Environment.TickCount);
+        UnityHost.Reset(dataPath, step, 1);
         UnityHost.SceneHook = name => new GameObject("GUIStarter").AddComponent<GUIStarter>();
         UnityHost.LoadScene(scene);
         for (var i = 0; i < frames; i++)
