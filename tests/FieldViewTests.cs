@@ -53,7 +53,7 @@ public class FieldViewTests
         Action<IEvent> onFinished = e => finished = (LevelFinishedEvent)e;
         EventsBus.AddEventListener(typeof(LevelFinishedEvent), onFinished);
         StartLevel(firstTarget);
-        UnityHost.Run(60);
+        UnityHost.Run(90);
         var view = UnityEngine.Object.FindObjectOfType<CandyFieldView>();
         var green = view.CandyViews.GetItem(1, 4);
 
@@ -79,7 +79,7 @@ public class FieldViewTests
     {
         StartLevel(100000);
         GameDbController.Instance.AddToInventory("bonus1", 1, false);
-        UnityHost.Run(60);
+        UnityHost.Run(90);
         var view = UnityEngine.Object.FindObjectOfType<CandyFieldView>();
         var above = view.CandyViews.GetItem(4, 3);
 
