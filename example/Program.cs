@@ -12,14 +12,22 @@ using UnityEngine;
 /// and runs frames until the game quits or the given number of frames has run. Each line read from
 /// standard input is a click on the IMGUI button with that caption; as "field N: text", text typed
 /// into the N-th text field drawn (from 0); as "click name" or "click Screen/path/to/object", a touch
-/// on that active UI object. One line is handed on per frame. After each frame it prints what changed
-/// on screen: the screens shown and hidden, their buttons and their label texts.
+/// on that active UI object; "swipe R C left|right|up|down" and "tap R C" touch the board's cell at row
+/// R, column C once the board has settled. One line is handed on per frame. After each frame it prints
+/// what changed on screen: the screens shown and hidden, their buttons and their label texts; in a
+/// scene with a board, the labels go with the board, printed when it settles after a move.
 /// Usage: example [first scene] [frames] [data path]
 /// </summary>
 public static class Program
 {
     private static readonly Queue<string> _input = new Queue<string>();
     private static readonly Dictionary<string, Dictionary<string, string>> _screens = new Dictionary<string, Dictionary<string, string>>();
+    private static readonly Queue<Touch> _touches = new Queue<Touch>();
+    private static SortedDictionary<string, string> _labels = new SortedDictionary<string, string>();
+    private static SortedDictionary<string, string> _shown = new SortedDictionary<string, string>();
+    private static CandyFieldView _board;
+    private static int _idleFrames;
+    private static bool _moved;
 
     public static void Main(string[] args)
     {
@@ -31,7 +39,7 @@ public static class Program
         new Thread(ReadInput) { IsBackground = true }.Start();
 
         var step = 1f / 30f;
-        UnityHost.Reset(dataPath, step, Environment.TickCount);
+        UnityHost.Reset(dataPath, step, 1);
         UnityHost.SceneHook = name => new GameObject("GUIStarter").AddComponent<GUIStarter>();
         UnityHost.LoadScene(scene);
         for (var i = 0; i < frames; i++)
@@ -42,6 +50,7 @@ public static class Program
                 break;
             }
             PrintScreens();
+            PrintBoardIfSettled();
             if (frames == int.MaxValue)
             {
                 Thread.Sleep(TimeSpan.FromSeconds(step));
@@ -64,10 +73,14 @@ public static class Program
 
     private static void HandOnInput()
     {
+        if (HandOnTouch())
+        {
+            return;
+        }
         string line;
         lock (_input)
         {
-            if (_input.Count == 0)
+            if (_input.Count == 0 || WaitsForBoard(_input.Peek()))
             {
                 return;
             }
@@ -82,6 +95,10 @@ public static class Program
         else if (line.StartsWith("click "))
         {
             Click(line.Substring("click ".Length).Trim());
+        }
+        else if (IsTouch(line))
+        {
+            Touch(line);
         }
         else
         {
@@ -141,9 +158,13 @@ public static class Program
         return t.parent == null || t.parent.GetComponent<WindowManager>() != null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    /// <summary>Prints the screens shown and hidden since the last frame, and their buttons and labels that changed.</summary>
+    /// <summary>
+    /// Prints the screens shown and hidden since the last frame, and their buttons and labels that
+    /// changed; in a scene with a board, a shown screen's labels are left to the board's print.
+    /// </summary>
     private static void PrintScreens()
     {
+        var board = UnityEngine.Object.FindObjectOfType<CandyFieldView>() != null;
         var now = new Dictionary<string, Dictionary<string, string>>();
         var manager = WindowManager.Instance;
         for (var i = 0; manager != null && i < manager.transform.childCount; i++)
@@ -169,7 +190,7 @@ public static class Program
         {
             Dictionary<string, string> before;
             var shown = !_screens.TryGetValue(screen.Key, out before);
-            var changed = screen.Value.Where(p => shown || !before.ContainsKey(p.Key) || before[p.Key] != p.Value).ToList();
+            var changed = screen.Value.Where(p => shown || (!board || p.Key == "buttons") && (!before.ContainsKey(p.Key) || before[p.Key] != p.Value)).ToList();
             if (shown || changed.Count > 0)
             {
                 Console.WriteLine((shown ? "Shown: " : "") + screen.Key + (shown ? "" : ":") + string.Concat(changed.Select(p => "\n  " + p.Key + (p.Key == "buttons" ? ": " : "=") + p.Value)));
@@ -180,5 +201,113 @@ public static class Program
         {
             _screens[screen.Key] = screen.Value;
         }
+    }
+
+    /// <summary>
+    /// Frames the board stands without work and its labels unchanged to count as settled: its model
+    /// may pass a frame between steps, and the score counts up over frames.
+    /// </summary>
+    private const int SettledFrames = 3;
+
+    private static bool IsTouch(string line)
+    {
+        return Regex.IsMatch(line, @"^(swipe|tap) ");
+    }
+
+    /// <summary>A swipe or tap waits until the scene's board, if any, has settled.</summary>
+    private static bool WaitsForBoard(string line)
+    {
+        return IsTouch(line) && UnityEngine.Object.FindObjectOfType<CandyFieldView>() != null && _idleFrames < SettledFrames;
+    }
+
+    /// <summary>The next touch of a swipe or tap under way, if any, for the next frame.</summary>
+    private static bool HandOnTouch()
+    {
+        if (_touches.Count == 0)
+        {
+            return false;
+        }
+        UnityHost.SetTouches(_touches.Dequeue());
+        return true;
+    }
+
+    /// <summary>
+    /// A swipe from the cell at row R, column C to its neighbour (Began, Moved, Ended) or a tap on it
+    /// (Began, Ended), at the screen points the game camera shows those cells at; one touch a frame.
+    /// </summary>
+    private static void Touch(string line)
+    {
+        var touch = Regex.Match(line, @"^(swipe (\d+) (\d+) (left|right|up|down)|tap (\d+) (\d+))$");
+        var camera = UnityEngine.Object.FindObjectOfType<tk2dCamera>();
+        var view = UnityEngine.Object.FindObjectOfType<CandyFieldView>();
+        if (!touch.Success || camera == null || view == null)
+        {
+            Console.WriteLine(touch.Success ? "No board in this scene." : "Write swipe R C left|right|up|down, or tap R C.");
+            return;
+        }
+        var swipe = touch.Groups[2].Success;
+        var row = int.Parse(touch.Groups[swipe ? 2 : 5].Value);
+        var column = int.Parse(touch.Groups[swipe ? 3 : 6].Value);
+        var to = new Dictionary<string, Index2D>
+        {
+            { "left", new Index2D(column - 1, row) }, { "right", new Index2D(column + 1, row) },
+            { "up", new Index2D(column, row - 1) }, { "down", new Index2D(column, row + 1) }, { "", new Index2D(column, row) }
+        }[touch.Groups[4].Value];
+        Func<Index2D, Vector2> screen = index => camera.camera.WorldToScreenPoint(view.transform.position + (Vector3)GameFieldHelper.IndexToWorld(index, view.FieldDimensions));
+        var start = screen(new Index2D(column, row));
+        var end = screen(to);
+        _touches.Enqueue(new Touch { phase = TouchPhase.Began, position = start });
+        if (swipe)
+        {
+            _touches.Enqueue(new Touch { phase = TouchPhase.Moved, position = end, deltaPosition = end - start });
+        }
+        _touches.Enqueue(new Touch { phase = TouchPhase.Ended, position = end });
+        HandOnTouch();
+        _moved = true;
+    }
+
+    /// <summary>
+    /// Once the board has settled after a move (or its first fill), prints it as its views stand, one
+    /// letter a cell: an ordinary candy's colour in lower case, a special's (cross, twist, bomb) in
+    /// upper case, J a jocker, F a fruit, W a bow, . none; beside it, the labels (by parent and name)
+    /// whose text changed since.
+    /// </summary>
+    private static void PrintBoardIfSettled()
+    {
+        var view = UnityEngine.Object.FindObjectOfType<CandyFieldView>();
+        var labels = new SortedDictionary<string, string>();
+        foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+        {
+            labels[(label.transform.parent == null ? "" : label.transform.parent.name + "/") + label.name] = label.text;
+        }
+        _idleFrames = view != null && !view.HasActiveWork && _touches.Count == 0 && labels.SequenceEqual(_shown) ? _idleFrames + 1 : 0;
+        _shown = labels;
+        _moved |= view != _board;
+        _board = view;
+        if (!_moved || _idleFrames < SettledFrames)
+        {
+            return;
+        }
+        _moved = false;
+        string text;
+        var changed = labels.Where(l => !_labels.TryGetValue(l.Key, out text) || text != l.Value).Select(l => l.Key + ": " + l.Value).ToList();
+        _labels = labels;
+        var rows = Enumerable.Range(0, view.CandyViews.Height).Select(y => string.Concat(Enumerable.Range(0, view.CandyViews.Width).Select(x => Letter(view.CandyViews.GetItem(x, y))))).ToList();
+        Console.WriteLine("Board:");
+        for (var i = 0; i < Math.Max(rows.Count, changed.Count); i++)
+        {
+            Console.WriteLine("  " + (i < rows.Count ? rows[i] : new string(' ', view.CandyViews.Width)) + (i < changed.Count ? "   " + changed[i] : string.Empty));
+        }
+    }
+
+    private static char Letter(ICandyView view)
+    {
+        var colored = view as BaseColoredCandyView;
+        if (colored != null)
+        {
+            var letter = colored.Color.ToString()[0];
+            return view is OrdynaryCandyView ? char.ToLower(letter) : letter;
+        }
+        return view == null ? '.' : view is JockerCandyView ? 'J' : view is FruitCandyView ? 'F' : 'W';
     }
 }

@@ -31,7 +31,7 @@ public class ProgressTests
         GameplaySettings.Level = level;
         AppModel.LevelModel.Metadata = null;
         StartTests.StartGame(GUIStarter.GameSceneName);
-        Object.FindObjectOfType<CandyFieldView>().enabled = false;
+        var view = Object.FindObjectOfType<CandyFieldView>();
         var exceptions = new List<string>();
         Application.RegisterLogCallback((condition, stackTrace, type) =>
         {
@@ -40,7 +40,7 @@ public class ProgressTests
                 exceptions.Add(condition);
             }
         });
-        var commands = RunFrames();
+        UnityHost.Run(100);
         List<KeyValuePair<Index2D, Index2D>> moves = null;
         EventsBus.Publish(new CheckCombinationsEvent(found => moves = found));
         var from = moves[0].Key;
@@ -49,27 +49,14 @@ public class ProgressTests
             : to.y > from.y ? InputUtils.TouchDirection.Bottom : InputUtils.TouchDirection.Top;
         bool? moved = null;
         EventsBus.Publish(new MoveActionEvent(from, direction, result => moved = result));
-        commands.AddRange(RunFrames());
+        UnityHost.Run(300);
 
         Assert.Empty(exceptions);
         Assert.Equal(level, GameplaySettings.Level);
-        Assert.Single(commands.OfType<AddCandiesCommand>());
         Assert.True(moved);
         Assert.Equal(1, Object.FindObjectOfType<CandyFieldController>().LevelStats.CandyMoves);
-    }
-
-    private static List<ICommand> RunFrames()
-    {
-        var commands = new List<ICommand>();
-        for (var frame = 0; frame < 100; frame++)
-        {
-            UnityHost.RunFrame();
-            while (CommandsQueue.Instance.Count > 0)
-            {
-                commands.Add(CommandsQueue.Instance.Pop());
-            }
-        }
-        return commands;
+        Assert.False(view.HasActiveWork);
+        Assert.NotNull(view.CandyViews.GetItem(to.x, to.y));
     }
 
     private static void Finish(int level, int score, int stars)
