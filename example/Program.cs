@@ -175,10 +175,14 @@ public static class Program
                 continue;
             }
             var items = new Dictionary<string, string>();
-            items["buttons"] = string.Join(" ", screen.GetComponentsInChildren<Transform>().Where(IsClickable).Select(t => t.name));
-            foreach (var label in screen.GetComponentsInChildren<UILabel>().Where(l => l.text.Length > 0))
+            // A button is what NGUI can touch (a button or a collider) or a map button.
+            items["buttons"] = string.Join(" ", screen.GetComponentsInChildren<Transform>()
+                .Where(t => IsClickable(t) && (t.GetComponent<UIButton>() != null || t.GetComponent<Collider>() != null || t.GetComponent<MapButton>() != null)).Select(t => t.name));
+            var labels = screen.GetComponentsInChildren<UILabel>().Where(l => l.text.Length > 0).ToList();
+            foreach (var label in labels)
             {
-                items[label.name] = "\"" + label.text.Replace("\n", " ") + "\"";
+                var name = labels.Count(l => l.name == label.name) > 1 ? PathOf(label.transform).Substring(screen.name.Length + 1) : label.name;
+                items[name] = "\"" + label.text.Replace("\n", " ") + "\"";
             }
             now[screen.name] = items;
         }
@@ -214,10 +218,10 @@ public static class Program
         return Regex.IsMatch(line, @"^(swipe|tap) ");
     }
 
-    /// <summary>A swipe or tap waits until the scene's board, if any, has settled.</summary>
+    /// <summary>A swipe, tap or click waits until the scene's board, if any, has settled.</summary>
     private static bool WaitsForBoard(string line)
     {
-        return IsTouch(line) && UnityEngine.Object.FindObjectOfType<CandyFieldView>() != null && _idleFrames < SettledFrames;
+        return (IsTouch(line) || line.StartsWith("click ")) && UnityEngine.Object.FindObjectOfType<CandyFieldView>() != null && _idleFrames < SettledFrames;
     }
 
     /// <summary>The next touch of a swipe or tap under way, if any, for the next frame.</summary>
