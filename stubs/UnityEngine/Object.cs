@@ -167,7 +167,7 @@ namespace UnityEngine
         {
             var obj = value as Object;
             Object mapped;
-            if (obj != null)
+            if (!ReferenceEquals(obj, null))
             {
                 return map.TryGetValue(obj, out mapped) ? mapped : obj;
             }
