@@ -13,7 +13,7 @@ using UnityEngine;
 /// standard input is a click on the IMGUI button with that caption; as "field N: text", text typed
 /// into the N-th text field drawn (from 0); as "click name" or "click Screen/path/to/object", a touch
 /// on that active UI object; "swipe R C left|right|up|down" and "tap R C" touch the board's cell at row
-/// R, column C once the board has settled. One line is handed on per frame. After each frame it prints
+/// R, column C once the board has settled; "key Escape" presses that key. One line is handed on per frame. After each frame it prints
 /// what changed on screen: the screens shown and hidden, their buttons and their label texts; in a
 /// scene with a board, the labels go with the board, printed when it settles after a move.
 /// Usage: example [first scene] [frames] [data path]
@@ -99,6 +99,10 @@ public static class Program
         else if (IsTouch(line))
         {
             Touch(line);
+        }
+        else if (line.StartsWith("key "))
+        {
+            UnityHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), line.Substring("key ".Length).Trim()));
         }
         else
         {

@@ -7,8 +7,12 @@ public static class AppStore
 {
     private static readonly Dictionary<string, Queue<string>> _paid = new Dictionary<string, Queue<string>>();
 
-    /// <summary>The store's catalogue, product id to price text, as the host lists it.</summary>
-    public static readonly Dictionary<string, string> Products = new Dictionary<string, string>();
+    /// <summary>The store's catalogue, product id to price text: the game's coin packs and start offers.</summary>
+    public static readonly Dictionary<string, string> Products = new Dictionary<string, string>
+    {
+        { "coins1", "$0.99" }, { "coins2", "$2.99" }, { "coins3", "$4.99" }, { "coins4", "$9.99" },
+        { "start_offer0", "$1.99" }, { "start_offer1", "$1.99" }
+    };
 
     /// <summary>Answers the prices of the products the catalogue lists among those asked.</summary>
     public static void RequestProducts(string[] productIds, Action<Dictionary<string, string>> onLoaded)

@@ -1,4 +1,4 @@
-// Stand-in for the SessionM rewards SDK (SessionM, ISessionM, ISessionMCallback and their types): records the actions logged.
+// Stand-in for the SessionM rewards SDK (SessionM, ISessionM, ISessionMCallback and their types): records and logs the actions logged.
 using System;
 using System.Collections.Generic;
 
@@ -44,7 +44,8 @@ public interface ISessionMCallback
 
 /// <summary>
 /// A started session with no rewards service behind it: every logged action is recorded in
-/// LoggedActions; no achievement is ever unclaimed and no activity can be shown.
+/// LoggedActions and logged, as is each activity asked for; no achievement is ever unclaimed and no
+/// activity can be shown.
 /// </summary>
 public class SessionM : ISessionM
 {
@@ -75,10 +76,12 @@ public class SessionM : ISessionM
         {
             LoggedActions.Add(new KeyValuePair<string, int>(action, count));
         }
+        UnityEngine.Debug.Log("SessionM: action " + action + " x" + count);
     }
 
     public bool PresentActivity(ActivityType type)
     {
+        UnityEngine.Debug.Log("SessionM: " + type + " asked for; unavailable");
         if (_callback != null)
         {
             _callback.NotifyActivityUnavailable(this, type);
