@@ -112,7 +112,8 @@ public static class Program
 
     /// <summary>
     /// A touch on an active object, by name or by its path from a shown screen: it gets the OnClick
-    /// message, as NGUI sends it, unless its button is disabled.
+    /// message, as NGUI sends it, unless its button is disabled; a map button is touched at its
+    /// screen point.
     /// </summary>
     private static void Click(string target)
     {
@@ -134,6 +135,17 @@ public static class Program
         if (!IsClickable(found[0]))
         {
             Console.WriteLine("click " + target + (button != null ? ": the button is disabled" : ": nothing answers there"));
+            return;
+        }
+        var mapButton = found[0].GetComponent<MapButton>();
+        if (mapButton != null)
+        {
+            // A map button is touched where the map camera shows it, so that MapScroller handles it.
+            var rect = mapButton.Rect;
+            Vector2 point = UnityEngine.Object.FindObjectOfType<MapCamera>().camera.WorldToScreenPoint(new Vector3(rect.x + rect.width / 2, rect.y + rect.height / 2));
+            _touches.Enqueue(new Touch { phase = TouchPhase.Began, position = point });
+            _touches.Enqueue(new Touch { phase = TouchPhase.Ended, position = point });
+            HandOnTouch();
             return;
         }
         found[0].SendMessage("OnClick");
