@@ -13,9 +13,10 @@ using UnityEngine;
 /// standard input is a click on the IMGUI button with that caption; as "field N: text", text typed
 /// into the N-th text field drawn (from 0); as "click name" or "click Screen/path/to/object", a touch
 /// on that active UI object; "swipe R C left|right|up|down" and "tap R C" touch the board's cell at row
-/// R, column C once the board has settled; "key Escape" presses that key. One line is handed on per frame. After each frame it prints
-/// what changed on screen: the screens shown and hidden, their buttons and their label texts; in a
-/// scene with a board, the labels go with the board, printed when it settles after a move.
+/// R, column C once the board has settled; "key Escape" presses that key. One line is handed on per frame.
+/// After each frame it prints what changed on screen: the screens shown and hidden, their buttons and
+/// their label texts; in a scene with a board, the labels go with the board, printed when it settles
+/// after a move, and a hint's cells when it shows.
 /// Usage: example [first scene] [frames] [data path]
 /// </summary>
 public static class Program
@@ -27,6 +28,7 @@ public static class Program
     private static SortedDictionary<string, string> _shown = new SortedDictionary<string, string>();
     private static CandyFieldView _board;
     private static int _idleFrames;
+    private static List<Index2D> _hint;
     private static bool _moved;
 
     public static void Main(string[] args)
@@ -51,6 +53,7 @@ public static class Program
             }
             PrintScreens();
             PrintBoardIfSettled();
+            PrintHint();
             if (frames == int.MaxValue)
             {
                 Thread.Sleep(TimeSpan.FromSeconds(step));
@@ -318,6 +321,18 @@ public static class Program
         {
             Console.WriteLine("  " + (i < rows.Count ? rows[i] : new string(' ', view.CandyViews.Width)) + (i < changed.Count ? "   " + changed[i] : string.Empty));
         }
+    }
+
+    /// <summary>Prints the cells (row, column) of a hint once, when the board shows it.</summary>
+    private static void PrintHint()
+    {
+        var view = UnityEngine.Object.FindObjectOfType<CandyFieldView>();
+        var hint = view == null ? null : (List<Index2D>)typeof(CandyFieldView).GetField("_hint", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        if (hint != null && hint != _hint)
+        {
+            Console.WriteLine("Hint: " + string.Join(" ", hint.Select(i => "(" + i.y + "," + i.x + ")")));
+        }
+        _hint = hint;
     }
 
     private static char Letter(ICandyView view)
