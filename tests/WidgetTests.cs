@@ -59,6 +59,22 @@ public class WidgetTests
     }
 
     [Fact]
+    public void BackFromALevelTheMapShowsTheLivesAndTheirTimerAndTheirButtonOpensPopupLifes()
+    {
+        GameplaySettings.Level = 1;
+        AppModel.LevelModel.Metadata = null;
+        StartTests.StartGame(GUIStarter.GameSceneName);
+        UnityHost.Run(1);
+        UnityHost.LoadScene(GUIStarter.StartSceneName);
+        UnityHost.Run(1);
+
+        Assert.Equal("4", GameObject.Find("AmountLifes").GetComponent<UILabel>().text);
+        Assert.Matches("^29:[0-5][0-9]$", GameObject.Find("TimeLifes").GetComponent<UILabel>().text);
+        GameObject.Find("Lifes").SendMessage("OnClick");
+        Assert.NotNull(GameObject.Find("PopupLifes"));
+    }
+
+    [Fact]
     public void MailThatOutgrowsTheRowsItWasShownWithGetsARowForEachItem()
     {
         StartTests.StartGame();
