@@ -51,9 +51,12 @@ public static class MoneyService
             UpdateMoneyAction();
     }
 
+    /// <summary>
+    /// The price of count of the item; 0 when there is no item (a popup opened without one).
+    /// </summary>
     public static int GetPrice(string itemId, int count)
     {
-        return Meta.Purchases[itemId].ItemsPrices[count];
+        return itemId == null ? 0 : Meta.Purchases[itemId].ItemsPrices[count];
     }
 
     /// <summary>
