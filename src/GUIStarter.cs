@@ -60,6 +60,7 @@ public class GUIStarter : MonoBehaviour
             if (AppModel.LevelModel.Metadata == null)
             {
                 GameplaySettings.Level = GameplaySettings.Level > 0 ? GameplaySettings.Level : GameplaySettings.LastPlayedLevel;
+                GameplaySettings.Chapter = GameMapMetaManager.Instance.GetChapterForLevel(GameplaySettings.Level);
                 LevelDataLoader.SetupLevelModel(GameplaySettings.Level);
             }
             // The pool records come from the scene; here there are none, so built inactive to set them before Awake.

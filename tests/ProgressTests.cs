@@ -97,4 +97,23 @@ public class ProgressTests
         Assert.True(db.GetLevelInfo(1001).IsBonus);
         Assert.Equal(4, db.GetTotalStars());
     }
+
+    /// <summary>
+    /// A level won in a Game scene started on its own (a new process: chapter 0) keeps the lock
+    /// after it: level 6 with 3 of the 12 stars Lock_2 asks leaves level 7 shut.
+    /// </summary>
+    [Fact]
+    public void ALevelWonInAGameSceneStartedOnItsOwnKeepsTheLockAfterIt()
+    {
+        GameplaySettings.Level = 6;
+        GameplaySettings.Chapter = 0;
+        AppModel.LevelModel.Metadata = null;
+        StartTests.StartGame(GUIStarter.GameSceneName);
+        UnityHost.Run(1);
+
+        EventsBus.Publish(new LevelFinishedEvent(6000, 3));
+
+        Assert.Equal(3, GameDbController.Instance.GetLevelInfo(6).StarsCount);
+        Assert.Null(GameDbController.Instance.GetLevelInfo(7));
+    }
 }
