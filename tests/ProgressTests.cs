@@ -8,6 +8,7 @@ using Xunit;
 /// </summary>
 public class ProgressTests
 {
+    /// <summary>Level 27 is not here: its tutor pauses the game until its Ok.</summary>
     [Theory]
     [InlineData(1)]
     [InlineData(2)]
@@ -25,6 +26,32 @@ public class ProgressTests
     [InlineData(14)]
     [InlineData(15)]
     [InlineData(16)]
+    [InlineData(17)]
+    [InlineData(18)]
+    [InlineData(19)]
+    [InlineData(20)]
+    [InlineData(21)]
+    [InlineData(22)]
+    [InlineData(23)]
+    [InlineData(24)]
+    [InlineData(25)]
+    [InlineData(26)]
+    [InlineData(28)]
+    [InlineData(29)]
+    [InlineData(30)]
+    [InlineData(31)]
+    [InlineData(32)]
+    [InlineData(33)]
+    [InlineData(34)]
+    [InlineData(35)]
+    [InlineData(36)]
+    [InlineData(37)]
+    [InlineData(38)]
+    [InlineData(39)]
+    [InlineData(40)]
+    [InlineData(41)]
+    [InlineData(42)]
+    [InlineData(43)]
     [InlineData(1001)]
     public void ShippedLevelLoadsAndPlays(int level)
     {
