@@ -42,13 +42,13 @@ public class TutorMessage : BaseWidget
 
     public override void Show()
     {
+        // The Ok button appears only when the step teaches no move; otherwise the hint is
+        // dismissed by making the shown move. Cells a tutor highlights in Open keep the Ok.
+        Buttons["Ok"].gameObject.SetActive(TutorController.Data.Candies.Count == 0);
         base.Show();
         //Pause game
         PopupManager.Add(Body, IsPausable);
         OpenNext = false;
-        // The Ok button appears only when no cells are highlighted; otherwise the hint is
-        // dismissed by making the shown move.
-        Buttons["Ok"].gameObject.SetActive(TutorController.Data.Candies.Count == 0);
         _anchor.relativeOffset = TutorController.Data.Position;
         _anchor.enabled = true;
         // Touch input is switched to tutor mode until Hide restores Default.
