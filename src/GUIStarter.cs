@@ -126,6 +126,12 @@ public class GUIStarter : MonoBehaviour
         var actionQueue = ActionQueue.Instance;
         new GameObject("FBBridge").AddComponent<FBBridge>().Requirements = new[] { "public_profile", "user_friends" };
         new GameObject("RemoteService").AddComponent<RemoteService>();
+        // A kept sign-in's network is current before the first window's social buttons read it, as
+        // RemoteService.Start, a frame later, would make it.
+        if (VKSocialNetwork.Instance.IsLoggedIn || FBSocialNetwork.Instance.IsLoggedIn)
+        {
+            SocialNetwork.SetDefaultSocialNetwork(VKSocialNetwork.Instance.IsLoggedIn ? "vk" : "fb");
+        }
         new GameObject("SocialRemoteService").AddComponent<SocialRemoteService>();
         new GameObject("LogExceptionsToServer").AddComponent<LogExceptionsToServer>();
     }
