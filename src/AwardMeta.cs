@@ -34,10 +34,10 @@ public class AwardMeta
     }
 
     /// <summary>
-    /// The award as JSON, which ParseFromJson reads back.
+    /// The award as JSON, which ParseFromJson reads back; a notify-only award adds "justNotify".
     /// </summary>
     public override string ToString()
     {
-        return "{\"" + Id + "\":" + Count + "}";
+        return "{\"" + Id + "\":" + Count + (JustNotify ? ",\"justNotify\":1}" : "}");
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class AwardsService
@@ -89,4 +90,22 @@ public class AwardsService
 		WindowManager.Instance.ShowWidget<PopupAwards>();
     }
     
+    /// <summary>
+    /// Shows the awards stored for later, oldest first, each once the one before is closed; a
+    /// notify-only one was applied when it was stored.
+    /// </summary>
+    public static void ShowStoredAwards()
+    {
+        var stored = GameDbController.Instance.PopString();
+        if (stored == null)
+        {
+            return;
+        }
+        var table = (Hashtable)JSON.JsonDecode(stored);
+        var justNotify = table.ContainsKey("justNotify");
+        table.Remove("justNotify");
+        var award = AwardMeta.ParseFromJson(table)[0];
+        award.JustNotify = justNotify;
+        ApplyAwardWithDialog(award, true, "awardsPopupName", ShowStoredAwards);
+    }
 }

@@ -300,6 +300,16 @@ public class GameDbController
         _db.ExecuteWithValues("INSERT INTO StringQueue (Kind, Value) VALUES ('string', @p0)", Values(s));
     }
 
+    /// <summary>
+    /// Takes the oldest string off the queue; null when there is none.
+    /// </summary>
+    public string PopString()
+    {
+        var first = Read("SELECT Id, Value FROM StringQueue WHERE Kind = 'string' ORDER BY Id LIMIT 1", r => new KeyValuePair<long, string>(Convert.ToInt64(r[0]), r.GetString(1))).FirstOrDefault();
+        _db.ExecuteWithValues("DELETE FROM StringQueue WHERE Id = @p0", Values(first.Key));
+        return first.Value;
+    }
+
     public void PushUnsyncedEvent(string e)
     {
         _db.ExecuteWithValues("INSERT INTO StringQueue (Kind, Value) VALUES ('event', @p0)", Values(e));

@@ -283,7 +283,7 @@ public class SyncGameService : MonoBehaviour
             }
             else
             {
-                // Not applied here; the stored string is shown later with JustNotify unset.
+                // Not applied here: the synced money holds it; the stored copy is only shown later.
                 GameDbController.Instance.PushString(award.ToString());
             }
         }));

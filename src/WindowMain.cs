@@ -37,6 +37,7 @@ public class WindowMain : BaseWindow
             Body.transform.FindChild("Background").FindChild("Cart").gameObject.SetActive(false);
         }
         EventsBus.AddEventListener(typeof(BuyOfferEvent), OnBuyOffer);
+        AwardsService.ShowStoredAwards();
     }
 
     private void OnBuyOffer(IEvent e)

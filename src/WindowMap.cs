@@ -77,6 +77,7 @@ public class WindowMap : BaseWindow
         EventsBus.AddEventListener(typeof(BuyOfferEvent), OnBuyOffer);
         Statistic.FirstTimeWindowOpened("WindowChaptersSelect");
         UpdateAchievementsCount();
+        AwardsService.ShowStoredAwards();
     }
 
     private void SessionMEventListenerOnNotifyUnclaimedAchievementDataUpdated(IAchievementData achievementData)

@@ -36,7 +36,7 @@ public partial class RemoteTests
         Assert.False(string.IsNullOrEmpty(RemoteService.ServerAuthTocken));
         Assert.Equal(3, PlayerLifes.Lifes);
         // The day's bonus comes after the sync.
-        RunUntil(() => db.GetMoney() > 300);
+        RunUntil(() => db.GetMoney() > 300 + Server.GameServer.SignInBonus);
         var money = db.GetMoney();
 
         // The next start: the VK session lasts, so VK is taken as the network and the start syncs.
@@ -114,13 +114,13 @@ public partial class RemoteTests
     [Fact]
     public void TheDailyBonusIsFetchedAndAppliedOnce()
     {
-        var bonus = Server.GameServer.DailyBonuses[0];
+        var money = Server.GameServer.SignInBonus + Server.GameServer.DailyBonuses[0].Value;
         SignInAndSync();
-        RunUntil(() => GameDbController.Instance.GetMoney() == bonus.Value);
+        RunUntil(() => GameDbController.Instance.GetMoney() == money);
 
         RunUntilSynced(() => SyncGameService.Instance.Synchronize());
         UnityHost.Run(5);
-        Assert.Equal(bonus.Value, GameDbController.Instance.GetMoney());
+        Assert.Equal(money, GameDbController.Instance.GetMoney());
     }
 
     [Fact]

@@ -27,6 +27,9 @@ namespace Server
 
         public const int DefaultMaxLifes = 5;
 
+        /// <summary>The money granted on a user's first sync, answered as mobile_award.</summary>
+        public const int SignInBonus = 50;
+
         /// <summary>The daily bonus by day of an unbroken run of days: award id and count.</summary>
         public static readonly KeyValuePair<string, int>[] DailyBonuses =
         {
@@ -297,11 +300,13 @@ namespace Server
 
         /// <summary>
         /// Takes the posted money and inventory changes (deltas), lives, levels and friends, and answers
-        /// the whole state: money, lives, levels of the user and of the friends known here, inventory, mail.
+        /// the whole state: money, lives, levels of the user and of the friends known here, inventory, mail;
+        /// on the user's first sync the sign-in bonus too, credited to the money.
         /// </summary>
         private object Synchronize(string uid, User user, Dictionary<string, string> form)
         {
-            user.Money += Int(form, "p[money][delta]");
+            var signInBonus = user.Version == 0 ? SignInBonus : 0;
+            user.Money += Int(form, "p[money][delta]") + signInBonus;
             if (form.ContainsKey("p[life][current]"))
             {
                 user.Life = Int(form, "p[life][current]");
@@ -361,6 +366,10 @@ namespace Server
                 { "levels", levels },
                 { "post", user.Post() }
             };
+            if (signInBonus > 0)
+            {
+                reply["mobile_award"] = signInBonus;
+            }
             if (MinClientVersion != null && new Version(Field(form, "client_version")) < MinClientVersion)
             {
                 reply["update_required"] = UpdateRequired;
