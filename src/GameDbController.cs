@@ -213,11 +213,13 @@ public class GameDbController
     }
 
     /// <summary>
-    /// Forgets every level but the first.
+    /// Forgets every level but the first, and the money's and inventory's changes not yet synced.
     /// </summary>
     public void ClearProgress()
     {
         _db.DeleteContents("Levels");
+        _db.Execute("UPDATE Money SET Amount = SyncedAmount");
+        _db.Execute("UPDATE Inventory SET Amount = SyncedAmount");
         CreateTables();
     }
 
