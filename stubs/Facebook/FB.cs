@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (FB, FBResult, FacebookDelegate): a login signs in one local test user on a later frame and keeps the session in a file under the data path; the user's friends are the ones the host or a test registers.
+// Stand-in for the Facebook SDK (FB, FBResult, FacebookDelegate): a login signs in a local user on a later frame and keeps the session in a file under the data path; the user and their friends are in FacebookUsers.txt beside it, or else the test user and the friends the host or a test registers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +32,20 @@ public static class FB
     /// <summary>The test user's friends: the host or a test adds them.</summary>
     public static readonly List<FBUser> Friends = new List<FBUser>();
 
+    /// <summary>
+    /// The user a login signs in, then their friends: from FacebookUsers.txt under the data path (an id
+    /// and a name a line, the user's first), who all have the game; without it, the test user and Friends.
+    /// </summary>
+    private static List<FBUser> Users
+    {
+        get
+        {
+            var file = Path.Combine(Application.persistentDataPath ?? ".", "FacebookUsers.txt");
+            return !File.Exists(file) ? new[] { TestUser }.Concat(Friends).ToList() : File.ReadAllLines(file).Where(l => l.Trim().Length > 0)
+                .Select(l => l.Trim().Split(new[] { ' ' }, 2)).Select(u => new FBUser { Id = u[0], FirstName = u.Last(), Picture = string.Empty, Installed = true }).ToList();
+        }
+    }
+
     /// <summary>The session, as the SDK keeps it across starts: the user's id and the access token, a line each.</summary>
     private static string SessionFile
     {
@@ -55,12 +69,12 @@ public static class FB
         get { return File.Exists(SessionFile); }
     }
 
-    /// <summary>Signs in the test user with a new token, whatever the scope, and calls back on a later frame, after the SDK's own login screen.</summary>
+    /// <summary>Signs in the user (the test user without FacebookUsers.txt) with a new token, whatever the scope, and calls back on a later frame, after the SDK's own login screen.</summary>
     public static void Login(string scope = "", FacebookDelegate callback = null)
     {
         UnityHost.AnswerLater("FB", () =>
         {
-            File.WriteAllLines(SessionFile, new[] { TestUser.Id, Guid.NewGuid().ToString("N") });
+            File.WriteAllLines(SessionFile, new[] { Users[0].Id, Guid.NewGuid().ToString("N") });
             if (callback != null)
             {
                 callback(new FBResult());
@@ -76,7 +90,7 @@ public static class FB
     /// <summary>Up to count friends (all when count is negative); none when logged out.</summary>
     public static FBUser[] GetFriends(int count)
     {
-        var friends = IsLoggedIn ? Friends : new List<FBUser>();
+        var friends = IsLoggedIn ? Users.Skip(1) : new List<FBUser>();
         return (count < 0 ? friends : friends.Take(count)).ToArray();
     }
 
@@ -86,9 +100,9 @@ public static class FB
         return GetFriends(-1).Where(f => f.Installed).Select(f => f.Id).ToArray();
     }
 
-    /// <summary>The profiles of the given ids among the test user and the friends.</summary>
+    /// <summary>The profiles of the given ids among the user and the friends.</summary>
     public static FBUser[] GetUsers(string[] ids)
     {
-        return Friends.Concat(new[] { TestUser }).Where(u => IsLoggedIn && ids.Contains(u.Id)).ToArray();
+        return Users.Where(u => IsLoggedIn && ids.Contains(u.Id)).ToArray();
     }
 }
