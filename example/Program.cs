@@ -184,6 +184,15 @@ public static class Program
                 var name = labels.Count(l => l.name == label.name) > 1 ? PathOf(label.transform).Substring(screen.name.Length + 1) : label.name;
                 items[name] = "\"" + label.text.Replace("\n", " ") + "\"";
             }
+            // On the map, the level buttons that carry an avatar and whose: the player's at the last level played, else the friend furthest on there.
+            var friends = screen.name == "WindowMap" ? GameDbController.Instance.GetBestFriendsProgress() : null;
+            var own = friends == null ? null : GameDbController.Instance.GetFriendInfo(SocialNetwork.Get.UserId ?? "");
+            var avatars = friends == null ? new string[0] : screen.GetComponentsInChildren<Level>().Where(l => l.transform.FindChild("Avatar").gameObject.activeSelf)
+                .Select(l => l.name + " (" + (own != null && l.Id == GameplaySettings.LastPlayedLevel ? own : friends.ContainsKey(l.Id) ? friends[l.Id].Value : null)?.FirstName + ")").ToArray();
+            if (avatars.Length > 0)
+            {
+                items["avatars"] = string.Join(" ", avatars);
+            }
             now[screen.name] = items;
         }
         foreach (var hidden in _screens.Keys.Except(now.Keys))
