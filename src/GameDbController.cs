@@ -213,14 +213,23 @@ public class GameDbController
     }
 
     /// <summary>
-    /// Forgets every level but the first, and the money's and inventory's changes not yet synced.
+    /// Forgets every level but the first.
     /// </summary>
     public void ClearProgress()
     {
         _db.DeleteContents("Levels");
+        CreateTables();
+    }
+
+    /// <summary>
+    /// Forgets the money's and inventory's changes not yet synced and the awards stored to be shown:
+    /// on a change of user they are the old user's.
+    /// </summary>
+    public void ClearUnsyncedChanges()
+    {
         _db.Execute("UPDATE Money SET Amount = SyncedAmount");
         _db.Execute("UPDATE Inventory SET Amount = SyncedAmount");
-        CreateTables();
+        _db.Execute("DELETE FROM StringQueue WHERE Kind = 'string'");
     }
 
     private static LevelInfo ReadLevelInfo(SqliteDataReader r)

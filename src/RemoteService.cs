@@ -188,6 +188,7 @@ public class RemoteService : SingletonGameObject
             PlayerLifes.SetExtraLifes(0);
             PlayerLifes.Lifes = PlayerLifes.LifesMax;
             GameDbController.Instance.ClearProgress();
+            GameDbController.Instance.ClearUnsyncedChanges();
         }
 
         // The token and user id are saved before the init requests run, because the signed

@@ -57,17 +57,28 @@ public partial class RemoteTests
     }
 
     [Fact]
-    public void AVkUsersUnsyncedCoinsAreNotSyncedAsTheFacebookUserSignedInAfter()
+    public void AVkUsersUnsyncedCoinsAndStoredAwardsAreNotTheFacebookUsersWhoSignedInAfter()
     {
         RunUntilSynced(() => Click("VK"));
         RunUntil(() => GameDbController.Instance.GetMoney() == SignInMoney);
         GameDbController.Instance.AddMoney(500, false);
+        Click("Award");
         Click("SocialExit");
         Click("Yes");
         RunUntilSynced(() => Click("FB"));
+        RunUntil(() => AwardShown() == "x" + Server.GameServer.SignInBonus);
 
+        // The day's bonus is applied, and stored to be shown, after the sign-in bonus shows.
         RunUntil(() => GameDbController.Instance.GetMoney() == SignInMoney);
         UnityHost.Run(5);
         Assert.Equal(SignInMoney, GameDbController.Instance.GetMoney());
+
+        // The next start shows the Facebook user's day's bonus, and the VK user's no more.
+        SocialNetwork.SetDefaultSocialNetwork(EmptySocialNetwork.EmptySocialNetworkId);
+        StartTests.StartGame(again: true);
+        RunUntil(() => AwardShown() == "x" + Server.GameServer.DailyBonuses[0].Value);
+        Click("Award");
+        UnityHost.Run(5);
+        Assert.Null(AwardShown());
     }
 }

@@ -18,6 +18,8 @@ public class StartTests
         }
         // A new process has no scene behind it: back from a level, the start scene would open the map.
         typeof(GUIStarter).GetField("_lastScene", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        // Nor a popup's close callback left from a popup still open.
+        PopupAwards.OnClose = null;
         UnityHost.SceneHook = name => new GameObject("GUIStarter").AddComponent<GUIStarter>();
         UnityHost.LoadScene(scene);
     }
