@@ -55,9 +55,7 @@ public class ProgressTests
     [InlineData(1001)]
     public void ShippedLevelLoadsAndPlays(int level)
     {
-        GameplaySettings.Level = level;
-        AppModel.LevelModel.Metadata = null;
-        StartTests.StartGame(GUIStarter.GameSceneName);
+        StartTests.StartLevel(level);
         var view = Object.FindObjectOfType<CandyFieldView>();
         var exceptions = new List<string>();
         Application.RegisterLogCallback((condition, stackTrace, type) =>
@@ -100,9 +98,7 @@ public class ProgressTests
     [Fact]
     public void FinishedLevelIsSavedAndOpensTheNextLevelTheLockAndTheBonusLevel()
     {
-        GameplaySettings.Level = 1;
-        AppModel.LevelModel.Metadata = null;
-        StartTests.StartGame(GUIStarter.GameSceneName);
+        StartTests.StartLevel(1);
         var db = GameDbController.Instance;
         UnityHost.Run(1);
 
@@ -132,10 +128,8 @@ public class ProgressTests
     [Fact]
     public void ALevelWonInAGameSceneStartedOnItsOwnKeepsTheLockAfterIt()
     {
-        GameplaySettings.Level = 6;
         GameplaySettings.Chapter = 0;
-        AppModel.LevelModel.Metadata = null;
-        StartTests.StartGame(GUIStarter.GameSceneName);
+        StartTests.StartLevel(6);
         UnityHost.Run(1);
 
         EventsBus.Publish(new LevelFinishedEvent(6000, 3));

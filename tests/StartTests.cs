@@ -24,6 +24,14 @@ public class StartTests
         UnityHost.LoadScene(scene);
     }
 
+    /// <summary>Starts the Game scene on the level, its metadata loaded anew.</summary>
+    internal static void StartLevel(int level)
+    {
+        GameplaySettings.Level = level;
+        AppModel.LevelModel.Metadata = null;
+        StartGame(GUIStarter.GameSceneName);
+    }
+
     [Fact]
     public void StartSetsTheLayoutTheScreensAndTheServicesGoing()
     {

@@ -10,9 +10,7 @@ public class TutorTests
     /// <summary>Plays into the level: its task popup closes itself after a second, then the tutorial starts.</summary>
     private static void StartLevel(int level)
     {
-        GameplaySettings.Level = level;
-        AppModel.LevelModel.Metadata = null;
-        StartTests.StartGame(GUIStarter.GameSceneName);
+        StartTests.StartLevel(level);
         UnityHost.Run(100);
     }
 

@@ -61,9 +61,7 @@ public class WidgetTests
     [Fact]
     public void BackFromALevelTheMapShowsTheLivesAndTheirTimerAndTheirButtonOpensPopupLifes()
     {
-        GameplaySettings.Level = 1;
-        AppModel.LevelModel.Metadata = null;
-        StartTests.StartGame(GUIStarter.GameSceneName);
+        StartTests.StartLevel(1);
         UnityHost.Run(1);
         UnityHost.LoadScene(GUIStarter.StartSceneName);
         UnityHost.Run(1);
