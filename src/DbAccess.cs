@@ -237,12 +237,17 @@ public class DbAccess
     /// </summary>
     public void BeginTransaction()
     {
-        // Waits while a transaction flag is set, then sets it. The check and the set are under
-        // separate locks, so two threads can both pass the wait.
+        // Waits while a transaction flag is set, then sets it. The flag is checked again under the
+        // lock that sets it, which the wait gives up, so only one thread passes the wait.
         WhaitForTransaction();
 
         lock (_transactionLockObject)
         {
+            while (_transactionStarted)
+            {
+                Monitor.Wait(_transactionLockObject, 100);
+            }
+
             _transactionStarted = true;
             // BEGIN EXCLUSIVE runs on this thread's connection. COMMIT in EndTransaction must run
             // on the same thread to end it.
@@ -375,11 +380,9 @@ public class DbAccess
         }
 
         var parameters = new List<string>();
-        // values[0] is concatenated into the SQL as raw text, so it must already be a valid SQL
-        // literal or expression. Only values[1..] are bound, as @p0 onward. Empty arrays throw
-        // IndexOutOfRange here.
-        query += ") VALUES (" + values[0];
-        for (int i = 1; i < values.Length; i++)
+        // Every value is bound, as @p0 onward.
+        query += ") VALUES (";
+        for (int i = 0; i < values.Length; i++)
         {
             if (i > 0)
             {
@@ -535,9 +538,9 @@ public class DbAccess
 
         int result = 0;
 
-        // SUM over zero matching rows is SQL NULL, and GetInt32 on it fails. A null reader from a
-        // failed query throws here as well.
-        if (reader.Read())
+        // SUM over zero matching rows is SQL NULL, which leaves the result 0. A null reader from a
+        // failed query throws here.
+        if (reader.Read() && !reader.IsDBNull(0))
         {
             result = reader.GetInt32(0);
         }
@@ -587,10 +590,9 @@ public class DbAccess
 
         int result = 0;
 
-        if (reader.Read())
+        // MAX on an empty table yields NULL, which leaves the default of 0.
+        if (reader.Read() && !reader.IsDBNull(0))
         {
-            // MAX on an empty table yields NULL, and GetInt32 then fails rather than returning the
-            // default of 0.
             result = reader.GetInt32(0);
         }
 
