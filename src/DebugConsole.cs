@@ -232,10 +232,9 @@ public class DebugConsole : MonoBehaviour
             }
         }
 
-        // The fields are parsed on every GUI pass, and int.Parse throws on an empty or non-numeric
-        // entry, so clearing a field raises an exception.
-        _levelToUnlock = int.Parse(GUI.TextField(new Rect(650, 100, 30, 70), _levelToUnlock.ToString()));
-        _starsCount = int.Parse(GUI.TextField(new Rect(680, 100, 30, 70), _starsCount.ToString()));
+        // The fields are parsed on every GUI pass; an empty or non-numeric entry reads as 0.
+        int.TryParse(GUI.TextField(new Rect(650, 100, 30, 70), _levelToUnlock.ToString()), out _levelToUnlock);
+        int.TryParse(GUI.TextField(new Rect(680, 100, 30, 70), _starsCount.ToString()), out _starsCount);
 
         // The scaling matrix is reset so the log area is sized in real screen pixels rather than
         // scaled units.

@@ -15,10 +15,12 @@ public class FBBridge : MonoBehaviour
 
     void Awake()
     {
-        // A second instance destroys its object, but it still runs the lines below and replaces
-        // _instance.
+        // A second instance destroys its object and leaves _instance as it was.
         if (_instance != null)
+        {
             Destroy(gameObject);
+            return;
+        }
 
         DontDestroyOnLoad(gameObject);
         _instance = this;

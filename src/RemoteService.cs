@@ -142,6 +142,7 @@ public class RemoteService : SingletonGameObject
         SocialNetwork.Get.LogOut();
         MailService.ActualMail = null;
         PlayerPrefs.DeleteKey(ServerAuthTokenKey);
+        SocialNetwork.OnUserAuthorized -= remoteService.SocialNetworkOnOnUserAuthorized;
         SocialNetwork.OnUserAuthorized += remoteService.SocialNetworkOnOnUserAuthorized;
         Statistic.SocialLogOut();
 

@@ -43,8 +43,9 @@ public class SessionMManager : MonoBehaviour, ISessionMCallback
 
 	public void NotifyUnclaimedAchievementDataUpdated(ISessionM sessionM, IAchievementData achievementData)
 	{
-	    // Requires a callback to have been set first.
-	    _onAchievementsCountChanged.Invoke();
+	    // Nothing to tell until a callback has been set.
+	    if (_onAchievementsCountChanged != null)
+	        _onAchievementsCountChanged.Invoke();
 	}
 
 	public void NotifyUserAction(ISessionM sessionM, UserAction userAction, IDictionary<string, object> data)

@@ -102,7 +102,9 @@ public class SocialRemoteService : SingletonGameObject
     {
         var remoteService = FindObjectOfType<SocialRemoteService>();
         SocialNetwork.Get.LogOut();
-        // Subscribing again means the next login reruns the init requests.
+        // Subscribing again means the next login reruns the init requests, once however many
+        // logouts came before it.
+        SocialNetwork.OnUserAuthorized -= remoteService.SocialNetworkUserAuthorized;
         SocialNetwork.OnUserAuthorized += remoteService.SocialNetworkUserAuthorized;
         Statistic.SocialLogOut();
     }

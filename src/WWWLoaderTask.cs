@@ -62,8 +62,14 @@ public class WWWLoaderTask : ITask
             {
                 // File.Create overwrites any existing file at this path.
                 var file = IO.File.Create(_cacheFileName);
-                file.Write(_www.bytes, 0, _www.bytes.Length);
-                file.Close();
+                try
+                {
+                    file.Write(_www.bytes, 0, _www.bytes.Length);
+                }
+                finally
+                {
+                    file.Close();
+                }
                 DebugUtils.Log("WWW content cached to: " + _cacheFileName, DebugLevel.Debug);
             }
         }

@@ -119,6 +119,15 @@ public class ServicesTests
     }
 
     [Fact]
+    public void SessionMReportingUnclaimedAchievementsWithNoCountShownIsTakenQuietly()
+    {
+        StartTests.StartGame();
+        UnityHost.Run(1);
+
+        UnityEngine.Object.FindObjectOfType<SessionMManager>().NotifyUnclaimedAchievementDataUpdated(SessionM.GetInstance(), null);
+    }
+
+    [Fact]
     public void EveryPauseSchedulesTheLivesRestoredNotification()
     {
         StartTests.StartGame();

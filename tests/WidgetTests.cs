@@ -59,6 +59,17 @@ public class WidgetTests
     }
 
     [Fact]
+    public void AnOfferBoughtAfterTheMainWindowsSceneEndedReachesNoDestroyedWindow()
+    {
+        StartTests.StartGame();
+        UnityHost.Run(1);
+        UnityHost.LoadScene(GUIStarter.GameSceneName);
+        UnityHost.Run(1);
+
+        EventsBus.Publish(new BuyOfferEvent());
+    }
+
+    [Fact]
     public void BackFromALevelTheMapShowsTheLivesAndTheirTimerAndTheirButtonOpensPopupLifes()
     {
         StartTests.StartLevel(1);
