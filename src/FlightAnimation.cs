@@ -37,6 +37,11 @@ public class FlightAnimation : AdvancedGameBehaviour
     void Toggle()
     {
         _isStarted = _toggle.value;
+        // Switched off, the loop ends with the play under way.
+        if (!_isStarted && _activeAnimation != null)
+        {
+            _activeAnimation.onFinished.Remove(_loop);
+        }
     }
 
     public void Update()
@@ -67,7 +72,8 @@ public class FlightAnimation : AdvancedGameBehaviour
     private void Play()
     {
         _activeAnimation = ActiveAnimation.Play(_anim, AnimationName, AnimationOrTween.Direction.Forward);
-        // Re-adding the loop handler after each play keeps the animation repeating indefinitely.
+        // Re-adding the loop handler after each play keeps the animation repeating until the toggle
+        // is switched off.
         _activeAnimation.onFinished.Add(_loop);
     }
 

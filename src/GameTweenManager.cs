@@ -97,8 +97,11 @@ public class GameTweenManager : MonoBehaviour
     private void OnDestroy()
     {
         // Clears the static reference so Instance returns null once this object is gone rather
-        // than a destroyed component.
-        _instance = null;
+        // than a destroyed component; a second copy that destroyed itself in Awake leaves it.
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
 
     public void RemoveCellTween(ICellView target, Action<GameObject> callback = null)
@@ -152,9 +155,9 @@ public class GameTweenManager : MonoBehaviour
 
     private void CandyBounceTweens(ICandyView target, Action<ICandyView> callback = null)
     {
-        // Uses world position while the tween moves the piece locally, so the 0.09 lift only
-        // matches world units when the parent is unscaled at the origin.
-        Vector3 startPosition = target.transform.position;
+        // Local position, as the tween moves the piece locally; the 0.09 lift is in the parent's
+        // units.
+        Vector3 startPosition = target.transform.localPosition;
         float yOffset = 0.09f;
         var tween = new MoveCandyTween();
         tween.Start(target, 0.0f, 0.2f, startPosition + new Vector3(0, yOffset), _candiesBounceUpCurve, callback, UITweener.Method.Linear);

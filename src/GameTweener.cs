@@ -66,6 +66,7 @@ public class BaseTween
         Target = target;
         Callback = callback;
         Tween = TweenManager.TweenScaleStart(Target.gameObject, method, time, finish);
+        Tween.delay = delay;
         Tween.onFinished.Add(this.EventCallback);
         Tween.animationCurve = animationCurve;
         Tween.ignoreTimeScale = false;

@@ -46,6 +46,7 @@ public class PopupWin : PopupRecord
         // Step per second so the counter reaches TotalScore in about 3 seconds: 9000 points counts
         // up at 3000 per second.
         _scoreStep = GameplaySettings.TotalScore / ScoreTime;
+        _tempScore = 0;
         Labels["Score"].text = "0";
 
         foreach (var star in _stars){

@@ -36,7 +36,7 @@ public class RainbowEffect : AdvancedGameBehaviour
         transform.position = (Vector3)startPos + new Vector3(0f, 0f, -1f);
         // Starts at zero width and is widened in Update.
         transform.localScale = new Vector3(0f, 1f, 1f);
-        transform.eulerAngles = new Vector3(1f, 1f, angle);
+        transform.eulerAngles = new Vector3(0f, 0f, angle);
 
         GameSoundsManager.PlayRaindbowEffect();
         _spriteRenderer.color = new Color(1f, 1f, 1f, 1f);
@@ -85,5 +85,6 @@ public class RainbowEffect : AdvancedGameBehaviour
             transform.localScale = new Vector3(time * _targetScale / 0.2f, 1f, 1f);
             return;
         }
+        transform.localScale = new Vector3(_targetScale, 1f, 1f);
     }
 }

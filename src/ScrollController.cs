@@ -41,7 +41,9 @@ public class ScrollController : AdvancedBehaviour {
     private void Update()
     {
         if (_content == null) return;
-        Value = (_content.localPosition.x / _lenght);
+        // The pages' places are known once the content's Start has run; one page gives 0.
+        if (_lenght == 0) _lenght = -ContentController.Lenght(_maxIndex);
+        Value = _lenght == 0 ? 0 : (_content.localPosition.x / _lenght);
         
     }
 

@@ -133,7 +133,7 @@ public class WidgetAnimationController : MonoBehaviour
     {
         // Hide has no deferral like Show; calling it before Init makes the sequence null and only
         // fires handlers.
-        _current = new List<GuiAnimator>(_hide);
+        _current = _hide == null ? null : new List<GuiAnimator>(_hide);
         _onFinished = new List<EventDelegate>(OnFinishedHide);
         _type = GuiAnimationType.Hide;
         FastFinish();

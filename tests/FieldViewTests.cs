@@ -26,9 +26,16 @@ public class FieldViewTests
         };
     }
 
-    private static void StartLevel(int firstTarget)
+    private static void StartLevel(int firstTarget, bool cannon = false)
     {
         LevelModel.Metadata = Level(firstTarget);
+        if (cannon)
+        {
+            // An unlocked cannon in the bottom right corner; it shoots a jelly after a move that
+            // leaves the level in play.
+            LevelModel.Metadata.CellsMap[8][8].IsCannon = true;
+            LevelModel.Metadata.MoveLimit = 2;
+        }
         LevelModel.Bonuses = new ActivatedBonuses();
         GameplaySettings.CurrentLevelResult = null;
         // Not level 1, whose tutorial takes the touches once the task popup has shown.
@@ -91,5 +98,20 @@ public class FieldViewTests
         Assert.False(view.HasActiveWork);
         Assert.Same(above, view.CandyViews.GetItem(4, 4));
         Assert.Equal(0, GameDbController.Instance.CountInInventory("bonus1"));
+    }
+
+    [Fact]
+    public void CannonShootsOneJellyOntoTheBoardAfterAMove()
+    {
+        StartLevel(100000, true);
+        UnityHost.Run(90);
+
+        Touch(TouchPhase.Began, 0, 4);
+        Touch(TouchPhase.Moved, 1, 4);
+        Touch(TouchPhase.Ended, 1, 4);
+        UnityHost.Run(300);
+
+        Assert.False(UnityEngine.Object.FindObjectOfType<CandyFieldView>().HasActiveWork);
+        Assert.Equal(1, UnityEngine.Object.FindObjectsOfType<BaseCellView>().Count(v => v.name.StartsWith("JellyCell")));
     }
 }
