@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -52,7 +53,7 @@ public static class PlayerLifes
 		if (restoredTime > now || now - restoredTime > OneLifeRestoreTime)
 			restoredTime = now;
 
-		PlayerPrefs.SetString(LastUpdateLivesKey, restoredTime.ToString());
+		PlayerPrefs.SetString(LastUpdateLivesKey, restoredTime.ToString("s"));
 		PlayerPrefs.Save();
 
 		if (UpdateLifesAction != null)
@@ -92,7 +93,7 @@ public static class PlayerLifes
 				// The timer starts only when leaving the full state; while already below max the
 				// running timer keeps its start.
 				if (lastLifes == LifesMax)
-					PlayerPrefs.SetString(LastUpdateLivesKey, DateTime.Now.ToString());
+					PlayerPrefs.SetString(LastUpdateLivesKey, DateTime.Now.ToString("s"));
 				PlayerPrefs.SetInt(LifesKey, value);
 				PlayerPrefs.Save();
 			}
@@ -122,7 +123,7 @@ public static class PlayerLifes
 			if (Lifes == LifesMax)
 				return;
 
-			PlayerPrefs.SetString(LastUpdateLivesKey, DateTime.Now.ToString());
+			PlayerPrefs.SetString(LastUpdateLivesKey, DateTime.Now.ToString("s"));
 			// Lives missing are the remaining seconds rounded up to whole periods; 2700 seconds at
 			// 1800 per life means 2 missing.
 			var resotoredLifesCount = Mathf.CeilToInt((float)(value / OneLifeRestoreTime.TotalSeconds));
@@ -130,7 +131,7 @@ public static class PlayerLifes
 			// leaves 900 into the current life.
 			var restSecond = (OneLifeRestoreTime.TotalSeconds - ((int)value % (int)OneLifeRestoreTime.TotalSeconds)) % OneLifeRestoreTime.TotalSeconds;
 			PlayerPrefs.SetInt(LifesKey, LifesMax - resotoredLifesCount);
-			PlayerPrefs.SetString(LastUpdateLivesKey, DateTime.Now.AddSeconds(-restSecond).ToString());
+			PlayerPrefs.SetString(LastUpdateLivesKey, DateTime.Now.AddSeconds(-restSecond).ToString("s"));
 			if (UpdateLifesAction != null)
 				UpdateLifesAction();
 		}
@@ -140,9 +141,12 @@ public static class PlayerLifes
 	{
 		get
 		{
-			// Stored with the current culture's ToString and read back with Parse; no saved value
-			// reads as now, giving zero elapsed time.
-			return DateTime.Parse(PlayerPrefs.GetString(LastUpdateLivesKey, DateTime.Now.ToString()));
+			// Stored in the sortable form, which reads the same in every culture; a time stored in
+			// the current culture's form before is read with that culture. No saved value reads as
+			// now, giving zero elapsed time.
+			var saved = PlayerPrefs.GetString(LastUpdateLivesKey, DateTime.Now.ToString("s"));
+			DateTime time;
+			return DateTime.TryParseExact(saved, "s", CultureInfo.InvariantCulture, DateTimeStyles.None, out time) ? time : DateTime.Parse(saved);
 		}
 	}
 

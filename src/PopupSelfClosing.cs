@@ -24,4 +24,13 @@ public class PopupSelfClosing : BasePopup {
         Manager.OnUpdateEvent -= OnUpdate;
         Manager.HideWidget(GetType());
     }
+
+    /// <summary>
+    /// Hidden another way before the delay ran out, the countdown stops with it.
+    /// </summary>
+    protected override void Close()
+    {
+        Manager.OnUpdateEvent -= OnUpdate;
+        base.Close();
+    }
 }

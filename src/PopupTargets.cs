@@ -31,8 +31,8 @@ public class PopupTargets : PopupRecord
 
         foreach (var toggle in _stars){
             // Star toggles are named by zero-based index, so a level with 2 stars turns on toggles
-            // 0 and 1.
-            toggle.value = int.Parse(toggle.name) < levelInfo.StarsCount;
+            // 0 and 1; a level with no stored info has none.
+            toggle.value = levelInfo != null && int.Parse(toggle.name) < levelInfo.StarsCount;
         }
     
         LevelDataLoader.SetupLevelModel(GameplaySettings.Level);

@@ -161,8 +161,8 @@ public class PopupRequest : BasePopup
             ids.Append(todayRequestedFriend);
         }
 
-        // Only the day of the month is kept, so the same date a month later reads as today.
-        PlayerPrefs.SetInt(LastLifesRequestDateKey, DateTime.Now.Day);
+        // The date is kept as its count of days, so the same day of a later month is not today.
+        PlayerPrefs.SetInt(LastLifesRequestDateKey, (DateTime.Today - DateTime.MinValue).Days);
         PlayerPrefs.SetString(LifesRequestUserIdsKey, ids.ToString());
         PlayerPrefs.Save();
     }
@@ -170,7 +170,7 @@ public class PopupRequest : BasePopup
     private List<string> GetTodayRequestedLifeFriends()
     {
         int lastRequestDate = PlayerPrefs.GetInt(LastLifesRequestDateKey, -1);
-        int curDate = DateTime.Now.Day;
+        int curDate = (DateTime.Today - DateTime.MinValue).Days;
         if (lastRequestDate != curDate)
         {
             return new List<string>();

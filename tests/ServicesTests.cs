@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +58,27 @@ public class ServicesTests
         PlayerLifes.TimeToFullLifesRestore = 2 * PlayerLifes.OneLifeRestoreTime.TotalSeconds;
         Assert.Equal(3, PlayerLifes.Lifes);
         Assert.InRange(PlayerLifes.TimeToFullLifesRestore, 2 * PlayerLifes.OneLifeRestoreTime.TotalSeconds - 2, 2 * PlayerLifes.OneLifeRestoreTime.TotalSeconds);
+    }
+
+    [Fact]
+    public void TheLivesTimerKeepsRunningWhenTheDeviceCultureChanges()
+    {
+        StartTests.StartGame();
+        var culture = Thread.CurrentThread.CurrentCulture;
+        try
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("th-TH");
+            PlayerLifes.Lifes = 4;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            UnityHost.Run(1);
+
+            Assert.Equal(4, PlayerLifes.Lifes);
+            Assert.InRange(PlayerLifes.TimeToFullLifesRestore, PlayerLifes.OneLifeRestoreTime.TotalSeconds - 2, PlayerLifes.OneLifeRestoreTime.TotalSeconds);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
     }
 
     [Fact]

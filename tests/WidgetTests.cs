@@ -59,6 +59,23 @@ public class WidgetTests
     }
 
     [Fact]
+    public void AReplayOfALevelNotPlayedBeforeShowsItsTargetsWithNoStars()
+    {
+        StartTests.StartLevel(2);
+        UnityHost.Run(60);
+        foreach (var name in new[] { "Pause", "Replay", "Yes" })
+        {
+            GameObject.Find(name).SendMessage("OnClick");
+            UnityHost.Run(30);
+        }
+
+        var targets = GameObject.Find("PopupTargets").transform.FindChild("Body");
+        Assert.Equal("Level 2", targets.FindChild("LevelName").GetComponent<UILabel>().text);
+        Assert.All(targets.GetComponentsInChildren<PartBonus>(), b => Assert.NotNull(b.Id));
+        Assert.DoesNotContain(targets.FindChild("Background").GetComponentsInChildren<UIToggle>(), t => t.value);
+    }
+
+    [Fact]
     public void BackFromALevelTheMapShowsTheLivesAndTheirTimerAndTheirButtonOpensPopupLifes()
     {
         StartTests.StartLevel(1);
