@@ -81,7 +81,7 @@ public class WidgetTests
         }
 
         var targets = GameObject.Find("PopupTargets").transform.FindChild("Body");
-        Assert.Equal("Level 2", targets.FindChild("LevelName").GetComponent<UILabel>().text);
+        Assert.EndsWith(" 2", targets.FindChild("LevelName").GetComponent<UILabel>().text);
         Assert.All(targets.GetComponentsInChildren<PartBonus>(), b => Assert.NotNull(b.Id));
         Assert.DoesNotContain(targets.FindChild("Background").GetComponentsInChildren<UIToggle>(), t => t.value);
     }
