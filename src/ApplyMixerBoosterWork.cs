@@ -7,6 +7,7 @@ public class ApplyMixerBoosterWork : BaseChangeCandyWork
     private readonly GameObject _mixer;
     private ApplyMixerBoosterCommand _command;
     private float _startWorkTime;
+    private bool _isFinishing;
 
     /// <summary>
     /// The piece is swapped 1.2 s after start, and the work ends 0.2 s after the mixer animation
@@ -49,10 +50,10 @@ public class ApplyMixerBoosterWork : BaseChangeCandyWork
             _mixerAnimation = _mixer.GetComponentInChildren<Animation>();
         }
 
-        // This can be true on several frames before the delayed task sets _isDone, so the cleanup
-        // task and the next tutor command may be queued more than once.
-        if (_mixerAnimation != null && !_mixerAnimation.isPlaying)
+        // Queued once: the work goes on being processed until the delayed task sets _isDone.
+        if (_mixerAnimation != null && !_mixerAnimation.isPlaying && !_isFinishing)
         {
+            _isFinishing = true;
             TaskManager.Instance.AddTask(new GameFieldActionTask(() =>
             {
                 UnityEngine.Object.Destroy(_mixer);

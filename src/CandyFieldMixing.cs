@@ -35,8 +35,11 @@ public static class CandyFieldMixing
                 if (!(CandyFieldHelper.PlaceIsAvailableToMoves(_cells, _candies, new Index2D(x, y)) && !(_candies.GetItem(x, y) is IFruit)))
                     return;
 
-                // Random keys give the order. A duplicate key makes SortedList.Add throw.
-                mixedList.Add(_random.Next(), _candies.GetItem(x, y));
+                // Random keys give the order; a key already drawn is drawn again.
+                var key = _random.Next();
+                while (mixedList.ContainsKey(key))
+                    key = _random.Next();
+                mixedList.Add(key, _candies.GetItem(x, y));
             }); 
 
             _candyList = mixedList.ToList().ConvertAll( input => input.Value );

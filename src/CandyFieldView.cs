@@ -153,7 +153,7 @@ public class CandyFieldView : MonoBehaviour, ICandyFieldView
         {
             EventsBus.Publish(new CheckCombinationsEvent(combinations =>
             {
-                // The board answers null when it stops waiting.
+                // The board answers null if it stops waiting before it answers.
                 if (combinations != null && combinations.Count > 0 && _hint == null)
                 {
                     OnShowHint(new List<Index2D> { combinations[0].Key, combinations[0].Value });

@@ -26,13 +26,13 @@ public class MoveCandiesWork : BaseFieldWork
 		// The field size is spread over nine cells per axis; y is negated because grid rows grow
 		// downward and world y grows up.
 		var delta = new Vector2(_command.DeltaMove.x * _fieldView.FieldDimensions.x / 9f, -_command.DeltaMove.y * _fieldView.FieldDimensions.y / 9f);
-		// Iterates from the far corner so each target slot is vacated before an earlier cell
-		// writes into it, which keeps the grid from being overwritten during a positive move.
+		// Iterates from the corner the block moves towards (mirrored on an axis with a negative
+		// move), so each target slot is vacated before an earlier cell writes into it.
 		for (var x = xTo; x >= xFrom; x--)
 		{
 			for (var y = yTo; y >= yFrom; y--)
 			{
-				SetTween(yTo, x, y, percent, delta);
+				SetTween(yTo, _command.DeltaMove.x < 0 ? xFrom + xTo - x : x, _command.DeltaMove.y < 0 ? yFrom + yTo - y : y, percent, delta);
 			}
 		}
 	}

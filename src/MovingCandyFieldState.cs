@@ -224,9 +224,9 @@ public class MovingCandyFieldState : BaseMovingCandyFieldState
 			CandyColors? candyInName = null;
 			// Only the first candy at a spawn point is given the color of the candy that ends up
 			// below it.
-			if (spawnedCount == 0 && _field.Candies.Contains(x, targetY + 1))
+			if (spawnedCount == 0 && _field.Candies.Contains(targetX, targetY + 1))
 			{
-				BaseColoredCandy baseColoredCandy = _field.Candies.GetItem(x, targetY + 1) as BaseColoredCandy;
+				BaseColoredCandy baseColoredCandy = _field.Candies.GetItem(targetX, targetY + 1) as BaseColoredCandy;
 				if (baseColoredCandy != null)
 				{
 					candyInName = baseColoredCandy.Color;

@@ -40,6 +40,7 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
         if (isBlast)
         {
             Loose();
+            return new CheckStatusFieldState(_field, _levelProvider);
         }
 
         ProcessCannons();

@@ -92,10 +92,14 @@ public class TaskManager : MonoBehaviour
     private void Update()
     {
         // Iterates backwards so that ProcessTask can remove the current entry without skipping the
-        // ones still to visit. Tasks added from a callback are first processed next frame.
+        // ones still to visit. Tasks added from a callback are first processed next frame; indexes
+        // past the end, after a callback aborted tasks, are skipped.
         for (int i = _tasks.Count - 1; i >= 0; i--)
         {
-            ProcessTask(i);
+            if (i < _tasks.Count)
+            {
+                ProcessTask(i);
+            }
         }
     }
 

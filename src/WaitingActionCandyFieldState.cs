@@ -68,6 +68,8 @@ public class WaitingActionCandyFieldState : BaseMovingCandyFieldState
     {
         _checkCombinationsCallback = ((CheckCombinationsEvent) @event).Callback;
         _checkCombinationsCallback.Invoke(CandyFieldCombinations.GetAllAvailableCombinations(_field));
+        // Answered: it is no longer pending.
+        _checkCombinationsCallback = null;
     }
 
     private void OnApplyBoosterEvent(IEvent @event)

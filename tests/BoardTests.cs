@@ -165,6 +165,18 @@ public class BoardTests : System.IDisposable
     }
 
     [Fact]
+    public void HintAskIsAnsweredOnceThoughTheBoardMovesOn()
+    {
+        Start(Level(GameMode.Classic, "4 RGRRGRGRG"));
+        var answers = new List<List<KeyValuePair<Index2D, Index2D>>>();
+        EventsBus.Publish(new CheckCombinationsEvent(answers.Add));
+
+        Swap(0, 4, InputUtils.TouchDirection.Right);
+
+        Assert.NotEmpty(answers.Single());
+    }
+
+    [Fact]
     public void CrystalRecoloursACandyBesideIt()
     {
         var level = Level(GameMode.Classic, "4 RGRRGRGRG");
