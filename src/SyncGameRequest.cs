@@ -59,7 +59,7 @@ public class SyncGameRequest : IRemoteRequest
 
         try
         {
-            var response = new SyncData(SimpleJSONLib.JSON.JsonDecode(result));
+            var response = new SyncData(JSON.JsonDecode(result));
             // The stored version is sent back as "version" on the next sync, so it is saved only
             // after the reply parses.
             PlayerPrefs.SetInt(SyncRequestVersionKey, response.Version);

@@ -1,4 +1,4 @@
-// Stand-in for the JSON decoder the game's requests call (JSON.JsonDecode, SimpleJSONLib.JSON), handing on to Newtonsoft.Json.
+// Stand-in for the JSON decoder the game's requests call (JSON.JsonDecode), handing on to Newtonsoft.Json.
 using System.Collections;
 using System.IO;
 using Newtonsoft.Json;
@@ -61,18 +61,6 @@ public static class JSON
                 return null;
             default:
                 return (string)token;
-        }
-    }
-}
-
-namespace SimpleJSONLib
-{
-    /// <summary>The same decoder, under the name one request uses.</summary>
-    public static class JSON
-    {
-        public static object JsonDecode(string json)
-        {
-            return global::JSON.JsonDecode(json);
         }
     }
 }
