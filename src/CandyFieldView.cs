@@ -26,8 +26,8 @@ public class CandyFieldView : MonoBehaviour, ICandyFieldView
     /// </summary>
     public Vector2 Dimensions = new Vector2(9f, 9f);
 
-    private readonly Matrix2D<ICandyView> _candyViews = new Matrix2D<ICandyView>(9, 9);
-    private readonly Matrix2D<ICellView> _cellViews = new Matrix2D<ICellView>(9, 9);
+    private readonly Matrix2D<ICandyView> _candyViews = new Matrix2D<ICandyView>(Field.WIDTH, Field.HEIGHT);
+    private readonly Matrix2D<ICellView> _cellViews = new Matrix2D<ICellView>(Field.WIDTH, Field.HEIGHT);
     private IFieldWork _work;
     private List<Index2D> _hint;
     private float _idleTime;

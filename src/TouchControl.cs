@@ -90,7 +90,7 @@ public class TouchControl : MonoBehaviour
             return touch.Phase == TouchPhase.Ended ? GameFieldHelper.WorldToIndex(position, view.FieldDimensions) : NoIndex;
         }
         var start = (Vector2)camera.camera.ScreenToWorldPoint(touch.StartPosition);
-        if (_isSwipeRead || touch.Phase != TouchPhase.Moved || Vector2.Distance(start, position) < view.FieldDimensions.x / 9f / 2f)
+        if (_isSwipeRead || touch.Phase != TouchPhase.Moved || Vector2.Distance(start, position) < view.FieldDimensions.x / Field.WIDTH / 2f)
         {
             return NoIndex;
         }
