@@ -142,7 +142,7 @@ public class BoardTests : System.IDisposable
     // of 5 and 3 makes a joker as a line of 5 does.
     public void BigMatchMakesASpecialThatFires(string[] rows, System.Type special, int x, int fallenTo, DestroyItemsCommand.RemoveSources source)
     {
-        var field = Start(Level(GameMode.Classic, rows));
+        Start(Level(GameMode.Classic, rows));
 
         var spawned = All<SpawnCandiesCommand>(Swap(x, 3, InputUtils.TouchDirection.Bottom)).Single().SpawnInfos.Single();
         Assert.IsType(special, spawned.Candy);
@@ -238,7 +238,7 @@ public class BoardTests : System.IDisposable
         var level = Level(GameMode.Classic, "4 RGRRGRGRG");
         level.TimeLimit = 5;
         level.ScoreTargets[0] = target;
-        var field = Start(level);
+        Start(level);
 
         Swap(0, 4, InputUtils.TouchDirection.Right);
         var end = Settle().Last() as EndGameCommand;
