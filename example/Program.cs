@@ -183,7 +183,7 @@ public static class Program
     /// </summary>
     private static void PrintScreens()
     {
-        var board = UnityEngine.Object.FindObjectOfType<CandyFieldView>() != null;
+        var hasBoard = UnityEngine.Object.FindObjectOfType<CandyFieldView>() != null;
         var now = new Dictionary<string, Dictionary<string, string>>();
         var manager = WindowManager.Instance;
         for (var i = 0; manager != null && i < manager.transform.childCount; i++)
@@ -222,7 +222,7 @@ public static class Program
         {
             Dictionary<string, string> before;
             var shown = !_screens.TryGetValue(screen.Key, out before);
-            var changed = screen.Value.Where(p => shown || (!board || p.Key == "buttons") && (!before.ContainsKey(p.Key) || before[p.Key] != p.Value)).ToList();
+            var changed = screen.Value.Where(p => shown || (!hasBoard || p.Key == "buttons") && (!before.ContainsKey(p.Key) || before[p.Key] != p.Value)).ToList();
             if (shown || changed.Count > 0)
             {
                 Console.WriteLine((shown ? "Shown: " : "") + screen.Key + (shown ? "" : ":") + string.Concat(changed.Select(p => "\n  " + p.Key + (p.Key == "buttons" ? ": " : "=") + p.Value)));
