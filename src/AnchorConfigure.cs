@@ -56,51 +56,51 @@ public class AnchorConfigure : MonoBehaviour
 
     private void Awake()
     {
-        Transform ct = GetComponent<Transform>();
+        Transform ownTransform = GetComponent<Transform>();
 
-        UIAnchor anc;
-        anc = GetComponent<UIAnchor>();
+        UIAnchor anchor;
+        anchor = GetComponent<UIAnchor>();
 
-        UISprite UIsp;
-        UIsp = GetComponent<UISprite>();
+        UISprite sprite;
+        sprite = GetComponent<UISprite>();
 
 
         // ResolutionIndex must be set before this Awake runs, otherwise index 0 is used.
-        if (ct.localScale.x != Scale[GUIResolution.ResolutionIndex].Value.x || ct.localScale.y != Scale[GUIResolution.ResolutionIndex].Value.y)
+        if (ownTransform.localScale.x != Scale[GUIResolution.ResolutionIndex].Value.x || ownTransform.localScale.y != Scale[GUIResolution.ResolutionIndex].Value.y)
         {
-            ct.localScale = Scale[GUIResolution.ResolutionIndex].Value;
+            ownTransform.localScale = Scale[GUIResolution.ResolutionIndex].Value;
         }
 
-        if (anc != null)
+        if (anchor != null)
         {
             // With a UIAnchor the position is applied as a relative offset and the anchor is
             // enabled to apply it.
-            anc.relativeOffset = Position[GUIResolution.ResolutionIndex].Value;
-            anc.enabled = true;
+            anchor.relativeOffset = Position[GUIResolution.ResolutionIndex].Value;
+            anchor.enabled = true;
         }
 
         // A zero position means no override, so the transform keeps its scene position.
         if (Position[GUIResolution.ResolutionIndex].Value.x != 0 || Position[GUIResolution.ResolutionIndex].Value.y != 0)
         {
-            if (anc == null)
+            if (anchor == null)
             {
-                ct.localPosition = Position[GUIResolution.ResolutionIndex].Value;
+                ownTransform.localPosition = Position[GUIResolution.ResolutionIndex].Value;
             }
         }
 
-        if (UIsp == null) return;
+        if (sprite == null) return;
 
         // Width is set only where the aspect setting lets width drive; BasedOnHeight derives width
         // itself.
-        if (UIsp.keepAspectRatio == UIWidget.AspectRatioSource.Free || UIsp.keepAspectRatio == UIWidget.AspectRatioSource.BasedOnWidth)
+        if (sprite.keepAspectRatio == UIWidget.AspectRatioSource.Free || sprite.keepAspectRatio == UIWidget.AspectRatioSource.BasedOnWidth)
         {
             // The size is truncated to whole pixels, e.g. 120.7 becomes 120.
-            UIsp.width = (int)Size[GUIResolution.ResolutionIndex].Value.x;
+            sprite.width = (int)Size[GUIResolution.ResolutionIndex].Value.x;
         }
 
-        if (UIsp.keepAspectRatio == UIWidget.AspectRatioSource.Free || UIsp.keepAspectRatio == UIWidget.AspectRatioSource.BasedOnHeight)
+        if (sprite.keepAspectRatio == UIWidget.AspectRatioSource.Free || sprite.keepAspectRatio == UIWidget.AspectRatioSource.BasedOnHeight)
         {
-            UIsp.height = (int)Size[GUIResolution.ResolutionIndex].Value.y;
+            sprite.height = (int)Size[GUIResolution.ResolutionIndex].Value.y;
         }
 
     }

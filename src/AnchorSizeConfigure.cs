@@ -25,9 +25,9 @@ public class AnchorSizeConfigure : MonoBehaviour {
   /// unused.
   /// </summary>
   private void Awake(){
-    UISprite UIsp = GetComponent<UISprite>();
-    if (UIsp == null) return;
-    UIsp.topAnchor.relative = Size[GUIResolution.ResolutionIndex].Value.x;
+    UISprite sprite = GetComponent<UISprite>();
+    if (sprite == null) return;
+    sprite.topAnchor.relative = Size[GUIResolution.ResolutionIndex].Value.x;
   }
   #endregion
   }
