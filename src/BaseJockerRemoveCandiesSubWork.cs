@@ -78,8 +78,8 @@ public class BaseJockerRemoveCandiesSubWork : BaseRemoveCandiesSubWork
 
 	protected void PlayRainbowEffect(Index2D index, System.Action onEffectComplete = null)
 	{
-		GameObject @object = ObjectsPool.Instance.GetObject("Prefabs/Effects/RainbowEffect", true);
-		@object.GetComponent<RainbowEffect>().InitializeEffect(Command.Source.SourceIndex, index, _fieldView.FieldDimensions, delegate
+		GameObject effectObject = ObjectsPool.Instance.GetObject("Prefabs/Effects/RainbowEffect", true);
+		effectObject.GetComponent<RainbowEffect>().InitializeEffect(Command.Source.SourceIndex, index, _fieldView.FieldDimensions, delegate
 		{
 			// The counter is raised in the callback, so a callback that never fires keeps the work
 			// from finishing.

@@ -35,7 +35,7 @@ public class BaseRemoveCandiesSubWork : BaseFieldWork
 		RemovedCandiesCount++;
 	}
 
-	protected bool RemoveCandyIfExists(Index2D index, string playEffect)
+	protected bool RemoveCandyIfExists(Index2D index, string effectName)
 	{
 		ICandyView item = _fieldView.CandyViews.GetItem(index);
 		if (item == null)
@@ -48,10 +48,10 @@ public class BaseRemoveCandiesSubWork : BaseFieldWork
 			CandyColors? color = (item is BaseColoredCandyView) ? (CandyColors?)((BaseColoredCandyView)item).Color : null;
 			PlayScoreEffect(index, Command.Source.ScoreForRemovedCandy, color);
 		}
-		if (playEffect != null && item.UseDefaultMatchEffect)
+		if (effectName != null && item.UseDefaultMatchEffect)
 		{
 			// Offset 1 towards the camera so the effect draws above the piece.
-			EffectsManager.PlayEffect(playEffect, item.transform.position - new Vector3(0f, 0f, 1f));
+			EffectsManager.PlayEffect(effectName, item.transform.position - new Vector3(0f, 0f, 1f));
 		}
 		if (item.UseDefaultMatchEffect)
 		{
@@ -72,25 +72,25 @@ public class BaseRemoveCandiesSubWork : BaseFieldWork
 		return true;
 	}
 
-	protected void RemoveCandyWithCellsIfExists(Index2D index, string playEffect = null)
+	protected void RemoveCandyWithCellsIfExists(Index2D index, string effectName = null)
 	{
 		RemoveCellsAtIndex(index);
 		// Only indexes listed as candies lose their piece; cell-only indexes keep it.
 		if (Command.CandyIndexes.Contains(index))
 		{
-			RemoveCandyIfExists(index, playEffect);
+			RemoveCandyIfExists(index, effectName);
 		}
 	}
 
 	protected bool RemoveCellsAtIndex(Index2D index)
 	{
-		List<KeyValuePair<Index2D, ICell>> list = Command.CellsToRemove.FindAll((KeyValuePair<Index2D, ICell> pair) => pair.Key == index);
-		if (list.Count <= 0)
+		List<KeyValuePair<Index2D, ICell>> cellsAtIndex = Command.CellsToRemove.FindAll((KeyValuePair<Index2D, ICell> pair) => pair.Key == index);
+		if (cellsAtIndex.Count <= 0)
 		{
 			return false;
 		}
 		bool result = false;
-		list.ForEach(delegate(KeyValuePair<Index2D, ICell> pair)
+		cellsAtIndex.ForEach(delegate(KeyValuePair<Index2D, ICell> pair)
 		{
 			// Every cell at this index is removed, whether or not one before it was.
 			result = RemoveCellIfExists(pair.Key, pair.Value) || result;

@@ -67,8 +67,8 @@ public static class CandyFactory {
         });
         // Random.Range with int bounds excludes the upper bound, so the pick stays inside the
         // list; an empty list would throw.
-        var random = Random.Range(0, latestStateIndexes.Count);
-        return latestStateIndexes[random];
+        var randomIndex = Random.Range(0, latestStateIndexes.Count);
+        return latestStateIndexes[randomIndex];
     }
 
     private static ICandy CreateTwistCandy(ICombinationInfo match) {

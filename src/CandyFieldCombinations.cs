@@ -229,15 +229,15 @@ public static class CandyFieldCombinations
 
     private static bool CanMatchCrossOrTwist(Matrix2D<ICandy> candies, Matrix2D<ICell> cells, IEnumerable<Index2D> possibleIndexes)
     {
-        foreach(var v in possibleIndexes)
+        foreach(var index in possibleIndexes)
         {
-            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, v))
+            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, index))
             {
                 continue;
             }
 
-            var c = candies.GetItem(v);
-            if (c is ISpecialCandy)
+            var candy = candies.GetItem(index);
+            if (candy is ISpecialCandy)
             {
                 return true;
             }
@@ -248,16 +248,16 @@ public static class CandyFieldCombinations
 
     private static bool CanMatchJocker(Matrix2D<ICandy> candies, Matrix2D<ICell> cells, IEnumerable<Index2D> possibleIndexes)
     {
-        foreach (var v in possibleIndexes)
+        foreach (var index in possibleIndexes)
         {
-            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, v))
+            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, index))
             {
                 continue;
             }
 
-            var c = candies.GetItem(v);
-            // c is used without a null check, so every movable place is expected to hold a piece.
-            if (c.IsMatchable)
+            var candy = candies.GetItem(index);
+            // candy is used without a null check: every movable place is expected to hold a piece.
+            if (candy.IsMatchable)
             {
                 return true;
             }
@@ -278,41 +278,41 @@ public static class CandyFieldCombinations
         {
             return;
         }
-        foreach (var d in match)
+        foreach (var index in match)
         {
-            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, d));
+            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, index));
         }
     }
 
     private static void MatchJocker(Matrix2D<ICandy> candies, Matrix2D<ICell> cells, Index2D cellIndex, IEnumerable<Index2D> possibleIndexes, List<KeyValuePair<Index2D, Index2D>> matches)
     {
-        foreach (var v in possibleIndexes)
+        foreach (var index in possibleIndexes)
         {
-            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, v))
+            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, index))
             {
                 continue;
             }
 
-            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, v));
+            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, index));
         }
     }
 
     private static void MatchSuperAll(Matrix2D<ICandy> candies, Matrix2D<ICell> cells, Index2D cellIndex, IEnumerable<Index2D> possibleIndexes, List<KeyValuePair<Index2D, Index2D>> matches)
     {
-        foreach (var v in possibleIndexes)
+        foreach (var index in possibleIndexes)
         {
-            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, v))
+            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, index))
             {
                 continue;
             }
 
-            var c = candies.GetItem(v);
-            if (!(c is CrossCandy) && !(c is TwistCandy)) 
+            var candy = candies.GetItem(index);
+            if (!(candy is CrossCandy) && !(candy is TwistCandy)) 
             {
                 continue;
             }
 
-            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, v));
+            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, index));
         }
     }
 

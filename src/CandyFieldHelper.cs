@@ -18,7 +18,7 @@ public class CandyFieldHelper
     /// </summary>
     public static void Fill(Matrix2D<ICell> cells, Matrix2D<ICandy> candies, IsAvailable isAvailable, GetStartColor startColor, GetColorByIgnored getAlternativeColor, Action<int, int, CandyColors?> writeItem, bool fieldIsEmpty = true)
     {
-        var closeY = new List<int>();
+        var pairColors = new List<int>();
         for (var y = 0; y < 9; y++)
         {
             for (var x = 0; x < 9; x++)
@@ -33,45 +33,45 @@ public class CandyFieldHelper
                 {
                     // Cells to the left and above are already written during the scan, so they are
                     // always checked for a pair of the same color.
-                    var rightColor1 = x >= 2 ? GetColorIf2InRow(GetColor(candies.GetItem(x - 1, y)), GetColor(candies.GetItem(x - 2, y))) : null;
-                    var bottomColor1 = y >= 2 ? GetColorIf2InRow(GetColor(candies.GetItem(x, y - 1)), GetColor(candies.GetItem(x, y - 2))) : null;
+                    var leftPairColor = x >= 2 ? GetColorIf2InRow(GetColor(candies.GetItem(x - 1, y)), GetColor(candies.GetItem(x - 2, y))) : null;
+                    var abovePairColor = y >= 2 ? GetColorIf2InRow(GetColor(candies.GetItem(x, y - 1)), GetColor(candies.GetItem(x, y - 2))) : null;
                     // Cells to the right and below, and the two neighbours around this cell, only
                     // hold pieces when the field was not empty to begin with, so they are checked
                     // only when fieldIsEmpty is false.
-                    var rightColor2 = !fieldIsEmpty && x < 7 ? GetColorIf2InRow(GetColor(candies.GetItem(x + 1, y)), GetColor(candies.GetItem(x + 2, y))) : null;
-                    var bottomColor2 = !fieldIsEmpty && y < 7 ? GetColorIf2InRow(GetColor(candies.GetItem(x, y + 1)), GetColor(candies.GetItem(x, y + 2))) : null;
+                    var rightPairColor = !fieldIsEmpty && x < 7 ? GetColorIf2InRow(GetColor(candies.GetItem(x + 1, y)), GetColor(candies.GetItem(x + 2, y))) : null;
+                    var belowPairColor = !fieldIsEmpty && y < 7 ? GetColorIf2InRow(GetColor(candies.GetItem(x, y + 1)), GetColor(candies.GetItem(x, y + 2))) : null;
                     var middleColorH = !fieldIsEmpty && x > 0 && x < 8 ? GetColorIf2InRow(GetColor(candies.GetItem(x - 1, y)), GetColor(candies.GetItem(x + 1, y))) : null;
                     var middleColorV = !fieldIsEmpty && y > 0 && y < 8 ? GetColorIf2InRow(GetColor(candies.GetItem(x, y - 1)), GetColor(candies.GetItem(x, y + 1))) : null;
 
-                    if (rightColor1 == currentColor || bottomColor1 == currentColor
-                        || rightColor2 == currentColor || bottomColor2 == currentColor
+                    if (leftPairColor == currentColor || abovePairColor == currentColor
+                        || rightPairColor == currentColor || belowPairColor == currentColor
                         || middleColorH == currentColor || middleColorV == currentColor)
                     {
-                        // closeY is reused across cells, so it is cleared before it collects the
+                        // pairColors is reused across cells, so it is cleared before it collects the
                         // colors that would complete a run.
-                        closeY.Clear();
+                        pairColors.Clear();
 
-                        if (rightColor1.HasValue)
-                            closeY.Add((int)rightColor1.Value);
+                        if (leftPairColor.HasValue)
+                            pairColors.Add((int)leftPairColor.Value);
 
-                        if (bottomColor1.HasValue)
-                            closeY.Add((int)bottomColor1.Value);
+                        if (abovePairColor.HasValue)
+                            pairColors.Add((int)abovePairColor.Value);
 
-                        if (rightColor2.HasValue)
-                            closeY.Add((int)rightColor2.Value);
+                        if (rightPairColor.HasValue)
+                            pairColors.Add((int)rightPairColor.Value);
 
-                        if (bottomColor2.HasValue)
-                            closeY.Add((int)bottomColor2.Value);
+                        if (belowPairColor.HasValue)
+                            pairColors.Add((int)belowPairColor.Value);
 
                         if (middleColorH.HasValue)
-                            closeY.Add((int)middleColorH.Value);
+                            pairColors.Add((int)middleColorH.Value);
 
                         if (middleColorV.HasValue)
-                            closeY.Add((int)middleColorV.Value);
+                            pairColors.Add((int)middleColorV.Value);
 
                         // Every color that forms a pair next to this cell is ignored, not just the
                         // current one, so the replacement cannot complete a different run.
-                        currentColor = getAlternativeColor(closeY.ToArray());
+                        currentColor = getAlternativeColor(pairColors.ToArray());
                     }
 
                 }
