@@ -13,7 +13,7 @@ public class ApplyHammerDestroyerBoosterWork : BaseFieldWork
     public ApplyHammerDestroyerBoosterWork(ICandyFieldView fieldView, RemoveCandyBoosterCommand command) : base(fieldView, command)
     {
         _hammer = (GameObject) UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Models/HammerDestroyer"));
-        _targetPos = (Vector3)GameFieldHelper.IndexToWorld(command.Index, _fieldView.FieldDimensions, 0.0f, 0.0f);
+        _targetPos = GameFieldHelper.IndexToWorld(command.Index, _fieldView.FieldDimensions, 0.0f, 0.0f);
         _hammer.transform.position = _targetPos;
 
         HammerEffect effect = _hammer.GetComponentInChildren<HammerEffect>();

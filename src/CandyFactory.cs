@@ -77,7 +77,6 @@ public static class CandyFactory {
         // reverse.
         var dispotionForBonus = (disposition == Disposition.Horisontal) ? Disposition.Vertical : Disposition.Horisontal;
 
-        TwistCandy bonus = new TwistCandy(match.Color, dispotionForBonus);
-        return bonus;
+        return new TwistCandy(match.Color, dispotionForBonus);
     }
 }

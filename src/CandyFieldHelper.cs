@@ -95,7 +95,7 @@ public class CandyFieldHelper
             (color1 == color2) || (color1.HasValue && !color2.HasValue) || (!color1.HasValue && color2.HasValue)))
             return color1;
         else
-            return (CandyColors?)(CandyColors?)null;
+            return null;
     }
 
 
