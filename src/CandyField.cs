@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class CandyField : ICandyField
 {
-    private readonly Matrix2D<ICandy> _candies = new Matrix2D<ICandy>(9, 9);
-    private readonly Matrix2D<ICell> _cells = new Matrix2D<ICell>(9, 9);    
+    private readonly Matrix2D<ICandy> _candies = new Matrix2D<ICandy>(Field.WIDTH, Field.HEIGHT);
+    private readonly Matrix2D<ICell> _cells = new Matrix2D<ICell>(Field.WIDTH, Field.HEIGHT);    
     private HashSet<Index2D> _activatedSpecialCandiesCash = new HashSet<Index2D>();
     private int _lastCashFieldStateIndex = -1;
 
@@ -44,9 +44,9 @@ public class CandyField : ICandyField
             _activatedSpecialCandiesCash.Clear();
             var result = new HashSet<Index2D>();
 
-            for (var x = 0; x < 9; x++ )
+            for (var x = 0; x < Field.WIDTH; x++ )
             {
-                for (var y = 0; y < 9; y++)
+                for (var y = 0; y < Field.HEIGHT; y++)
                 {
                     var candy = _candies.GetItem(x, y);
                     if (candy is ISpecialCandy && (candy as ISpecialCandy).IsActivated)

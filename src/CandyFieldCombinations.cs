@@ -48,15 +48,15 @@ public static class CandyFieldCombinations
     }
 
     /// <summary>
-    /// True as soon as any single swap would make a match; the 9x9 bounds are hardcoded.
+    /// True as soon as any single swap would make a match; the bounds are the fixed board size.
     /// </summary>
     public static bool CheckCobinationsExists(ICandyField field)
     {
         var candies = field.Candies;
         var cells = field.Cells;
-        for (var x = 0; x < 9; x++)
+        for (var x = 0; x < Field.WIDTH; x++)
         {
-            for (var y = 0; y < 9; y++)
+            for (var y = 0; y < Field.HEIGHT; y++)
             {
                 var candy = candies.GetItem(x, y);
                 if (!CandyFieldHelper.CandyIsAvailable(cells, candies, new Index2D(x, y))) continue;
@@ -151,9 +151,9 @@ public static class CandyFieldCombinations
         var candies = field.Candies;
         var cells = field.Cells;
 
-        for (var x = 0; x < 9; x++)
+        for (var x = 0; x < Field.WIDTH; x++)
         {
-            for (var y = 0; y < 9; y++)
+            for (var y = 0; y < Field.HEIGHT; y++)
             {
                 var candy = candies.GetItem(x, y);
                 if (!CandyFieldHelper.CandyIsAvailable(cells, candies, new Index2D(x, y))) continue;

@@ -19,9 +19,9 @@ public class CandyFieldHelper
     public static void Fill(Matrix2D<ICell> cells, Matrix2D<ICandy> candies, IsAvailable isAvailable, GetStartColor startColor, GetColorByIgnored getAlternativeColor, Action<int, int, CandyColors?> writeItem, bool fieldIsEmpty = true)
     {
         var pairColors = new List<int>();
-        for (var y = 0; y < 9; y++)
+        for (var y = 0; y < Field.HEIGHT; y++)
         {
-            for (var x = 0; x < 9; x++)
+            for (var x = 0; x < Field.WIDTH; x++)
             {
                 if (!isAvailable(cells, candies, new Index2D(x , y)))
                     continue;
