@@ -32,7 +32,7 @@ public abstract class BaseCrossCandyMatcher : BaseCandyMatcher
             specialCandies.Add(candyIndex);
         }
 
-        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(DestroyItemsCommand.RemoveSources.Cross, candyIndex, 100, radius));
+        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(DestroyItemsCommand.RemoveSources.Cross, candyIndex, Scores.RemoveWithSpecialCandy, radius));
         return new SpecialCandyMatchInfo(effectCommand, destroyCommand, specialCandies, cellsToProcess);
     }
 }
