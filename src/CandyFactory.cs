@@ -67,8 +67,8 @@ public static class CandyFactory {
         });
         // Random.Range with int bounds excludes the upper bound, so the pick stays inside the
         // list; an empty list would throw.
-        var random = Random.Range(0, latestStateIndexes.Count);
-        return latestStateIndexes[random];
+        var randomIndex = Random.Range(0, latestStateIndexes.Count);
+        return latestStateIndexes[randomIndex];
     }
 
     private static ICandy CreateTwistCandy(ICombinationInfo match) {
@@ -77,7 +77,6 @@ public static class CandyFactory {
         // reverse.
         var dispotionForBonus = (disposition == Disposition.Horisontal) ? Disposition.Vertical : Disposition.Horisontal;
 
-        TwistCandy bonus = new TwistCandy(match.Color, dispotionForBonus);
-        return bonus;
+        return new TwistCandy(match.Color, dispotionForBonus);
     }
 }

@@ -48,15 +48,15 @@ public static class CandyFieldCombinations
     }
 
     /// <summary>
-    /// True as soon as any single swap would make a match; the 9x9 bounds are hardcoded.
+    /// True as soon as any single swap would make a match; the bounds are the fixed board size.
     /// </summary>
     public static bool CheckCobinationsExists(ICandyField field)
     {
         var candies = field.Candies;
         var cells = field.Cells;
-        for (var x = 0; x < 9; x++)
+        for (var x = 0; x < Field.WIDTH; x++)
         {
-            for (var y = 0; y < 9; y++)
+            for (var y = 0; y < Field.HEIGHT; y++)
             {
                 var candy = candies.GetItem(x, y);
                 if (!CandyFieldHelper.CandyIsAvailable(cells, candies, new Index2D(x, y))) continue;
@@ -151,9 +151,9 @@ public static class CandyFieldCombinations
         var candies = field.Candies;
         var cells = field.Cells;
 
-        for (var x = 0; x < 9; x++)
+        for (var x = 0; x < Field.WIDTH; x++)
         {
-            for (var y = 0; y < 9; y++)
+            for (var y = 0; y < Field.HEIGHT; y++)
             {
                 var candy = candies.GetItem(x, y);
                 if (!CandyFieldHelper.CandyIsAvailable(cells, candies, new Index2D(x, y))) continue;
@@ -229,15 +229,15 @@ public static class CandyFieldCombinations
 
     private static bool CanMatchCrossOrTwist(Matrix2D<ICandy> candies, Matrix2D<ICell> cells, IEnumerable<Index2D> possibleIndexes)
     {
-        foreach(var v in possibleIndexes)
+        foreach(var index in possibleIndexes)
         {
-            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, v))
+            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, index))
             {
                 continue;
             }
 
-            var c = candies.GetItem(v);
-            if (c is ISpecialCandy)
+            var candy = candies.GetItem(index);
+            if (candy is ISpecialCandy)
             {
                 return true;
             }
@@ -248,16 +248,16 @@ public static class CandyFieldCombinations
 
     private static bool CanMatchJocker(Matrix2D<ICandy> candies, Matrix2D<ICell> cells, IEnumerable<Index2D> possibleIndexes)
     {
-        foreach (var v in possibleIndexes)
+        foreach (var index in possibleIndexes)
         {
-            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, v))
+            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, index))
             {
                 continue;
             }
 
-            var c = candies.GetItem(v);
-            // c is used without a null check, so every movable place is expected to hold a piece.
-            if (c.IsMatchable)
+            var candy = candies.GetItem(index);
+            // candy is used without a null check: every movable place is expected to hold a piece.
+            if (candy.IsMatchable)
             {
                 return true;
             }
@@ -278,41 +278,41 @@ public static class CandyFieldCombinations
         {
             return;
         }
-        foreach (var d in match)
+        foreach (var index in match)
         {
-            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, d));
+            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, index));
         }
     }
 
     private static void MatchJocker(Matrix2D<ICandy> candies, Matrix2D<ICell> cells, Index2D cellIndex, IEnumerable<Index2D> possibleIndexes, List<KeyValuePair<Index2D, Index2D>> matches)
     {
-        foreach (var v in possibleIndexes)
+        foreach (var index in possibleIndexes)
         {
-            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, v))
+            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, index))
             {
                 continue;
             }
 
-            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, v));
+            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, index));
         }
     }
 
     private static void MatchSuperAll(Matrix2D<ICandy> candies, Matrix2D<ICell> cells, Index2D cellIndex, IEnumerable<Index2D> possibleIndexes, List<KeyValuePair<Index2D, Index2D>> matches)
     {
-        foreach (var v in possibleIndexes)
+        foreach (var index in possibleIndexes)
         {
-            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, v))
+            if (!CandyFieldHelper.PlaceIsAvailableToMoves(cells, candies, index))
             {
                 continue;
             }
 
-            var c = candies.GetItem(v);
-            if (!(c is CrossCandy) && !(c is TwistCandy)) 
+            var candy = candies.GetItem(index);
+            if (!(candy is CrossCandy) && !(candy is TwistCandy)) 
             {
                 continue;
             }
 
-            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, v));
+            matches.Add(new KeyValuePair<Index2D, Index2D>(cellIndex, index));
         }
     }
 
