@@ -221,7 +221,7 @@ public class MovingCandyFieldState : BaseMovingCandyFieldState
 			int targetX = x;
 			List<Index2D> indexesToMatchCheck = new List<Index2D>();
 			MoveCandyDown(ref targetX, ref targetY, indexesToMatchCheck);
-			CandyColors? candyInName = null;
+			CandyColors? colorBelow = null;
 			// Only the first candy at a spawn point is given the color of the candy that ends up
 			// below it.
 			if (spawnedCount == 0 && _field.Candies.Contains(targetX, targetY + 1))
@@ -229,10 +229,10 @@ public class MovingCandyFieldState : BaseMovingCandyFieldState
 				BaseColoredCandy baseColoredCandy = _field.Candies.GetItem(targetX, targetY + 1) as BaseColoredCandy;
 				if (baseColoredCandy != null)
 				{
-					candyInName = baseColoredCandy.Color;
+					colorBelow = baseColoredCandy.Color;
 				}
 			}
-			ICandy candy = GetCandyToAllocate(candyInName);
+			ICandy candy = GetCandyToAllocate(colorBelow);
 			_levelProvider.LevelStats.OnCandyCreated(candy);
 			Index2D? teleportCandyIndex = GetTeleportCandyIndex(targetX, targetY);
 			// Later candies at the same point come 0.21 seconds apart each.

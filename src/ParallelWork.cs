@@ -26,18 +26,18 @@ public class ParallelWork : BaseFieldWork
 		// i is stepped back after Remove so the next work is not skipped.
 		for (var i = 0; i < _works.Count; i++)
 		{
-			var p = _works[i];
-			if (p.IsDone)
+			var work = _works[i];
+			if (work.IsDone)
 			{
 				// Each work is closed once, on the first tick it reports done, and only then
 				// dropped.
-				p.CloseWork();
-				_works.Remove(p);
+				work.CloseWork();
+				_works.Remove(work);
 				i--;
 			}
 			else
 			{
-				p.ProcessWork();
+				work.ProcessWork();
 			}
 		}
 	}
