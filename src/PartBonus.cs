@@ -47,13 +47,13 @@ public class PartBonus : PartInapp
   private void CheckActivation(int index)
   {
     // The toggle is enabled briefly so its value can be set, then restored to its old state.
-    bool enabled = _toggle.enabled;
+    bool toggleEnabled = _toggle.enabled;
     _toggle.enabled = true;
     // With none left, the saved on state is cleared so an empty booster never stays active.
     if (_count == 0)
       GameplaySettings.SetBonusState(Id, false);
     _toggle.value = _btn.isEnabled && GameplaySettings.IsBonusOn(Id);
-    _toggle.enabled = enabled;
+    _toggle.enabled = toggleEnabled;
   }
 
   private void OnClick()

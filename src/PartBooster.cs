@@ -198,11 +198,11 @@ public class PartBooster : PartInapp
     }
     else
       GameDbController.Instance.GetFromInventory(Id, 1);
-    bool enabled = _toggle.enabled;
+    bool toggleEnabled = _toggle.enabled;
     _toggle.enabled = true;
     // The toggle ends false if it was disabled before, otherwise it flips.
-    _toggle.value = enabled && !_toggle.value;
-    _toggle.enabled = enabled;
+    _toggle.value = toggleEnabled && !_toggle.value;
+    _toggle.enabled = toggleEnabled;
     // Once-per-game boosters are switched off for the rest of the level after one use.
     if (_isOnceUsePerGame)
       this.SetDisabled();

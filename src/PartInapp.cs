@@ -53,15 +53,15 @@ public class PartInapp : AdvancedBehaviour
     _count = GameDbController.Instance.CountInInventory(Id);
     if (TutorCount > -1)
       _count += TutorCount;
-    bool flag = _count > 0 || TutorCount > -1;
-    _spriteCount.SetActive(flag);
-    if (flag)
+    bool canUse = _count > 0 || TutorCount > -1;
+    _spriteCount.SetActive(canUse);
+    if (canUse)
       _labelCount.text = _count.ToString();
     // The buy buttons show only when nothing can be used, and the toggle works only when something
     // can.
-    _button.SetActive(!flag);
-    _icoButton.SetActive(!flag);
-    _toggle.enabled = flag;
+    _button.SetActive(!canUse);
+    _icoButton.SetActive(!canUse);
+    _toggle.enabled = canUse;
   }
 
   protected void DisableView()

@@ -17,9 +17,9 @@ public class PopupBooster : BasePopup
         // The panel slides from a per-resolution start point to its position as laid out in the
         // scene.
         var position = ConstantsForResolution.MixingStartPosition[GUIResolution.ResolutionIndex];
-        TweenPosition tp = _panel.GetComponent<TweenPosition>();
-        tp.to = _panel.transform.localPosition;
-        _panel.transform.localPosition = tp.from = position;
+        TweenPosition tween = _panel.GetComponent<TweenPosition>();
+        tween.to = _panel.transform.localPosition;
+        _panel.transform.localPosition = tween.from = position;
     }
 
     public override void Show()

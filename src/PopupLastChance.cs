@@ -17,15 +17,15 @@ public class PopupLastChance : BasePopup
         var body = Body.transform.FindChild("Body");
         GameObject panel = Body.transform.FindChild ("Panel").gameObject;
 
-        TweenPosition tp = panel.GetComponent<TweenPosition>();
+        TweenPosition tween = panel.GetComponent<TweenPosition>();
         Vector3 position = ConstantsForResolution.MixingStartPosition[GUIResolution.ResolutionIndex];
 
         body.GetComponent<TweenPosition>().from = position;
 
-		tp.to = panel.transform.localPosition;
+		tween.to = panel.transform.localPosition;
         // The body and the panel both start at the per-resolution mixing position; the panel
         // tweens back to its scene position.
-        body.localPosition = tp.from = panel.transform.localPosition = position;
+        body.localPosition = tween.from = panel.transform.localPosition = position;
 
         CreateGroup<PartTargetShow>(Enum.GetValues(typeof(TargetType)).Length - 1);
         _targets = Body.GetComponentsInChildren<PartTargetShow>();
@@ -124,9 +124,9 @@ public class PopupLastChance : BasePopup
                 break;
             case "Show":
                 Debug.Log("Show AD " + Advertisement.IsReady());
-                ShowOptions shop = new ShowOptions();
-                shop.resultCallback = OnVideoAdShowed;
-                Advertisement.Show("rewardedVideo",shop);
+                ShowOptions options = new ShowOptions();
+                options.resultCallback = OnVideoAdShowed;
+                Advertisement.Show("rewardedVideo",options);
                 // Counted as used when the ad starts, before its result is known.
                 Statistic.LastChanceUsed(GameplaySettings.Level, CandyColorHelper.ActivePolicy.Name, true);
                 ActionsManager.LogAction("level_last_chance_used", 1);
