@@ -38,8 +38,7 @@ public class MixingCandiesWork : BaseAddWork
 	{
 		foreach (var index in DataUtils.RandomizeList(_command.Candies.Keys.ToList()))
 		{
-			var index1 = index;
-			TaskManager.Instance.AddTask(new GameFieldActionTask(() => RemoveCandyAtIndex(index1)), _spawnDelay);
+			TaskManager.Instance.AddTask(new GameFieldActionTask(() => RemoveCandyAtIndex(index)), _spawnDelay);
 			// Removals are staggered by 0.01 s, e.g. 40 candies spread over 0.39 s.
 			_spawnDelay += 0.01f;
 		}
@@ -106,9 +105,8 @@ public class MixingCandiesWork : BaseAddWork
 		_spawnDelay = 0.0f;
 
 		// Add order is shuffled again on its own and is not the removal order.
-		foreach (var kv in DataUtils.RandomizeList(_command.Candies.Keys.ToList()))
+		foreach (var index in DataUtils.RandomizeList(_command.Candies.Keys.ToList()))
 		{
-			var index = kv;
 			var candy = _command.Candies[index];
 			TaskManager.Instance.AddTask(new GameFieldActionTask(() => AddCandyView(index, candy)), _spawnDelay);
 			_spawnDelay += 0.01f;

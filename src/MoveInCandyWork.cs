@@ -53,7 +53,7 @@ public class MoveInCandyWork : BaseFieldWork
 		var candyView = ViewFactory.CreateCandyView(candy);
 		candyView.transform.parent = _fieldView.transform;
 		// Starts one unit above the spawn index because DeltaYPosition is negated.
-		candyView.transform.localPosition = (Vector3) GameFieldHelper.IndexToWorld(_command.SpawnIndex, _fieldView.FieldDimensions, 0.0f, -DeltaYPosition);
+		candyView.transform.localPosition = GameFieldHelper.IndexToWorld(_command.SpawnIndex, _fieldView.FieldDimensions, 0.0f, -DeltaYPosition);
 		if ((candy is ISpecialCandy) && ((candy as ISpecialCandy).IsActivated))
 		{
 			candyView.EnableActivatedState();

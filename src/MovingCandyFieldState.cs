@@ -27,9 +27,8 @@ public class MovingCandyFieldState : BaseMovingCandyFieldState
 		float maxSpawnTimeout = 0f;
 		List<ICommand> commands = GetMoveCandiesCommandsList(startProcessingIndexes, out maxSpawnTimeout);
 		// If any move command exists, spawning waits at least 0.4 seconds.
-		maxSpawnTimeout = Mathf.Max(maxSpawnTimeout, (float)((commands.Count <= 0) ? 0 : 1) * 0.4f);
-		List<ICommand> spawnCanidesCommands = GetSpawnCanidesCommands(maxSpawnTimeout);
-		commands.AddRange(spawnCanidesCommands);
+		maxSpawnTimeout = Mathf.Max(maxSpawnTimeout, ((commands.Count <= 0) ? 0 : 1) * 0.4f);
+		commands.AddRange(GetSpawnCanidesCommands(maxSpawnTimeout));
 		if (commands.Count > 0)
 		{
 			CommandsQueue.Instance.Push(new ParallelCommand(commands));
@@ -78,7 +77,7 @@ public class MovingCandyFieldState : BaseMovingCandyFieldState
 		}
 		// Spawning waits 0.04 seconds for each candy moved in the longest column chain, so 5 moved
 		// gives 0.2 seconds.
-		maxSpawnTimeout = (float)maxMovedCount * 0.04f;
+		maxSpawnTimeout = maxMovedCount * 0.04f;
 		return commands;
 	}
 
@@ -135,14 +134,14 @@ public class MovingCandyFieldState : BaseMovingCandyFieldState
 		Index2D? teleportCandyIndex = GetTeleportCandyIndex(targetX, targetY);
 		if (moved || teleportCandyIndex.HasValue)
 		{
-			commands.Add(new MoveCandyCommand(new Index2D(x, y), new Index2D(targetX, targetY), (float)previosMovedCount * 0.04f, indexesToMatchCheck, teleportCandyIndex.HasValue));
+			commands.Add(new MoveCandyCommand(new Index2D(x, y), new Index2D(targetX, targetY), previosMovedCount * 0.04f, indexesToMatchCheck, teleportCandyIndex.HasValue));
 		}
 		float startDelay = 0f;
 		if (teleportCandyIndex.HasValue)
 		{
 			// Each earlier candy through the same portal adds 0.06 seconds, so candies come out
 			// one after another.
-			startDelay = (float)previosMovedCount * 0.04f + (float)GetTeleportedCount(teleportCandyIndex.Value) * 0.06f;
+			startDelay = previosMovedCount * 0.04f + GetTeleportedCount(teleportCandyIndex.Value) * 0.06f;
 		}
 		List<Index2D> visitedTeleports = new List<Index2D>();
 		while (teleportCandyIndex.HasValue)
@@ -236,7 +235,7 @@ public class MovingCandyFieldState : BaseMovingCandyFieldState
 			_levelProvider.LevelStats.OnCandyCreated(candy);
 			Index2D? teleportCandyIndex = GetTeleportCandyIndex(targetX, targetY);
 			// Later candies at the same point come 0.21 seconds apart each.
-			float spawnDelay = spawnTimeout + (float)spawnedCount * 0.21000001f;
+			float spawnDelay = spawnTimeout + spawnedCount * 0.21000001f;
 			commands.Add(new MoveInCandyCommand(candy, new Index2D(x, y), new Index2D(targetX, targetY), spawnDelay, indexesToMatchCheck, teleportCandyIndex.HasValue));
 			float distance = new Vector2((targetX - x), targetY - y).magnitude;
 			List<Index2D> visitedTeleports = new List<Index2D>();

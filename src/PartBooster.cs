@@ -116,7 +116,7 @@ public class PartBooster : PartInapp
   {
     // On time-limited levels the blink starts at 15 seconds or less left, stops if time goes back
     // above 15, then waits again.
-    this.AddLoadAction(new System.Action(this.StartTimerBlink), () => AppModel.LevelModel.ViewTimeLeft <= 15f);
+    this.AddLoadAction(this.StartTimerBlink, () => AppModel.LevelModel.ViewTimeLeft <= 15f);
   }
 
   private void StartTimerBlink()
