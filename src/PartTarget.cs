@@ -62,9 +62,9 @@ public class PartTarget : MonoBehaviour
 		_label.text = _value + "/" + _target.Value;
 		
 		if (AppModel.LevelModel.Metadata.GameMode == GameMode.LightUp || 
-			AppModel.LevelModel.Metadata.GameMode == GameMode.Order && (int)_target.Type < 16)
+			AppModel.LevelModel.Metadata.GameMode == GameMode.Order && _target.Type < TargetType.Twist)
 		{
-			// Tells listeners whether exactly one unit is left; for Order mode only types below 16
+			// Tells listeners whether exactly one unit is left; for Order mode only types before Twist
 			// count.
 			EventsBus.Publish(new LastTargetEvent(_target.Value - _value == 1));
 		}

@@ -123,24 +123,24 @@ public class PartTargetShow : MonoBehaviour
 			{
 				switch (metadata.Id)
 				{
-					case 2:
+					case ItemId.Jelly:
 						// Without a label the cell is only an icon, so progress is passed as 0.
 						InitItemTarget(TargetType.Jelly, metadata, _label == null ? 0 :
 							GameplaySettings.CurrentLevelResult.ClearedJelly);
 						break;
-					case 3:
+					case ItemId.JellyStar:
 						InitItemTarget(TargetType.JellyStars, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.ClearedJellyStars);
 						break;
-					case 7:
+					case ItemId.Lock:
 						InitItemTarget(TargetType.Locks, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.ClearedLocks);
 						break;
-					case 5:
+					case ItemId.Ice:
 						InitItemTarget(TargetType.Ice, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.ClearedIce);
 						break;
-					case 13:
+					case ItemId.Popcorn:
 						InitItemTarget(TargetType.Popcorn, metadata, _label == null ? 0 : 
 							Mathf.Clamp(metadata.Quantity - AppModel.LevelModel.PopcornsOnFieldCount, 0, metadata.Quantity));
 						break;
@@ -180,63 +180,63 @@ public class PartTargetShow : MonoBehaviour
 			{
 				switch (metadata.Id)
 				{
-					case 2:
+					case ItemId.BlueCandy:
 						InitItemTarget(TargetType.BlueCandy, metadata, _label == null ? 0 :
 							GameplaySettings.CurrentLevelResult.RemovedCandiesByColor[CandyColors.Blue]);
 						break;
-					case 1:
+					case ItemId.RedCandy:
 						InitItemTarget(TargetType.RedCandy, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.RemovedCandiesByColor[CandyColors.Red]);
 						break;
-					case 3:
+					case ItemId.GreenCandy:
 						InitItemTarget(TargetType.GreenCandy, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.RemovedCandiesByColor[CandyColors.Green]);
 						break;
-					case 4:
+					case ItemId.PurpleCandy:
 						InitItemTarget(TargetType.PurpleCandy, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.RemovedCandiesByColor[CandyColors.Violet]);
 						break;
-					case 5:
+					case ItemId.YellowCandy:
 						InitItemTarget(TargetType.YellowCandy, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.RemovedCandiesByColor[CandyColors.Yellow]);
 						break;
-					case 6:
+					case ItemId.OrangeCandy:
 						InitItemTarget(TargetType.OrangeCandy, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.RemovedCandiesByColor[CandyColors.Orange]);
 						break;
-					case 7:
+					case ItemId.Twist:
 						InitItemTarget(TargetType.Twist, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.RemovedTwists);
 						break;
-					case 8:
+					case ItemId.Bear:
 						InitItemTarget(TargetType.Bear, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.RemovedCross);
 						break;
-					case 9:
+					case ItemId.Jocker:
 						InitItemTarget(TargetType.Jocker, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.RemovedJockers);
 						break;
-					case 10:
+					case ItemId.TwistTwist:
 						InitItemTarget(TargetType.TwistTwist, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.CombinedTwistTwist);
 						break;
-					case 11:
+					case ItemId.TwistBear:
 						InitItemTarget(TargetType.TwistBear, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.CombinedCrossTwist);
 						break;
-					case 12:
+					case ItemId.TwistJocker:
 						InitItemTarget(TargetType.TwistJocker, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.CombinedJockerTwist);
 						break;
-					case 13:
+					case ItemId.BearBear:
 						InitItemTarget(TargetType.BearBear, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.CombinedCrossCross);
 						break;
-					case 14:
+					case ItemId.BearJocker:
 						InitItemTarget(TargetType.BearJocker, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.CombinedJockerCross);
 						break;
-					case 15:
+					case ItemId.JockerJocker:
 						InitItemTarget(TargetType.JockerJocker, metadata, _label == null ? 0 : 
 							GameplaySettings.CurrentLevelResult.CombinedJockerJocker);
 						break;
