@@ -18,7 +18,7 @@ public class MatchingCandyFieldState : BaseCandyFieldState
 	public override ICandyFieldState ProcessState()
 	{
 		// Given combinations are used as they are; otherwise the whole 9x9 field is scanned.
-		List<ICombinationInfo> matches = _combinations ?? MatchesFinder.FindAllMatches(_field, 0, 0, 9, 9);
+		List<ICombinationInfo> matches = _combinations ?? MatchesFinder.FindAllMatches(_field, 0, 0, Field.WIDTH, Field.HEIGHT);
 		if (matches.Count > 0)
 		{
 			ProcessMatches(matches);

@@ -47,9 +47,9 @@ public class MovingCandyFieldState : BaseMovingCandyFieldState
 	/// </summary>
 	private bool FieldContainsNotFilledCells()
 	{
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < Field.WIDTH; i++)
 		{
-			for (int j = 0; j < 9; j++)
+			for (int j = 0; j < Field.HEIGHT; j++)
 			{
 				FreeCell freeCell = _field.Cells.GetItem(i, j) as FreeCell;
 				if (freeCell != null && !freeCell.IsLockedForActions && freeCell.IsAvailableForCandy && _field.Candies.GetItem(i, j) == null)
