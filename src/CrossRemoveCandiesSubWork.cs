@@ -41,21 +41,21 @@ public class CrossRemoveCandiesSubWork : BaseRemoveCandiesSubWork
 			// tweening are skipped.
 			if (candy != null && !command.CandyIndexes.Contains(new Index2D(x, y)) && x != command.Source.SourceIndex.x && y != command.Source.SourceIndex.y)
 			{
-				TweenPosition component = candy.gameObject.GetComponent<TweenPosition>();
-				if (!(component != null) || !component.enabled)
+				TweenPosition positionTween = candy.gameObject.GetComponent<TweenPosition>();
+				if (!(positionTween != null) || !positionTween.enabled)
 				{
-					Vector2 vector = (Vector2)candy.transform.localPosition - crossPos;
+					Vector2 offset = (Vector2)candy.transform.localPosition - crossPos;
 					// Push scales from 0.4 cells at the centre to 0 at half the field diagonal.
-					float num = Mathf.Clamp((1f - 2f * vector.magnitude / fieldView.FieldDimensions.magnitude) * 0.4f, 0f, 1f);
-					Vector3 aPosition = candy.transform.localPosition + new Vector3(num * oneCellSize * Mathf.Sign(vector.x), num * oneCellSize * Mathf.Sign(vector.y));
+					float push = Mathf.Clamp((1f - 2f * offset.magnitude / fieldView.FieldDimensions.magnitude) * 0.4f, 0f, 1f);
+					Vector3 pushedPosition = candy.transform.localPosition + new Vector3(push * oneCellSize * Mathf.Sign(offset.x), push * oneCellSize * Mathf.Sign(offset.y));
 					// Delay grows with distance beyond the blast radius plus one cell, capped at
 					// 0.5 seconds.
-					float num2 = 0.5f * Mathf.Clamp((vector.magnitude - (float)(removeRadius + 1) * oneCellSize) / fieldView.FieldDimensions.magnitude, 0f, 1f);
-					if (num2 > maxTimeout)
+					float delay = 0.5f * Mathf.Clamp((offset.magnitude - (float)(removeRadius + 1) * oneCellSize) / fieldView.FieldDimensions.magnitude, 0f, 1f);
+					if (delay > maxTimeout)
 					{
-						maxTimeout = num2;
+						maxTimeout = delay;
 					}
-					GameTweenManager.Instance.ExplosionCandyTween(candy, aPosition, num2);
+					GameTweenManager.Instance.ExplosionCandyTween(candy, pushedPosition, delay);
 				}
 			}
 		});

@@ -56,24 +56,24 @@ public class CrossTwistRemoveCandiesSubWork : BaseRemoveCandiesSubWork
 	{
 		// Both values use the same Chebyshev distance, so both maxima always match; e.g. offsets
 		// (2,-3) give 3.
-		int num = Mathf.Max(Mathf.Abs(index.x - source.x), Mathf.Abs(index.y - source.y));
-		int num2 = Mathf.Max(Mathf.Abs(index.x - source.x), Mathf.Abs(index.y - source.y));
-		if (num2 > _maxYPositionFromTwist)
+		int xPositionFromSource = Mathf.Max(Mathf.Abs(index.x - source.x), Mathf.Abs(index.y - source.y));
+		int yPositionFromSource = Mathf.Max(Mathf.Abs(index.x - source.x), Mathf.Abs(index.y - source.y));
+		if (yPositionFromSource > _maxYPositionFromTwist)
 		{
-			_maxYPositionFromTwist = num2;
+			_maxYPositionFromTwist = yPositionFromSource;
 		}
-		if (num > _maxXPositionFromTwist)
+		if (xPositionFromSource > _maxXPositionFromTwist)
 		{
-			_maxXPositionFromTwist = num;
+			_maxXPositionFromTwist = xPositionFromSource;
 		}
 	}
 
 	private void RemoveCandies(int positionFromTwist, bool horisontal)
 	{
-		List<Index2D> list = IndexesToRemove(positionFromTwist, horisontal);
-		if (list != null)
+		List<Index2D> indexes = IndexesToRemove(positionFromTwist, horisontal);
+		if (indexes != null)
 		{
-			list.ForEach(delegate(Index2D index)
+			indexes.ForEach(delegate(Index2D index)
 			{
 				// No match effect for twist removals.
 				RemoveCandyWithCellsIfExists(index, (string)null);
@@ -96,9 +96,9 @@ public class CrossTwistRemoveCandiesSubWork : BaseRemoveCandiesSubWork
 		// Ring 0 is the source alone, whether or not it is in the command lists.
 		if (positionFromTwist == 0)
 		{
-			List<Index2D> list = new List<Index2D>();
-			list.Add(Command.Source.SourceIndex);
-			return list;
+			List<Index2D> sourceOnly = new List<Index2D>();
+			sourceOnly.Add(Command.Source.SourceIndex);
+			return sourceOnly;
 		}
 		Index2D twistIndex = Command.Source.SourceIndex;
 		List<Index2D> indexes = Command.CandyIndexes.FindAll((Index2D index) => IndexInPositionFromCandy(positionFromTwist, index, twistIndex, horisontal));
@@ -109,11 +109,11 @@ public class CrossTwistRemoveCandiesSubWork : BaseRemoveCandiesSubWork
 
 	private static bool IndexInPositionFromCandy(int deltaPos, Index2D checkIndex, Index2D candyIndex, bool horisontal)
 	{
-		int num = Mathf.Abs(checkIndex.x - candyIndex.x);
-		int num2 = Mathf.Abs(checkIndex.y - candyIndex.y);
+		int dx = Mathf.Abs(checkIndex.x - candyIndex.x);
+		int dy = Mathf.Abs(checkIndex.y - candyIndex.y);
 		// Horizontal takes cells whose x offset equals the ring with y offset within it; vertical
 		// swaps axes.
-		return (num == deltaPos && num2 <= deltaPos && horisontal) || (num2 == deltaPos && num <= deltaPos && !horisontal);
+		return (dx == deltaPos && dy <= deltaPos && horisontal) || (dy == deltaPos && dx <= deltaPos && !horisontal);
 	}
 
 	public override void ProcessWork()

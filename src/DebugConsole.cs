@@ -45,8 +45,8 @@ public class DebugConsole : MonoBehaviour
         if (logSize > maxSize)
             file.Seek(-maxSize, SeekOrigin.End);
 
-        int readLenth = file.Read(buffer, 0, maxSize);
-        _logText = Encoding.UTF8.GetString(buffer, 0, readLenth);
+        int readLength = file.Read(buffer, 0, maxSize);
+        _logText = Encoding.UTF8.GetString(buffer, 0, readLength);
         file.Close();
     }
         
@@ -85,24 +85,24 @@ public class DebugConsole : MonoBehaviour
     {
         _logText += "Start table trace: " + table + "\n";
 
-        var r = db.ReadFullTable(table);
-        var dt = r.GetSchemaTable();
-        foreach (DataRow row in dt.Rows)
+        var reader = db.ReadFullTable(table);
+        var schema = reader.GetSchemaTable();
+        foreach (DataRow row in schema.Rows)
         {
             _logText += row["ColumnName"].ToString() + " ";
         }
         
         _logText += "\n";
-        while (r.Read())
+        while (reader.Read())
         {
-            for (int i = 0; i < r.FieldCount; i++)
+            for (int i = 0; i < reader.FieldCount; i++)
             {
-                _logText += r.GetValue(i) + "\t";
+                _logText += reader.GetValue(i) + "\t";
             }
             _logText += "\n";
         }
 
-        r.Close();
+        reader.Close();
         _logText += "\n";
     }
 

@@ -55,12 +55,12 @@ public class FieldWorkRegistry
 	public static IFieldWork CreateWorkForCommand(ICommand command, ICandyFieldView fieldView)
 	{
 		// Lookup is by exact runtime type, so a subclass of a registered command is not found.
-		var found = CommandToWorkRegistry[command.GetType()];
+		var workType = CommandToWorkRegistry[command.GetType()];
 		try
 		{
 			// If the constructor is missing or throws, the error is logged and null is returned,
 			// which callers such as ParallelWork then store as a work.
-			return found.GetConstructor(new []{typeof(ICandyFieldView), command.GetType()}).Invoke(new object [] {fieldView, command}) as IFieldWork;
+			return workType.GetConstructor(new []{typeof(ICandyFieldView), command.GetType()}).Invoke(new object [] {fieldView, command}) as IFieldWork;
 		}
 		catch (Exception ex)
 		{

@@ -46,19 +46,19 @@ public class GUIResolution : MonoBehaviour
     public static int ResetHeight()
     {
         // Portrait ratio: a 640x960 screen gives 0.667, matching the first entry.
-        var r = (float)Screen.width / (float)Screen.height;
-        var cur = Mathf.Abs( _maximumHeight[0].Key - r);
+        var ratio = (float)Screen.width / (float)Screen.height;
+        var closestDifference = Mathf.Abs( _maximumHeight[0].Key - ratio);
 
         ResolutionIndex = 0;
 
         for (int i = 1; i < _maximumHeight.Count; i++)
         {
-            var d = Mathf.Abs(_maximumHeight[i].Key - r);
+            var difference = Mathf.Abs(_maximumHeight[i].Key - ratio);
             // A strict comparison keeps the earlier entry on ties, e.g. a ratio midway between two
             // layouts picks the first listed.
-            if(cur <= d ) continue;
+            if(closestDifference <= difference ) continue;
 
-            cur = d;
+            closestDifference = difference;
             // The static index is written as a side effect and read later by the layout
             // components.
             ResolutionIndex = i;

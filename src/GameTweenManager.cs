@@ -226,13 +226,13 @@ public class GameTweenManager : MonoBehaviour
         var tween = new MoveCandyTween();
         tween.Start(target, 0.0f, 0.18f, finish, _switchCandyCurve, callback, UITweener.Method.Linear);
 
-        var secondtween = new BaseCandyTween();
+        var scaleTween = new BaseCandyTween();
 	    // Scale pulses up to 1.5 and then back to 1 while the piece slides. The return tween
 	    // starts only when the first half ends, so together they cover the 0.18 s move.
-	    secondtween.Start(target, 0.0f, 0.09f, Vector3.one * 1.5f, _switchCandyScaleCurve, delegate(ICandyView view)
+	    scaleTween.Start(target, 0.0f, 0.09f, Vector3.one * 1.5f, _switchCandyScaleCurve, delegate(ICandyView view)
 	    {
-	        var thirdtween = new BaseCandyTween();
-	        thirdtween.Start(target, 0.0f, 0.09f, Vector3.one, _switchCandyScaleCurve, null, UITweener.Method.Linear);
+	        var scaleBackTween = new BaseCandyTween();
+	        scaleBackTween.Start(target, 0.0f, 0.09f, Vector3.one, _switchCandyScaleCurve, null, UITweener.Method.Linear);
 	    }, UITweener.Method.Linear);
     }
 
@@ -241,13 +241,13 @@ public class GameTweenManager : MonoBehaviour
         var tween = new MoveCandyTween();
         tween.Start(target, 0.0f, 0.18f, finish, _switchCandyCurve, callback, UITweener.Method.Linear);
 
-        var secondtween = new BaseCandyTween();
+        var scaleTween = new BaseCandyTween();
         // The second piece shrinks to 0.5 and then returns to 1, which is the opposite of the
         // first piece.
-        secondtween.Start(target, 0.0f, 0.09f, Vector3.one * 0.5f, _switchCandyScaleCurve, delegate(ICandyView view)
+        scaleTween.Start(target, 0.0f, 0.09f, Vector3.one * 0.5f, _switchCandyScaleCurve, delegate(ICandyView view)
         {
-            var thirdtween = new BaseCandyTween();
-            thirdtween.Start(target, 0.0f, 0.09f, Vector3.one, _switchCandyScaleCurve, null, UITweener.Method.Linear);
+            var scaleBackTween = new BaseCandyTween();
+            scaleBackTween.Start(target, 0.0f, 0.09f, Vector3.one, _switchCandyScaleCurve, null, UITweener.Method.Linear);
         }, UITweener.Method.Linear);
     }
 

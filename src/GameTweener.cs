@@ -31,7 +31,7 @@ public class BaseCandyTween : ICandyTween
     {
         // Everything is copied and cleared before the callback runs, so the callback can start a
         // new tween without having its state wiped.
-        var method = Callback;
+        var callback = Callback;
         var target = Target;
 
         Tween.onFinished.Remove(EventCallback);
@@ -42,9 +42,9 @@ public class BaseCandyTween : ICandyTween
         Tween = null;
         Target = null;
 
-        if (method != null)
+        if (callback != null)
         {
-            method(target);
+            callback(target);
         }
     }
 }
