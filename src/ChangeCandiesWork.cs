@@ -9,7 +9,7 @@ public class ChangeCandiesWork : BaseChangeCandyWork
 	private int _currentChanged;
 	private readonly int _totalToChange;
 	private float _changeTimeout;
-	private int _currentIndexToRemove;
+	private int _currentIndexToChange;
 
 	private readonly ChangeCandiesCommand _command;
 
@@ -41,9 +41,9 @@ public class ChangeCandiesWork : BaseChangeCandyWork
 	private void ChangeNextCandy()
 	{
 		// ChangeCandyWithEffect always returns true, so each call changes exactly one candy.
-		while (_currentIndexToRemove < _command.CandiesToChange.Count)
+		while (_currentIndexToChange < _command.CandiesToChange.Count)
 		{
-			var kv = _command.CandiesToChange[_currentIndexToRemove++];
+			var kv = _command.CandiesToChange[_currentIndexToChange++];
 			if (ChangeCandyWithEffect(kv.Key, kv.Value))
 			{
 				break;
@@ -57,7 +57,7 @@ public class ChangeCandiesWork : BaseChangeCandyWork
 		base.ProcessWork();
 
 		// Once every entry has been started, only the added-view callbacks are awaited.
-		if (_currentIndexToRemove >= _command.CandiesToChange.Count)
+		if (_currentIndexToChange >= _command.CandiesToChange.Count)
 		{
 			return;
 		}

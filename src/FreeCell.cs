@@ -9,7 +9,7 @@ public class FreeCell : BaseContainerCell
     private readonly bool _isPortalIn;
     private readonly bool _isPortalOut;
     private Index2D _portalOutIndex;
-    private Index2D _portaInIndex;
+    private Index2D _portalInIndex;
 
     public FreeCell(bool isSpawnPoint = false, bool isFruitsBasket = false, bool isPortalOut = false, bool isPortalIn = false)
     {
@@ -38,9 +38,9 @@ public class FreeCell : BaseContainerCell
         _portalOutIndex = portalOutIndex;
     }
 
-    public void InitPortalOut(Index2D portaInIndex)
+    public void InitPortalOut(Index2D portalInIndex)
     {
-        _portaInIndex = portaInIndex;
+        _portalInIndex = portalInIndex;
     }
 
     public bool IsSpawnPoint
@@ -70,7 +70,7 @@ public class FreeCell : BaseContainerCell
 
     public Index2D PortaInIndex
     {
-        get { return _portaInIndex; }
+        get { return _portalInIndex; }
     }
 
     /// <summary>
