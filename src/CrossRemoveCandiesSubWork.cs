@@ -50,7 +50,7 @@ public class CrossRemoveCandiesSubWork : BaseRemoveCandiesSubWork
 					Vector3 pushedPosition = candy.transform.localPosition + new Vector3(push * oneCellSize * Mathf.Sign(offset.x), push * oneCellSize * Mathf.Sign(offset.y));
 					// Delay grows with distance beyond the blast radius plus one cell, capped at
 					// 0.5 seconds.
-					float delay = 0.5f * Mathf.Clamp((offset.magnitude - (float)(removeRadius + 1) * oneCellSize) / fieldView.FieldDimensions.magnitude, 0f, 1f);
+					float delay = 0.5f * Mathf.Clamp((offset.magnitude - (removeRadius + 1) * oneCellSize) / fieldView.FieldDimensions.magnitude, 0f, 1f);
 					if (delay > maxTimeout)
 					{
 						maxTimeout = delay;

@@ -76,7 +76,7 @@ public class CrossTwistRemoveCandiesSubWork : BaseRemoveCandiesSubWork
 			indexes.ForEach(delegate(Index2D index)
 			{
 				// No match effect for twist removals.
-				RemoveCandyWithCellsIfExists(index, (string)null);
+				RemoveCandyWithCellsIfExists(index, null);
 			});
 		}
 		// Later rings follow 0.06 seconds apart.

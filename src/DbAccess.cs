@@ -153,9 +153,7 @@ public class DbAccess
             using (SqliteCommand dbCmd = GetDbConnection.CreateCommand())
             {
                 dbCmd.CommandText = sqlQuery;
-                SqliteDataReader reader = dbCmd.ExecuteReader();
-
-                return reader;
+                return dbCmd.ExecuteReader();
             }
         }
         catch (SqliteException e)
@@ -201,9 +199,7 @@ public class DbAccess
             {
                 dbCmd.CommandText = sqlQuery;
                 AddValueParameters(dbCmd, values);
-                SqliteDataReader reader = dbCmd.ExecuteReader();
-
-                return reader;
+                return dbCmd.ExecuteReader();
             }
         }
         catch (SqliteException e)

@@ -57,7 +57,7 @@ public class GameEndedCandyFieldState : BaseCandyFieldState
 			{
 				// An ad-granted booster gives 10 seconds, a bought one 15; controller and view
 				// clocks both get the same amount.
-				float bonusTime = (float)(applyBoosterEvent.IsFreeFromAd ? 10 : 15);
+				float bonusTime = applyBoosterEvent.IsFreeFromAd ? 10 : 15;
 				AppModel.LevelModel.ControllerTimeLeft += bonusTime;
 				AppModel.LevelModel.ViewTimeLeft += bonusTime;
 				OnLastChanceActivated();
