@@ -32,7 +32,7 @@ public class CrossRemoveCandiesSubWork : BaseRemoveCandiesSubWork
 		}
 		Vector2 crossPos = GameFieldHelper.IndexToWorld(command.Source.SourceIndex, fieldView.FieldDimensions);
 		// Cell size assumes the field is nine cells wide.
-		float oneCellSize = fieldView.FieldDimensions.x / 9f;
+		float oneCellSize = fieldView.FieldDimensions.x / Field.WIDTH;
 		int removeRadius = (int)command.Source.AdditionalData;
 		float maxTimeout = 0f;
 		fieldView.CandyViews.ForEach(delegate(int x, int y, ICandyView candy)

@@ -30,7 +30,7 @@ public class CrossTwistCandyMatcher : BaseCandyMatcher
 
         var effectCommand = new PlayEffectCommand(PlayEffectCommand.Effects.CrossTwistBlow, candyIndex);
         
-        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(DestroyItemsCommand.RemoveSources.CrossTwist, candyIndex, 100));
+        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(DestroyItemsCommand.RemoveSources.CrossTwist, candyIndex, Scores.RemoveWithSpecialCandy));
         return new SpecialCandyMatchInfo(effectCommand, destroyCommand, specialCandies, cellsToProcess);
     }
 }

@@ -21,7 +21,7 @@ public class DoubleTwistCandyMatcher : BaseCandyMatcher {
 
         var effectCommand = new PlayEffectCommand(PlayEffectCommand.Effects.DoubleTwistBlow, candyIndex);
         
-        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(DestroyItemsCommand.RemoveSources.DoubleTwist, candyIndex, 100));
+        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(DestroyItemsCommand.RemoveSources.DoubleTwist, candyIndex, Scores.RemoveWithSpecialCandy));
         return new SpecialCandyMatchInfo(effectCommand, destroyCommand, specialCandies, cellsToProcess);
     }
 }

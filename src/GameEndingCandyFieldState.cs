@@ -47,9 +47,9 @@ public class GameEndingCandyFieldState : BaseCandyFieldState
 	private void CreateActivatedTwistsOnField(int count)
 	{
 		List<Index2D> indexes = new List<Index2D>();
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < Field.WIDTH; i++)
 		{
-			for (int j = 0; j < 9; j++)
+			for (int j = 0; j < Field.HEIGHT; j++)
 			{
 				if (_field.Candies.GetItem(i, j) != null)
 				{
@@ -100,9 +100,9 @@ public class GameEndingCandyFieldState : BaseCandyFieldState
 	private bool ActivateAllSpecialCandiesOnField()
 	{
 		List<Index2D> specialIndexes = new List<Index2D>();
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < Field.WIDTH; i++)
 		{
-			for (int j = 0; j < 9; j++)
+			for (int j = 0; j < Field.HEIGHT; j++)
 			{
 				ICandy candy = _field.Candies.GetItem(i, j);
 				if (candy is ISpecialCandy)

@@ -150,7 +150,7 @@ public class GameTweenManager : MonoBehaviour
         var tween = new MoveCandyTween();
         // Drops the piece by half of one ninth of the field height, i.e. half a row when the field
         // is nine rows high.
-        tween.Start(target, 0.0f, 0.03f, target.transform.localPosition - new Vector3(0, 0.5f * fieldDimensionsY / 9), _basketRemoveCandyCurve, callback, UITweener.Method.Linear);
+        tween.Start(target, 0.0f, 0.03f, target.transform.localPosition - new Vector3(0, 0.5f * fieldDimensionsY / Field.HEIGHT), _basketRemoveCandyCurve, callback, UITweener.Method.Linear);
     }
 
     private void CandyBounceTweens(ICandyView target, Action<ICandyView> callback = null)
