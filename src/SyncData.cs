@@ -60,20 +60,20 @@ public class SyncData
             {
                 var levelInfos = new List<LevelInfo>();
 
-                var hash = json[fbId].ForceGetHashtable();
+                var userLevels = json[fbId].ForceGetHashtable();
 
-                foreach (var key in hash.Keys)
+                foreach (var key in userLevels.Keys)
                 {
                     // Each level entry is expected as [score, stars]; entries that are not an
                     // array or have fewer than two items are skipped.
-                    var arr = hash[key] as ArrayList;
+                    var record = userLevels[key] as ArrayList;
 
-                    if (arr != null && !(arr.Count < 2) && arr[0] != null)
+                    if (record != null && !(record.Count < 2) && record[0] != null)
                     {
                         int score = 0;
                         int starsCount = 0;
-                        int.TryParse(arr[0].ToString(), out score);
-                        int.TryParse(arr[1].ToString(), out starsCount);
+                        int.TryParse(record[0].ToString(), out score);
+                        int.TryParse(record[1].ToString(), out starsCount);
 
                         // Levels with zero score or zero stars are dropped, so a user can appear
                         // with an empty list.

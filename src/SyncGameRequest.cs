@@ -156,7 +156,7 @@ public class SyncGameRequest : IRemoteRequest
 
             _levels.ForEach(info =>
             {
-                var add = info.IsBonus ? bonusLevelsRecords : levelsRecords;
+                var records = info.IsBonus ? bonusLevelsRecords : levelsRecords;
 
                 int[] record =
                     {
@@ -164,7 +164,7 @@ public class SyncGameRequest : IRemoteRequest
                         info.StarsCount
                     };
                 // Two entries with the same level id and bonus flag would throw here.
-                add.Add(info.LevelId.ToString(), record);
+                records.Add(info.LevelId.ToString(), record);
             });
 
             PostRequestBuilder.AddDictionaryToForm(form, levelsRecords, "levels");
@@ -182,9 +182,9 @@ public class SyncGameRequest : IRemoteRequest
                 if (info.DeltaAmount == 0) return; 
 
                 // Items in neither bonus nor booster sets are silently skipped.
-                var add = InventoryItems.AllBonuses.Contains(info.ItemId) ? bonuses
+                var group = InventoryItems.AllBonuses.Contains(info.ItemId) ? bonuses
                     : InventoryItems.AllBoosters.Contains(info.ItemId) ? boosters : null;
-                if (add == null) return;
+                if (group == null) return;
 
                 int[] item =
                     {
@@ -193,7 +193,7 @@ public class SyncGameRequest : IRemoteRequest
                     };
                 // Only the last character of the item id is used as the key, so two items in one
                 // group ending in the same character would throw on Add.
-                add.Add(info.ItemId.Substring(info.ItemId.Length - 1, 1), item);
+                group.Add(info.ItemId.Substring(info.ItemId.Length - 1, 1), item);
             });
 
             PostRequestBuilder.AddDictionaryToForm(form, bonuses, "bonuses");

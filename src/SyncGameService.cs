@@ -142,9 +142,9 @@ public class SyncGameService : MonoBehaviour
     private void UpdateInventory(SyncData data)
     {
         
-        foreach (var o in data.InventoryItems)
+        foreach (var item in data.InventoryItems)
         {
-            GameDbController.Instance.SetAmountInInventory(o.Key, o.Value, o.Value);
+            GameDbController.Instance.SetAmountInInventory(item.Key, item.Value, item.Value);
         }
     }
 

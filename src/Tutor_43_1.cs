@@ -12,9 +12,9 @@ public class Tutor_43_1 : TutorMessage
     protected override void Open()
     {
         var portals = AppModel.LevelModel.Metadata.Portals;
-        foreach (var x in portals)
+        foreach (var portal in portals)
         {
-            TutorController.Data.Candies.Add(new Index2D(x.Entry.x,x.Entry.y+1));
+            TutorController.Data.Candies.Add(new Index2D(portal.Entry.x,portal.Entry.y+1));
         }
         base.Open();
     }

@@ -85,17 +85,17 @@ public class ViewFactory : MonoBehaviour
             string ordinaryCandy = "Prefabs/Candy/Ordinary/Ordinary" + color + "Candy";
             // These paths must match the ones CreateCandyView builds from folder and name, or no
             // pooled object is found.
-            string twistCandyCross = "Prefabs/Candy/Cross/Cross" + color + "Candy";
+            string crossCandy = "Prefabs/Candy/Cross/Cross" + color + "Candy";
             string twistCandyVertical = "Prefabs/Candy/TwistVertical/Twist" + color + "Candy";
             string twistCandyHorisontal = "Prefabs/Candy/TwistHorisontal/Twist" + color + "Candy";
-            string twistCandyBomb = "Prefabs/Candy/Bomb/Bomb" + color + "Candy";
+            string bombCandy = "Prefabs/Candy/Bomb/Bomb" + color + "Candy";
 
             //Создание свойств для пулов
             objPool.AddObjectToPool(ordinaryCandy, OrdinaryCandyPoolSize, null, ClearCandy, true);
-            objPool.AddObjectToPool(twistCandyCross, CrossCandyPoolSize, null, ClearCrossCandy, true);
+            objPool.AddObjectToPool(crossCandy, CrossCandyPoolSize, null, ClearCrossCandy, true);
             objPool.AddObjectToPool(twistCandyVertical, TwistCandyPoolSize, null, ClearCandy, true);
             objPool.AddObjectToPool(twistCandyHorisontal, TwistCandyPoolSize, null, ClearCandy, true);
-            objPool.AddObjectToPool(twistCandyBomb, BombCandyPoolSize, null, ClearCandy, true);
+            objPool.AddObjectToPool(bombCandy, BombCandyPoolSize, null, ClearCandy, true);
         }
         //Создание пулов
         //пул джокеров
@@ -292,16 +292,16 @@ public class ViewFactory : MonoBehaviour
 
         if (cell is GumCell)
         {
-            int chieldIdx = (cell as GumCell).ChieldIndex;
-            foundObject.GetComponent<GumCellView>().InitGumView(chieldIdx);
+            int childIndex = (cell as GumCell).ChieldIndex;
+            foundObject.GetComponent<GumCellView>().InitGumView(childIndex);
             // Only the gum piece with child index 1 is shown.
-            foundObject.SetActive(chieldIdx == 1);
+            foundObject.SetActive(childIndex == 1);
         }
 
         if(cell is CannonCell)
         {
-            int lStage = (cell as CannonCell).LockStage;
-            foundObject.GetComponent<CannonCellView>().InitCannonView(lStage);
+            int lockStage = (cell as CannonCell).LockStage;
+            foundObject.GetComponent<CannonCellView>().InitCannonView(lockStage);
         }
 
         return foundObject == null ? null : foundObject.GetComponent<BaseCellView>();

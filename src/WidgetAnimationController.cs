@@ -149,10 +149,10 @@ public class WidgetAnimationController : MonoBehaviour
 
     private void Next()
     {
-        var ca = NextClip();
+        var clip = NextClip();
 
         // All remaining entries were destroyed objects, so the sequence ends here.
-        if (ca == null)
+        if (clip == null)
         {
             EventDelegate.Execute(_onFinished);
             return;
@@ -162,11 +162,11 @@ public class WidgetAnimationController : MonoBehaviour
         // rather than when it starts.
         if (_current.Count == 0)
         {
-            ca.Play(VerificationFinish);
+            clip.Play(VerificationFinish);
         }
         else
         {
-            ca.Play();
+            clip.Play();
             // The wait before the next animator comes from that next animator's Delay, not the one
             // just started.
             _delay = _current[0].Delay;

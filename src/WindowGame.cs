@@ -65,9 +65,9 @@ public class WindowGame : BaseWindow
         // before candy swipes are read.
         foreach (var booster in _boosters.Where(b => b.IsActive))
         {
-            var iBoosterIndex = TouchControl.Instance.Processing(TouchContolType.Booster);
-            if (TouchControl.Instance.ContainsIndex(iBoosterIndex))
-                booster.PublishEvent(iBoosterIndex);
+            var boosterIndex = TouchControl.Instance.Processing(TouchContolType.Booster);
+            if (TouchControl.Instance.ContainsIndex(boosterIndex))
+                booster.PublishEvent(boosterIndex);
             return;
         }
         var index = TouchControl.Instance.Processing(TouchContolType.Candy);
@@ -161,9 +161,9 @@ public class WindowGame : BaseWindow
                     EventsBus.AddEventListener(typeof(PlayerMovesCountChangedEvent), OnChangeMove);
                     break;
                 default:
-                    var create = NGUITools.AddChild(target.transform.parent.gameObject, target).GetComponent<PartTarget>();
-                    create.name = ((int)item.Type).ToString();
-                    create.Init(item);
+                    var partTarget = NGUITools.AddChild(target.transform.parent.gameObject, target).GetComponent<PartTarget>();
+                    partTarget.name = ((int)item.Type).ToString();
+                    partTarget.Init(item);
                     break;
             }
         }

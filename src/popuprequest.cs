@@ -178,10 +178,10 @@ public class PopupRequest : BasePopup
 
         var result = new List<string>();
         // Ids are stored as one comma-separated string.
-        string userId = PlayerPrefs.GetString(LifesRequestUserIdsKey, string.Empty);
-        if (userId.Length > 0)
+        string storedIds = PlayerPrefs.GetString(LifesRequestUserIdsKey, string.Empty);
+        if (storedIds.Length > 0)
         {
-            var objectIds = userId.Split(',');
+            var objectIds = storedIds.Split(',');
             result.AddRange(objectIds);
         }
         
