@@ -158,9 +158,9 @@ public class SyncGameService : MonoBehaviour
         foreach (int id in data.UnockedBonusLevels)
 			GameDbController.Instance.UpdateLevelInfo(new LevelInfo(id, 0, 0, false, true));
 
-        // Queues np so OnPlayerSynced is raised through ActionQueue rather than from this
-        // background thread.
-        ActionQueue.Instance.AddAction(np);
+        // Queues RaisePlayerSynced so OnPlayerSynced is raised through ActionQueue rather than
+        // from this background thread.
+        ActionQueue.Instance.AddAction(RaisePlayerSynced);
 
 		if (data.UsersProgress.Count > 0) {
 			var oldFriendsInfos = GameDbController.Instance.GetAllFriendLevelInfos();
@@ -338,7 +338,7 @@ public class SyncGameService : MonoBehaviour
 		MoneyService.OnMoneyUpdated();
     }
     
-    private void np()
+    private void RaisePlayerSynced()
     {
         if (OnPlayerSynced != null)
             OnPlayerSynced();
