@@ -42,8 +42,7 @@ public class SyncGameRequest : IRemoteRequest
         var form = new RequestParams();
 
         MakeRequest(form);
-        var request = new WWWRequestTask(RemoteSettings.SyncURL, form, OnComplete);
-        TaskManager.Instance.AddTask(request);
+        TaskManager.Instance.AddTask(new WWWRequestTask(RemoteSettings.SyncURL, form, OnComplete));
 
     }
 

@@ -79,8 +79,7 @@ public class SyncGameService : MonoBehaviour
 			SocialNetwork.Get.GetAppFriends(OnAppFriendsGetted,OnAppFriendsGettingError);
 
 		} else {
-			var request = CreateSyncRequest();
-			request.Execute();
+			CreateSyncRequest().Execute();
 		}
         
 		return true;
@@ -114,9 +113,7 @@ public class SyncGameService : MonoBehaviour
 
     private void OnAppFriendsGettingError(string error)
     {
-        var request = CreateSyncRequest();
-       
-        request.Execute();
+        CreateSyncRequest().Execute();
     }
 
     private void OnError(string error)
@@ -181,11 +178,9 @@ public class SyncGameService : MonoBehaviour
 
         foreach (var info in levelInfos)
         {
-            var levelInfo = info;
-
-            var dbInfo = dbLevelInfos.Find(i => i.LevelId == levelInfo.LevelId);
-            if (dbInfo == null || dbInfo.Score != levelInfo.Score)
-                levelsToInsert.Add(levelInfo);
+            var dbInfo = dbLevelInfos.Find(i => i.LevelId == info.LevelId);
+            if (dbInfo == null || dbInfo.Score != info.Score)
+                levelsToInsert.Add(info);
         }
 
         return levelsToInsert;

@@ -181,8 +181,7 @@ public class PopupRequest : BasePopup
         string storedIds = PlayerPrefs.GetString(LifesRequestUserIdsKey, string.Empty);
         if (storedIds.Length > 0)
         {
-            var objectIds = storedIds.Split(',');
-            result.AddRange(objectIds);
+            result.AddRange(storedIds.Split(','));
         }
         
         return result;
