@@ -55,7 +55,7 @@ public class SyncGameService : MonoBehaviour
             var appPauseInterval = DateTime.Now - _appPauseTime;
             // After a pause of at least 10 minutes, the next sync asks for the full game state and
             // the friend list again.
-            if (appPauseInterval.TotalMinutes >= 10)
+            if (appPauseInterval.TotalMinutes >= RemoteSettings.FullSyncAfterMinutes)
             {
                 NeedFullSycnhronisation = true;
                 Synchronize();

@@ -25,7 +25,7 @@ public class TwistCandyMatcher : BaseCandyMatcher {
         BaseCandyMatcher.ProcessInvolvedCandies(field, candyIndex, xFrom, xTo, yFrom, yTo, indexesForRemove, specialCandies, cellsToProcess);
         
         var effectCommand = new PlayEffectCommand((isHorisontal) ? PlayEffectCommand.Effects.HorisontalBlow : PlayEffectCommand.Effects.VerticalBlow, candyIndex);
-        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(DestroyItemsCommand.RemoveSources.Twist, candyIndex, 100));
+        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(DestroyItemsCommand.RemoveSources.Twist, candyIndex, Scores.RemoveWithSpecialCandy));
         
         return new SpecialCandyMatchInfo(effectCommand, destroyCommand, specialCandies, cellsToProcess);
     }

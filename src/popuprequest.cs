@@ -62,7 +62,7 @@ public class PopupRequest : BasePopup
             }
 
             if (getFriendsFromApp || friendsOffset >= SocialRemoteService.FriendsProfiles.Length ||
-                requestedFriendsCount + requestsCount >= 200)
+                requestedFriendsCount + requestsCount >= MailService.MaximumLifesRequests)
             {
                 request.IsActive = false;
                 continue;
