@@ -55,7 +55,7 @@ public class SyncGameService : MonoBehaviour
             var appPauseInterval = DateTime.Now - _appPauseTime;
             // After a pause of at least 10 minutes, the next sync asks for the full game state and
             // the friend list again.
-            if (appPauseInterval.TotalMinutes >= 10)
+            if (appPauseInterval.TotalMinutes >= RemoteSettings.FullSyncAfterMinutes)
             {
                 NeedFullSycnhronisation = true;
                 Synchronize();
@@ -79,8 +79,7 @@ public class SyncGameService : MonoBehaviour
 			SocialNetwork.Get.GetAppFriends(OnAppFriendsGetted,OnAppFriendsGettingError);
 
 		} else {
-			var request = CreateSyncRequest();
-			request.Execute();
+			CreateSyncRequest().Execute();
 		}
         
 		return true;
@@ -114,9 +113,7 @@ public class SyncGameService : MonoBehaviour
 
     private void OnAppFriendsGettingError(string error)
     {
-        var request = CreateSyncRequest();
-       
-        request.Execute();
+        CreateSyncRequest().Execute();
     }
 
     private void OnError(string error)
@@ -142,9 +139,9 @@ public class SyncGameService : MonoBehaviour
     private void UpdateInventory(SyncData data)
     {
         
-        foreach (var o in data.InventoryItems)
+        foreach (var item in data.InventoryItems)
         {
-            GameDbController.Instance.SetAmountInInventory(o.Key, o.Value, o.Value);
+            GameDbController.Instance.SetAmountInInventory(item.Key, item.Value, item.Value);
         }
     }
 
@@ -158,9 +155,9 @@ public class SyncGameService : MonoBehaviour
         foreach (int id in data.UnockedBonusLevels)
 			GameDbController.Instance.UpdateLevelInfo(new LevelInfo(id, 0, 0, false, true));
 
-        // Queues np so OnPlayerSynced is raised through ActionQueue rather than from this
-        // background thread.
-        ActionQueue.Instance.AddAction(np);
+        // Queues RaisePlayerSynced so OnPlayerSynced is raised through ActionQueue rather than
+        // from this background thread.
+        ActionQueue.Instance.AddAction(RaisePlayerSynced);
 
 		if (data.UsersProgress.Count > 0) {
 			var oldFriendsInfos = GameDbController.Instance.GetAllFriendLevelInfos();
@@ -181,11 +178,9 @@ public class SyncGameService : MonoBehaviour
 
         foreach (var info in levelInfos)
         {
-            var levelInfo = info;
-
-            var dbInfo = dbLevelInfos.Find(i => i.LevelId == levelInfo.LevelId);
-            if (dbInfo == null || dbInfo.Score != levelInfo.Score)
-                levelsToInsert.Add(levelInfo);
+            var dbInfo = dbLevelInfos.Find(i => i.LevelId == info.LevelId);
+            if (dbInfo == null || dbInfo.Score != info.Score)
+                levelsToInsert.Add(info);
         }
 
         return levelsToInsert;
@@ -338,7 +333,7 @@ public class SyncGameService : MonoBehaviour
 		MoneyService.OnMoneyUpdated();
     }
     
-    private void np()
+    private void RaisePlayerSynced()
     {
         if (OnPlayerSynced != null)
             OnPlayerSynced();

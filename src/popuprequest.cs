@@ -62,7 +62,7 @@ public class PopupRequest : BasePopup
             }
 
             if (getFriendsFromApp || friendsOffset >= SocialRemoteService.FriendsProfiles.Length ||
-                requestedFriendsCount + requestsCount >= 200)
+                requestedFriendsCount + requestsCount >= MailService.MaximumLifesRequests)
             {
                 request.IsActive = false;
                 continue;
@@ -178,11 +178,10 @@ public class PopupRequest : BasePopup
 
         var result = new List<string>();
         // Ids are stored as one comma-separated string.
-        string userId = PlayerPrefs.GetString(LifesRequestUserIdsKey, string.Empty);
-        if (userId.Length > 0)
+        string storedIds = PlayerPrefs.GetString(LifesRequestUserIdsKey, string.Empty);
+        if (storedIds.Length > 0)
         {
-            var objectIds = userId.Split(',');
-            result.AddRange(objectIds);
+            result.AddRange(storedIds.Split(','));
         }
         
         return result;
