@@ -47,19 +47,19 @@ public class PopupMoney : BasePopup
 
     protected void SetLabels()
     {
-        for (int ind = 0; ind < _inappsAmount; ind++)
+        for (int row = 0; row < _inappsAmount; row++)
         {
             // Swaps the first and last slot so row 0 shows the last set and the last row shows set
             // 0; the middle rows map straight through.
-            int i = ind == 0 ? _inappsAmount - 1 : ind == _inappsAmount - 1 ? 0 : ind;
-            InappMeta inapp = MoneyService.GetInapMeta((MoneySet)i);
-            MoneyInfo info = PriceList.GetMoneyInfo((MoneySet)i);
-            Labels["Price" + ind].text = info.Price;
-            Labels["Amount" + ind].text = "x" + inapp.Amount;
+            int setIndex = row == 0 ? _inappsAmount - 1 : row == _inappsAmount - 1 ? 0 : row;
+            InappMeta inapp = MoneyService.GetInapMeta((MoneySet)setIndex);
+            MoneyInfo info = PriceList.GetMoneyInfo((MoneySet)setIndex);
+            Labels["Price" + row].text = info.Price;
+            Labels["Amount" + row].text = "x" + inapp.Amount;
             // Only some rows have a bonus label.
-            if (Labels.ContainsKey("Bonus" + ind))
+            if (Labels.ContainsKey("Bonus" + row))
             {
-                Labels["Bonus" + ind].text = inapp.BonusAmount.ToString();
+                Labels["Bonus" + row].text = inapp.BonusAmount.ToString();
             }
         }
     }

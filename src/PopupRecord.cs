@@ -25,13 +25,13 @@ public class PopupRecord : BasePopup
         CreateGroup<ScrollItemBox>(5);
         _records = Body.GetComponentsInChildren<PartRecord>();
         _grid = _records[0].transform.parent.GetComponent<UIGrid>();
-        GameObject gPanel = Body.transform.FindChild("Panel").gameObject;
-        var tweenPosition = gPanel.GetComponent<TweenPosition>();
+        GameObject panel = Body.transform.FindChild("Panel").gameObject;
+        var tweenPosition = panel.GetComponent<TweenPosition>();
         // The panel's placed position becomes the tween end, and the panel starts from zero.
-        tweenPosition.to = gPanel.transform.localPosition;
-        gPanel.transform.localPosition = tweenPosition.from = Vector3.zero;
+        tweenPosition.to = panel.transform.localPosition;
+        panel.transform.localPosition = tweenPosition.from = Vector3.zero;
 
-        gPanel.transform.GetChild(0).gameObject.SetActive(false);
+        panel.transform.GetChild(0).gameObject.SetActive(false);
     }
 
     public override void Show()

@@ -9,12 +9,12 @@ public class PopupShop : BasePopup
         const int cellSize = 25;
 
         // Page count rounded up: 72 items at 25 per page gives 3 pages holding 25, 25 and 22.
-        var value = Mathf.Ceil((float)count/cellSize);
+        var pageCount = Mathf.Ceil((float)count/cellSize);
 
         var container = Body.GetComponentInChildren<UICenterOnChild>().gameObject;
         var presenter = container.transform.GetChild(0).gameObject;
 
-        for (var i = 0; i < value; i++)
+        for (var i = 0; i < pageCount; i++)
         {
             var child = NGUITools.AddChild(container, presenter);
             child.name = i.ToString();
