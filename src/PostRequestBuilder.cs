@@ -126,25 +126,25 @@ public static class PostRequestBuilder
         // for a given field set.
         keys.Sort(_comparer);
 
-        var updatedKeys = new List<string>();
+        var seenPrefixes = new List<string>();
         var concatBuilder = new StringBuilder();
         foreach (var key in keys)
         {
             if (!ExcludeParamsFromSign.Contains(key))
             {
                 // Each key is split into its path segments, e.g. "p[a][0]" becomes {"p","a","0"}.
-                var splited = key.Replace("]", string.Empty).Split('[');
-                var updatedkey = string.Empty;
+                var segments = key.Replace("]", string.Empty).Split('[');
+                var prefix = string.Empty;
                 var appendKey = string.Empty;
-                for (var substringId = 0; substringId < splited.Length; substringId ++)
+                for (var substringId = 0; substringId < segments.Length; substringId ++)
                 {
-                    updatedkey += splited[substringId];
-                    appendKey += splited[substringId];
+                    prefix += segments[substringId];
+                    appendKey += segments[substringId];
                     // Every prefix path is recorded once; a later key writes its last segment only
                     // if its full path is new.
-                    if (!updatedKeys.Contains(updatedkey))
+                    if (!seenPrefixes.Contains(prefix))
                     {
-                        updatedKeys.Add(updatedkey);
+                        seenPrefixes.Add(prefix);
                     }
                     else
                     {
@@ -153,7 +153,7 @@ public static class PostRequestBuilder
                         appendKey = string.Empty;
                     }
 
-                    if (substringId == splited.Length - 1)
+                    if (substringId == segments.Length - 1)
                     {
                         concatBuilder.Append(appendKey);
                     }
@@ -191,19 +191,19 @@ public static class PostRequestBuilder
             return Compare(x.ToString(), y.ToString());
         }
 
-        public int Compare(string str1, string str2)
+        public int Compare(string x, string y)
         {
-            var arr1 = str1.Replace("]", string.Empty).Split('[');
-            var arr2 = str2.Replace("]", string.Empty).Split('[');
+            var xSegments = x.Replace("]", string.Empty).Split('[');
+            var ySegments = y.Replace("]", string.Empty).Split('[');
             // Keys of different depth are compared as whole strings, not segment by segment.
-            if (arr1.Length != arr2.Length)
+            if (xSegments.Length != ySegments.Length)
             {
-                return CompareString(str1, str2);
+                return CompareString(x, y);
             }
 
-            for (var i = 0; i < arr1.Length; i++)
+            for (var i = 0; i < xSegments.Length; i++)
             {
-                var result = CompareString(arr1[i], arr2[i]);
+                var result = CompareString(xSegments[i], ySegments[i]);
                 if (result != 0)
                 {
                     return result;
@@ -212,32 +212,32 @@ public static class PostRequestBuilder
 
             // Segments equal by value, such as "01" and "1", fall back to an ordinal compare so
             // the order stays stable.
-            return string.CompareOrdinal(str1, str2);
+            return string.CompareOrdinal(x, y);
         }
 
-        private int CompareString(string str1, string str2)
+        private int CompareString(string x, string y)
         {
             // зона ответственности private MyStringComparer
             // я постарался как мог обработать если строка начинается с минуса
             // но полноценного решения такой огерезанный компаратор, содержащий лишь необхомый для работы возможности
             // интерфейса IComparer, дать не может.
-            var strlen1 = GetNumericCharsCount(str1);
-            var strlen2 = GetNumericCharsCount(str2);
+            var xNumericCount = GetNumericCharsCount(x);
+            var yNumericCount = GetNumericCharsCount(y);
 
             // Numeric compare applies only when a string is all digits with an optional leading
             // sign and fewer than 18 characters, which keeps long.Parse within range.
-            if (strlen1 > 0 &&
-                strlen1 == str1.Length &&
-                strlen1 < MaxNumberChars &&
-                strlen2 > 0 &&
-                strlen2 == str2.Length &&
-                strlen2 < MaxNumberChars)
+            if (xNumericCount > 0 &&
+                xNumericCount == x.Length &&
+                xNumericCount < MaxNumberChars &&
+                yNumericCount > 0 &&
+                yNumericCount == y.Length &&
+                yNumericCount < MaxNumberChars)
             {
-                return long.Parse(str1).CompareTo(long.Parse(str2));
+                return long.Parse(x).CompareTo(long.Parse(y));
             }
             else
             {
-                return string.CompareOrdinal(str1, str2);
+                return string.CompareOrdinal(x, y);
             }
         }
 

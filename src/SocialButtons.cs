@@ -204,7 +204,7 @@ public static class SocialButtons
         }
     }
 
-    private static void SocialNetworkOnOnUserAuthorized(string s, string s1)
+    private static void SocialNetworkOnOnUserAuthorized(string networkId, string userId)
     {
         SocialAuthorizedInSession = true;
         // Also unsubscribes the token-expiry handler added in Start.
@@ -217,7 +217,7 @@ public static class SocialButtons
         }
     }
 
-    private static void SocialNetworkOnOnUserAuthorizationFailed(string s)
+    private static void SocialNetworkOnOnUserAuthorizationFailed(string networkId)
     {
         RemoveHandlers();
         BtnsVisible();
