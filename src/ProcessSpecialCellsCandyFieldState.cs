@@ -158,23 +158,23 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
     private bool ChangeAroundCandyColor(Index2D index, CandyColors color, List<Index2D> ignoreIndexes, List<ICommand> commands)
     {
         List<Index2D> availableIndexes = GetAroundIndexes(index, true);
-        var indxesToChange = new List<Index2D>();
+        var indexesToChange = new List<Index2D>();
         foreach (var index2D in availableIndexes)
         {
             ICell cell = _field.Cells.GetItem(index2D);
             var candy = _field.Candies.GetItem(index2D) as OrdynaryCandy;
             if (candy != null && candy.Color != color && !cell.IsLockedForActions && !ignoreIndexes.Contains(index2D))
             {
-                indxesToChange.Add(index2D);
+                indexesToChange.Add(index2D);
             }
         }
 
-        if (indxesToChange.Count == 0)
+        if (indexesToChange.Count == 0)
         {
             return false;
         }
 
-        Index2D changedIndex = indxesToChange[Random.Range(0, indxesToChange.Count)];
+        Index2D changedIndex = indexesToChange[Random.Range(0, indexesToChange.Count)];
         ignoreIndexes.Add(changedIndex);
         var prevCandy = _field.Candies.GetItem(changedIndex) as OrdynaryCandy;
         // The bonus-time flag is carried over, so recolouring never adds or removes a bonus.
@@ -192,13 +192,13 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
     /// </summary>
     private bool SpawnPopcorn()
     {
-        var popCAndPes = AppModel.LevelModel.PopcornsOnFieldCount > 0 ? _field.AllCellsByType(typeof(PopcornCell), false) : new List<Index2D>();
-        popCAndPes.AddRange(_field.AllCellsByType(typeof(PopcornPecsCell)));
-        if (popCAndPes.Count <= 0)
+        var popcornSources = AppModel.LevelModel.PopcornsOnFieldCount > 0 ? _field.AllCellsByType(typeof(PopcornCell), false) : new List<Index2D>();
+        popcornSources.AddRange(_field.AllCellsByType(typeof(PopcornPecsCell)));
+        if (popcornSources.Count <= 0)
         {
             return false;
         }
-        foreach (var index2D in popCAndPes.RandomizeList())
+        foreach (var index2D in popcornSources.RandomizeList())
         {
             Index2D? aroundCellToSpawnPopcorn = GetAroundCellToSpawnPopcorn(index2D);
             if (aroundCellToSpawnPopcorn.HasValue)

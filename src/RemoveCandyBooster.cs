@@ -31,13 +31,13 @@ public class RemoveCandyBooster
         // same way.
         var removedCells = fieldState.RemoveCellsInIndexes(new Index2D[] { targetIndex });
         fieldState.GetScoresForRmeovedCells(removedCells);
-        ParallelCommand parrallelCommand = new ParallelCommand();
+        ParallelCommand parallelCommand = new ParallelCommand();
 
         // A locked cell shields its candy, so only the removed cells are destroyed and the candy
         // stays.
         if (cellIsLocked || candy == null || !candy.IsDestoyable)
         {
-            parrallelCommand.Append(new DestroyItemsCommand(removedCells));
+            parallelCommand.Append(new DestroyItemsCommand(removedCells));
             nextState = new FillingCandiesState(field, levelProvider);
         }
         else if (candy is ISpecialCandy)
@@ -45,8 +45,8 @@ public class RemoveCandyBooster
             // The special candy is marked activated here, so matchers later treat it as the
             // activator and not as another special to chain.
             field.ActivateCandyAtIndex(targetIndex, isUserAction: true);
-            parrallelCommand.Append(new ActivateSpecialCandiesCommand(new List<Index2D> { targetIndex }));
-            parrallelCommand.Append(new DestroyItemsCommand(removedCells));
+            parallelCommand.Append(new ActivateSpecialCandiesCommand(new List<Index2D> { targetIndex }));
+            parallelCommand.Append(new DestroyItemsCommand(removedCells));
             nextState = new SpecialCandiesActivationState(field, levelProvider);
         }
         else
@@ -54,13 +54,13 @@ public class RemoveCandyBooster
             // An ordinary candy is taken out of the state, then destroyed together with the
             // removed cells.
             fieldState.RemoveCandy(targetIndex);
-            parrallelCommand.Append(new DestroyItemsCommand(new Index2D[] { targetIndex }, removedCells));
+            parallelCommand.Append(new DestroyItemsCommand(new Index2D[] { targetIndex }, removedCells));
             nextState = new FillingCandiesState(field, levelProvider);
         }
 
         // The booster command is pushed before the destroy commands so its effect plays first.
         CommandsQueue.Instance.Push(new RemoveCandyBoosterCommand(targetIndex));
-        CommandsQueue.Instance.Push(parrallelCommand);
+        CommandsQueue.Instance.Push(parallelCommand);
         return true;
     }
 }

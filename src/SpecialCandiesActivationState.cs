@@ -209,8 +209,8 @@ public class SpecialCandiesActivationState : BaseCandyFieldState
     private void ProcessBonusTwistActivation(Index2D index, ICandy candy)
     {
         TwistCandy twist = candy as TwistCandy;
-        int fieldSize = AppModel.LevelModel.Metadata.GetFieldLineSize(index, twist.Disposition);
-        int score = _levelProvider.ActionsHub.FinishTwistFreeCellsBonus(fieldSize, _levelProvider.LevelStats.WinTwistsCount);
+        int lineSize = AppModel.LevelModel.Metadata.GetFieldLineSize(index, twist.Disposition);
+        int score = _levelProvider.ActionsHub.FinishTwistFreeCellsBonus(lineSize, _levelProvider.LevelStats.WinTwistsCount);
         CommandsQueue.Instance.Push(new AddScoreCommand(new List<AddScoreCommand.AddScoreInfo> {new AddScoreCommand.AddScoreInfo(index, score, 0, twist.Color)}));
     }
 }
