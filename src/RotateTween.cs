@@ -2,16 +2,15 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Rotates from the current Euler angles to finish. Note that the second argument is passed to the
-/// tween manager as a duration.
+/// Rotates from the current Euler angles to finish over the given time.
 /// </summary>
 public class RotateTween : BaseTween
 {
-    public void Start(GameObject target, float rotationSpeed, Vector3 finish, AnimationCurve animationCurve, Action<GameObject> callback = null, UITweener.Method method = UITweener.Method.Linear)
+    public void Start(GameObject target, float time, Vector3 finish, AnimationCurve animationCurve, Action<GameObject> callback = null, UITweener.Method method = UITweener.Method.Linear)
     {
         Target = target;
         Callback = callback;
-        Tween = TweenManager.TweenRotationStart(target, rotationSpeed, target.transform.rotation.eulerAngles, finish);
+        Tween = TweenManager.TweenRotationStart(target, time, target.transform.rotation.eulerAngles, finish);
         Tween.method = method;
         Tween.onFinished.Add(EventCallback);
         Tween.animationCurve = animationCurve;

@@ -27,8 +27,8 @@ public class ScrollCheckController : MonoBehaviour {
     public void UpdateView(int index)
     {
         if (Points == null) return;
-        foreach (var pnt in Points){
-            pnt.Activation(index);
+        foreach (var point in Points){
+            point.Activation(index);
         }
 
     }

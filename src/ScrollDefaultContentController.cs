@@ -55,9 +55,9 @@ public class ScrollDefaultContentController : MonoBehaviour {
     {
         // Horizontal drift from the settled position. Drags under 150 units spring back; longer
         // ones move one page.
-        var deltaY = Mathf.Abs(_centerObjectPosition.x - Container.localPosition.x);
+        var deltaX = Mathf.Abs(_centerObjectPosition.x - Container.localPosition.x);
 
-        if (deltaY < SwitchingDistance)
+        if (deltaX < SwitchingDistance)
         {
             SpringPanel.Begin(Container.gameObject, _centerObjectPosition, 8f);
             return;

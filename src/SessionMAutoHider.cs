@@ -7,8 +7,8 @@ public class SessionMAutoHider : AdvancedBehaviour
 {
     void Awake()
     {
-        float currentTime = Time.unscaledTime;
-        AddLoadAction(Action, () => Time.unscaledTime - currentTime > 2f);
+        float awakeTime = Time.unscaledTime;
+        AddLoadAction(Action, () => Time.unscaledTime - awakeTime > 2f);
     }
 
     void Action()
