@@ -8,10 +8,10 @@ public class SessionMAutoHider : AdvancedBehaviour
     void Awake()
     {
         float awakeTime = Time.unscaledTime;
-        AddLoadAction(Action, () => Time.unscaledTime - awakeTime > 2f);
+        AddLoadAction(HideIfSessionStopped, () => Time.unscaledTime - awakeTime > 2f);
     }
 
-    void Action()
+    void HideIfSessionStopped()
     {
         if (SessionM.GetInstance().GetSessionState() == SessionState.Stopped)
         {
