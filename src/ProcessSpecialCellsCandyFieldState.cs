@@ -240,7 +240,7 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
     /// </summary>
     private bool CellAvailableForPopcorn(int x, int y)
     {
-        return y >= 0 && y < 9 && x >= 0 && x < 9 && _field.Candies.GetItem(x,y) != null && !_field.Cells.GetItem(x,y).IsLockedForActions;
+        return y >= 0 && y < Field.HEIGHT && x >= 0 && x < Field.WIDTH && _field.Candies.GetItem(x,y) != null && !_field.Cells.GetItem(x,y).IsLockedForActions;
     }
 
     private ICommand GetSpawnJellyCommand(Index2D jellyIndex, Index2D cannonIndex)
@@ -263,7 +263,7 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
 
     private bool CellAvailableForJelly(ICell cell, int x, int y)
     {
-        return y >= 0 && y < 9 && x >= 0 && x < 9 && _field.Candies.GetItem(x,y) != null && !cell.IsLockedForActions;
+        return y >= 0 && y < Field.HEIGHT && x >= 0 && x < Field.WIDTH && _field.Candies.GetItem(x,y) != null && !cell.IsLockedForActions;
     }
 
     private List<Index2D> GetAvailableCellsToSpawnJelly()

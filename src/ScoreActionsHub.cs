@@ -28,17 +28,17 @@ public class ScoreActionsHub : IScoreActionsHub
         switch (match.CombinationType)
         {
             case CandyCombinations.Match3:
-                score += 100;
+                score += Scores.Match3Score;
                 break;
             case CandyCombinations.Match4:
-                score += 200;
+                score += Scores.Match4Score;
                 break;
             case CandyCombinations.Match5:
             case CandyCombinations.MatchCross5:
-                score += 400;
+                score += Scores.Match5Score;
                 break;
             case CandyCombinations.MatchCross:
-                score += 300;
+                score += Scores.MatchCrossScore;
                 break;
         }
 
@@ -52,8 +52,8 @@ public class ScoreActionsHub : IScoreActionsHub
 
     public int OnCandyRemovedFromSpecial()
     {
-        Score += 100;
-        return 100;
+        Score += Scores.RemoveWithSpecialCandy;
+        return Scores.RemoveWithSpecialCandy;
     }
 
     public int FinishTwistFreeCellsBonus(int cellsCount, int totalWinTwists)
@@ -66,7 +66,7 @@ public class ScoreActionsHub : IScoreActionsHub
 
     public int OnBowRemoved()
     {
-        int score = 100;
+        int score = Scores.BowRemoved;
         Score += score;
 
         return score;
@@ -74,8 +74,8 @@ public class ScoreActionsHub : IScoreActionsHub
 
     public int OnFruitCollected()
     {
-        Score += 10000;
-        return 10000;
+        Score += Scores.FruitCollected;
+        return Scores.FruitCollected;
     }
 
     public int OnCellRemoved(ICell cell)
@@ -87,7 +87,7 @@ public class ScoreActionsHub : IScoreActionsHub
 
     public int OnBonusTwistCreated()
     {
-        Score += 0;
-        return 0;
+        Score += Scores.EndGameBonusTwist;
+        return Scores.EndGameBonusTwist;
     }
 }
