@@ -221,8 +221,7 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
 
     private Index2D? GetAroundCellToSpawnPopcorn(Index2D index)
     {
-        var enumerable = _deltaIndexes.RandomizeList();
-        foreach (var point in enumerable)
+        foreach (var point in _deltaIndexes.RandomizeList())
         {
 
             if (CellAvailableForPopcorn(index.x + point.x, index.y + point.y))
