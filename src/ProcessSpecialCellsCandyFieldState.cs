@@ -158,23 +158,23 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
     private bool ChangeAroundCandyColor(Index2D index, CandyColors color, List<Index2D> ignoreIndexes, List<ICommand> commands)
     {
         List<Index2D> availableIndexes = GetAroundIndexes(index, true);
-        var indxesToChange = new List<Index2D>();
+        var indexesToChange = new List<Index2D>();
         foreach (var index2D in availableIndexes)
         {
             ICell cell = _field.Cells.GetItem(index2D);
             var candy = _field.Candies.GetItem(index2D) as OrdynaryCandy;
             if (candy != null && candy.Color != color && !cell.IsLockedForActions && !ignoreIndexes.Contains(index2D))
             {
-                indxesToChange.Add(index2D);
+                indexesToChange.Add(index2D);
             }
         }
 
-        if (indxesToChange.Count == 0)
+        if (indexesToChange.Count == 0)
         {
             return false;
         }
 
-        Index2D changedIndex = indxesToChange[Random.Range(0, indxesToChange.Count)];
+        Index2D changedIndex = indexesToChange[Random.Range(0, indexesToChange.Count)];
         ignoreIndexes.Add(changedIndex);
         var prevCandy = _field.Candies.GetItem(changedIndex) as OrdynaryCandy;
         // The bonus-time flag is carried over, so recolouring never adds or removes a bonus.
@@ -192,13 +192,13 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
     /// </summary>
     private bool SpawnPopcorn()
     {
-        var popCAndPes = AppModel.LevelModel.PopcornsOnFieldCount > 0 ? _field.AllCellsByType(typeof(PopcornCell), false) : new List<Index2D>();
-        popCAndPes.AddRange(_field.AllCellsByType(typeof(PopcornPecsCell)));
-        if (popCAndPes.Count <= 0)
+        var popcornSources = AppModel.LevelModel.PopcornsOnFieldCount > 0 ? _field.AllCellsByType(typeof(PopcornCell), false) : new List<Index2D>();
+        popcornSources.AddRange(_field.AllCellsByType(typeof(PopcornPecsCell)));
+        if (popcornSources.Count <= 0)
         {
             return false;
         }
-        foreach (var index2D in popCAndPes.RandomizeList())
+        foreach (var index2D in popcornSources.RandomizeList())
         {
             Index2D? aroundCellToSpawnPopcorn = GetAroundCellToSpawnPopcorn(index2D);
             if (aroundCellToSpawnPopcorn.HasValue)
@@ -221,8 +221,7 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
 
     private Index2D? GetAroundCellToSpawnPopcorn(Index2D index)
     {
-        var enumerable = _deltaIndexes.RandomizeList();
-        foreach (var point in enumerable)
+        foreach (var point in _deltaIndexes.RandomizeList())
         {
 
             if (CellAvailableForPopcorn(index.x + point.x, index.y + point.y))
@@ -240,7 +239,7 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
     /// </summary>
     private bool CellAvailableForPopcorn(int x, int y)
     {
-        return y >= 0 && y < 9 && x >= 0 && x < 9 && _field.Candies.GetItem(x,y) != null && !_field.Cells.GetItem(x,y).IsLockedForActions;
+        return y >= 0 && y < Field.HEIGHT && x >= 0 && x < Field.WIDTH && _field.Candies.GetItem(x,y) != null && !_field.Cells.GetItem(x,y).IsLockedForActions;
     }
 
     private ICommand GetSpawnJellyCommand(Index2D jellyIndex, Index2D cannonIndex)
@@ -263,7 +262,7 @@ public class ProcessSpecialCellsCandyFieldState : BaseCandyFieldState
 
     private bool CellAvailableForJelly(ICell cell, int x, int y)
     {
-        return y >= 0 && y < 9 && x >= 0 && x < 9 && _field.Candies.GetItem(x,y) != null && !cell.IsLockedForActions;
+        return y >= 0 && y < Field.HEIGHT && x >= 0 && x < Field.WIDTH && _field.Candies.GetItem(x,y) != null && !cell.IsLockedForActions;
     }
 
     private List<Index2D> GetAvailableCellsToSpawnJelly()

@@ -7,11 +7,11 @@ public class SessionMAutoHider : AdvancedBehaviour
 {
     void Awake()
     {
-        float currentTime = Time.unscaledTime;
-        AddLoadAction(Action, () => Time.unscaledTime - currentTime > 2f);
+        float awakeTime = Time.unscaledTime;
+        AddLoadAction(HideIfSessionStopped, () => Time.unscaledTime - awakeTime > 2f);
     }
 
-    void Action()
+    void HideIfSessionStopped()
     {
         if (SessionM.GetInstance().GetSessionState() == SessionState.Stopped)
         {
