@@ -25,9 +25,9 @@ public class LifesUpdater : MonoBehaviour
     // a life is due.
     _timeToRestore = PlayerLifes.OneLifeRestoreTime - (DateTime.Now - _lastRestoreTime);
     // Minutes and seconds are padded to two digits, for example 4 min 7 s shows as 04:07.
-    string str1 = _timeToRestore.Minutes > 9 ? _timeToRestore.Minutes.ToString() : "0" + _timeToRestore.Minutes;
-    string str2 = _timeToRestore.Seconds > 9 ? _timeToRestore.Seconds.ToString() : "0" + _timeToRestore.Seconds;
-    _time.text = str1 + ":" + str2;
+    string minutes = _timeToRestore.Minutes > 9 ? _timeToRestore.Minutes.ToString() : "0" + _timeToRestore.Minutes;
+    string seconds = _timeToRestore.Seconds > 9 ? _timeToRestore.Seconds.ToString() : "0" + _timeToRestore.Seconds;
+    _time.text = minutes + ":" + seconds;
     if (_timeToRestore.TotalSeconds > 0.0)
       return;
     PlayerLifes.RestoreElapsedLifes();
@@ -62,10 +62,10 @@ public class LifesUpdater : MonoBehaviour
 
   private void UpdateButtons()
   {
-    bool flag = _lifes == PlayerLifes.LifesMax;
+    bool isFull = _lifes == PlayerLifes.LifesMax;
     _value.text = _lifes.ToString();
-    _button.isEnabled = !flag;
-    if (!flag)
+    _button.isEnabled = !isFull;
+    if (!isFull)
       return;
     // At full lives the timer label shows the translated maximum text and the button is disabled.
     _time.text = Translator.Translate("maximumOfLives");

@@ -36,13 +36,13 @@ public class LogErrorRequest : IRemoteRequest
         TaskManager.Instance.AddTask(task);
     }
 
-    private void OnComplete(string s)
+    private void OnComplete(string response)
     {
         if (_callback != null)
         {
             // An empty response counts as success; only a body containing "error" counts as a
             // failure.
-            var success = string.IsNullOrEmpty(s) || !s.Contains("error");
+            var success = string.IsNullOrEmpty(response) || !response.Contains("error");
             _callback(success);
         }
     }

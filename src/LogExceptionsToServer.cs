@@ -80,8 +80,8 @@ public class LogExceptionsToServer : MonoBehaviour
 
         // The buffer is cleared only when the request succeeds; after a failure, the next error
         // resends the earlier entries together with the new one.
-        new LogErrorRequest(header, log, b => {
-            if (b)
+        new LogErrorRequest(header, log, success => {
+            if (success)
                 _log = new StringBuilder();
         }).Execute();
     }
