@@ -64,7 +64,7 @@ public class Level : BaseLevel {
 		_collectionData = data;
 		
 		// Collections are keyed by url; a hit reuses the built sprite without downloading.
-		_avatarData = _collectionData.Find(cData => cData.spriteCollectionName == url);
+		_avatarData = _collectionData.Find(collection => collection.spriteCollectionName == url);
 
 		if(_avatarGo != null) _avatarGo.SetActive(!string.IsNullOrEmpty(url));
 		
@@ -98,11 +98,11 @@ public class Level : BaseLevel {
 		tk2dSpriteCollectionSize collectionSize = tk2dSpriteCollectionSize.ForTk2dCamera(FindObjectOfType<tk2dCamera>());
 		Rect region = new Rect(deltaWidth, deltaHeight, resolution, resolution);
 		// Anchor at the square's center.
-		Vector2 lt = new Vector2(resolution * 0.5f, resolution * 0.5f);
+		Vector2 anchor = new Vector2(resolution * 0.5f, resolution * 0.5f);
 		
 		if(_avatarData == null)
 		{
-			_avatarData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(texture, collectionSize, region, lt);
+			_avatarData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(texture, collectionSize, region, anchor);
 
 			if(_avatarData == null) return;
 

@@ -21,24 +21,24 @@ public class MapObjectPull {
 		// Grows by one when empty, so Get never fails on an empty pool.
 		if(_pull.Count == 0) Add();
 
-		MapButton btn = _pull[0];
-		btn.gameObject.SetActive(true);
+		MapButton button = _pull[0];
+		button.gameObject.SetActive(true);
 		_pull.RemoveAt(0);
-		return btn;
+		return button;
 	}
 
-	public void Set(MapButton obj)
+	public void Set(MapButton button)
 	{
-		obj.gameObject.SetActive(false);
-		_pull.Add(obj);
+		button.gameObject.SetActive(false);
+		_pull.Add(button);
 	}
 
-	public void Set(List<MapButton> objs)
+	public void Set(List<MapButton> buttons)
 	{
-		foreach(MapButton obj in objs)
-		 obj.gameObject.SetActive(false);
+		foreach(MapButton button in buttons)
+		 button.gameObject.SetActive(false);
 		 
-		_pull.AddRange(objs);
+		_pull.AddRange(buttons);
 	}
 
 	private void Add()

@@ -68,9 +68,9 @@ public class MapViewController
       {
         // Keys are zero-based list indexes while level ids start at 1, so the index of the last
         // played level is _lastLevel - 1.
-        List<KeyValuePair<int, Vector3>> list = enumerator.Current.FindAll((Predicate<KeyValuePair<int, Vector3>>) (p => p.Key + 1 == _lastLevel));
-        if (list.Count != 0)
-          LastPosition = list[0].Value.y;
+        List<KeyValuePair<int, Vector3>> lastLevelPositions = enumerator.Current.FindAll((Predicate<KeyValuePair<int, Vector3>>) (p => p.Key + 1 == _lastLevel));
+        if (lastLevelPositions.Count != 0)
+          LastPosition = lastLevelPositions[0].Value.y;
       }
     }
     // A last played level past the map's last level puts LastPosition at the final level position;
@@ -78,8 +78,8 @@ public class MapViewController
     // 0 without gaps.
     if (_lastLevel <= GameMapMetaManager.Instance.LastLevel)
       return;
-    List<KeyValuePair<int, Vector3>> list1 = _levelsPos[_levelsPos.Count - 1];
-    LastPosition = list1[list1.Count - 1].Value.y;
+    List<KeyValuePair<int, Vector3>> lastBand = _levelsPos[_levelsPos.Count - 1];
+    LastPosition = lastBand[lastBand.Count - 1].Value.y;
   }
 
   public void Update(float y)
@@ -91,20 +91,20 @@ public class MapViewController
     }
     else
     {
-      int index = Mathf.CeilToInt(y / _viewHeight);
-      this.RemoveInVisible(_visibleLevels, index, ItemType.Level);
-      this.RemoveInVisible(_visibleBonuses, index, ItemType.Bonus);
-      this.RemoveInVisible(_visibleLocks, index, ItemType.Lock);
+      int band = Mathf.CeilToInt(y / _viewHeight);
+      this.RemoveInVisible(_visibleLevels, band, ItemType.Level);
+      this.RemoveInVisible(_visibleBonuses, band, ItemType.Bonus);
+      this.RemoveInVisible(_visibleLocks, band, ItemType.Lock);
       // Only the current band and its two neighbours are shown, matching the range RemoveInVisible
       // keeps.
-      for (int index1 = index - 1; index1 <= index + 1; ++index1)
+      for (int nearBand = band - 1; nearBand <= band + 1; ++nearBand)
       {
-        if (_levelsPos.Keys.Contains(index1))
-          this.UpdateItems(y, _levelsPos[index1], _visibleLevels, ItemType.Level);
-        if (_bonusesPos.Keys.Contains(index1))
-          this.UpdateItems(y, _bonusesPos[index1], _visibleBonuses, ItemType.Bonus);
-        if (_locksPos.Keys.Contains(index1))
-          this.UpdateItems(y, _locksPos[index1], _visibleLocks, ItemType.Lock);
+        if (_levelsPos.Keys.Contains(nearBand))
+          this.UpdateItems(y, _levelsPos[nearBand], _visibleLevels, ItemType.Level);
+        if (_bonusesPos.Keys.Contains(nearBand))
+          this.UpdateItems(y, _bonusesPos[nearBand], _visibleBonuses, ItemType.Bonus);
+        if (_locksPos.Keys.Contains(nearBand))
+          this.UpdateItems(y, _locksPos[nearBand], _visibleLocks, ItemType.Lock);
       }
       _oldY = y;
     }
@@ -114,14 +114,14 @@ public class MapViewController
   /// Levels are tested first, then bonuses, then locks; where rectangles overlap the first match
   /// wins, and null means nothing was hit.
   /// </summary>
-  public MapButton GetMapButtonByPos(Vector2 wordPos)
+  public MapButton GetMapButtonByPos(Vector2 worldPos)
   {
     using (List<MapButton>.Enumerator enumerator = _visibleLevels.GetEnumerator())
     {
       while (enumerator.MoveNext())
       {
         MapButton current = enumerator.Current;
-        if (current.Rect.Contains(wordPos))
+        if (current.Rect.Contains(worldPos))
           return current;
       }
     }
@@ -130,7 +130,7 @@ public class MapViewController
       while (enumerator.MoveNext())
       {
         MapButton current = enumerator.Current;
-        if (current.Rect.Contains(wordPos))
+        if (current.Rect.Contains(worldPos))
           return current;
       }
     }
@@ -139,24 +139,24 @@ public class MapViewController
       while (enumerator.MoveNext())
       {
         MapButton current = enumerator.Current;
-        if (current.Rect.Contains(wordPos))
+        if (current.Rect.Contains(worldPos))
           return current;
       }
     }
     return null;
   }
 
-  private Dictionary<int, List<KeyValuePair<int, Vector3>>> Fragmentation(List<Vector3> list)
+  private Dictionary<int, List<KeyValuePair<int, Vector3>>> Fragmentation(List<Vector3> positions)
   {
-    Dictionary<int, List<KeyValuePair<int, Vector3>>> dictionary = new Dictionary<int, List<KeyValuePair<int, Vector3>>>();
-    for (int index = 0; index < list.Count; ++index)
+    Dictionary<int, List<KeyValuePair<int, Vector3>>> bands = new Dictionary<int, List<KeyValuePair<int, Vector3>>>();
+    for (int index = 0; index < positions.Count; ++index)
     {
-      int key = Mathf.CeilToInt(list[index].y / _viewHeight);
-      if (!dictionary.Keys.Contains(key))
-        dictionary.Add(key, new List<KeyValuePair<int, Vector3>>());
-      dictionary[key].Add(new KeyValuePair<int, Vector3>(index, list[index]));
+      int band = Mathf.CeilToInt(positions[index].y / _viewHeight);
+      if (!bands.Keys.Contains(band))
+        bands.Add(band, new List<KeyValuePair<int, Vector3>>());
+      bands[band].Add(new KeyValuePair<int, Vector3>(index, positions[index]));
     }
-    return dictionary;
+    return bands;
   }
 
   private void UpdateItems(float y, List<KeyValuePair<int, Vector3>> pos, List<MapButton> items, ItemType type)
@@ -231,18 +231,18 @@ public class MapViewController
     }
   }
 
-  private void RemoveInVisible(List<MapButton> visible, int index, ItemType type)
+  private void RemoveInVisible(List<MapButton> visible, int band, ItemType type)
   {
-    for (int index1 = 0; index1 < visible.Count; ++index1)
+    for (int i = 0; i < visible.Count; ++i)
     {
-      MapButton mapButton = visible[index1];
-      int num = Mathf.CeilToInt(mapButton.transform.position.y / _viewHeight);
-      if (num < index - 1 || num > index + 1)
+      MapButton mapButton = visible[i];
+      int buttonBand = Mathf.CeilToInt(mapButton.transform.position.y / _viewHeight);
+      if (buttonBand < band - 1 || buttonBand > band + 1)
       {
         visible.Remove(mapButton);
         this.Remove(type, mapButton);
         // The index is stepped back because Remove shifted the next element into this slot.
-        --index1;
+        --i;
       }
     }
   }
@@ -260,26 +260,26 @@ public class MapViewController
 
   private void BonusUpdateView(BonusLevel item, List<LevelInfo> infos, BonusLevelMeta meta, List<int> perfectLevelIds)
   {
-    LevelInfo info1 = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == meta.AfterLevelId + 1));
-    LevelInfo info2 = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == meta.LevelId));
+    LevelInfo nextLevelInfo = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == meta.AfterLevelId + 1));
+    LevelInfo bonusLevelInfo = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == meta.LevelId));
     // A bonus level opens once the level after its AfterLevelId is unlocked, and counts as
     // complete once it has its own info.
-    item.CurrentState = info1 == null ? MapButton.State.Close : (info2 == null ? MapButton.State.Active : MapButton.State.Open);
+    item.CurrentState = nextLevelInfo == null ? MapButton.State.Close : (bonusLevelInfo == null ? MapButton.State.Active : MapButton.State.Open);
     item.LevelId = meta.LevelId;
-    if (info2 == null)
+    if (bonusLevelInfo == null)
       return;
-    item.StarsCount = info2.StarsCount;
-    item.IsPerfect = perfectLevelIds.Contains(info2.LevelId);
+    item.StarsCount = bonusLevelInfo.StarsCount;
+    item.IsPerfect = perfectLevelIds.Contains(bonusLevelInfo.LevelId);
   }
 
   private void LockUpdateView(Lock item, List<LevelInfo> infos, MapSectorMeta sector)
   {
     item.LockViewId = sector.EndSectorLockInfo.ViewId;
-    LevelInfo levelInfo1 = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == sector.LastLevelIndex));
-    LevelInfo levelInfo2 = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == sector.LastLevelIndex + 1));
+    LevelInfo lastLevelInfo = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == sector.LastLevelIndex));
+    LevelInfo nextSectorLevelInfo = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == sector.LastLevelIndex + 1));
     // A lock is open when the first level of the next sector is unlocked; it is shown as next when
     // the sector's last level has at least one star.
-    item.CurrentState = levelInfo2 != null ? MapButton.State.Open : (levelInfo1 == null || levelInfo1.StarsCount == 0 ? MapButton.State.Close : MapButton.State.Active);
+    item.CurrentState = nextSectorLevelInfo != null ? MapButton.State.Open : (lastLevelInfo == null || lastLevelInfo.StarsCount == 0 ? MapButton.State.Close : MapButton.State.Active);
     item.LockId = sector.LastLevelIndex;
   }
 
