@@ -46,14 +46,14 @@ public class JockerAllRemoveCandiesSubWork : BaseJockerRemoveCandiesSubWork
 		_removeTimeout -= Time.deltaTime;
 		if (!(_removeTimeout > 0f))
 		{
-			foreach (Index2D item in _indexesToRemove)
+			foreach (Index2D index in _indexesToRemove)
 			{
-				RemoveCandyWithEffectIfExists(item);
+				RemoveCandyWithEffectIfExists(index);
 			}
 			// AdditionalData must be a list of indexes to activate.
-			foreach (Index2D item2 in (List<Index2D>)Command.Source.AdditionalData)
+			foreach (Index2D index in (List<Index2D>)Command.Source.AdditionalData)
 			{
-				ActivateCandyWithEffect(item2);
+				ActivateCandyWithEffect(index);
 			}
 			_removingStarted = true;
 		}

@@ -91,14 +91,14 @@ public class JockerChangeCandiesSubWork : BaseJockerRemoveCandiesSubWork
 
 	protected void ChangeCandyAtIndex(Index2D index, ICandy newCandy)
 	{
-		ICandyView item = _fieldView.CandyViews.GetItem(index);
-		if (item == null)
+		ICandyView candyView = _fieldView.CandyViews.GetItem(index);
+		if (candyView == null)
 		{
 			// A piece must still be at the index when its effect ends.
 			throw new Exception("Can't cnange empty item!");
 		}
 		EffectsManager.PlayEffect("SimpleDesroyEffect", GameFieldHelper.IndexToWorld(index, _fieldView.FieldDimensions));
-		GameTweenManager.Instance.ChangeCandyTween(item, delegate(ICandyView view)
+		GameTweenManager.Instance.ChangeCandyTween(candyView, delegate(ICandyView view)
 		{
 			view.DestroyCandy(false);
 		});

@@ -12,12 +12,12 @@ public static class JsonUtils
         // array throws.
         if (table.ContainsKey(key))
         {
-            ArrayList al = table[key] as ArrayList;
-            foreach (var jsonArrayKey in al)
+            ArrayList items = table[key] as ArrayList;
+            foreach (var item in items)
             {
                 // Each element goes through ToString then int.Parse, so decoded numbers of any
                 // numeric type are accepted, but a fraction or text throws.
-                result.Add(int.Parse(jsonArrayKey.ToString()));
+                result.Add(int.Parse(item.ToString()));
             }
         }
     }
@@ -26,10 +26,10 @@ public static class JsonUtils
     {
         if (table.ContainsKey(key))
         {
-            ArrayList al = table[key] as ArrayList;
-            foreach (var jsonArrayKey in al)
+            ArrayList items = table[key] as ArrayList;
+            foreach (var item in items)
             {
-                result.Add(jsonArrayKey.ToString());
+                result.Add(item.ToString());
             }
         }
     }
@@ -40,18 +40,18 @@ public static class JsonUtils
         return table.ContainsKey(key) ? int.Parse(table[key].ToString()) : defaultVal;
     }
 
-    public static Hashtable ForceGetHashtable(this object obj)
+    public static Hashtable ForceGetHashtable(this object value)
     {
-        if (obj is Hashtable)
-            return obj as Hashtable;
+        if (value is Hashtable)
+            return value as Hashtable;
 
         // An array becomes a table keyed by int index, so string-key lookups on it find nothing.
-        if (obj is ArrayList)
+        if (value is ArrayList)
         {
             Hashtable table = new Hashtable();
-            ArrayList al = obj as ArrayList;
-            for (int i = 0; i < al.Count; i++)
-                table.Add(i, al[i]);
+            ArrayList items = value as ArrayList;
+            for (int i = 0; i < items.Count; i++)
+                table.Add(i, items[i]);
 
             return table;
         }

@@ -49,9 +49,9 @@ public static class MatchesFinder
 
         // Both loops run backwards so that RemoveAt does not shift indexes that have not been
         // visited yet.
-        for (int wIndex = verticalMatches.Count - 1; wIndex >= 0; wIndex--)
+        for (int vIndex = verticalMatches.Count - 1; vIndex >= 0; vIndex--)
         {
-            LinearMatchCombinationInfo vMatch = verticalMatches[wIndex];
+            LinearMatchCombinationInfo vMatch = verticalMatches[vIndex];
             for (int hIndex = horisontalMatches.Count - 1; hIndex >= 0; hIndex--)
             {
                 LinearMatchCombinationInfo hMatch = horisontalMatches[hIndex];
@@ -65,7 +65,7 @@ public static class MatchesFinder
                     continue;
                 }
 
-                verticalMatches.RemoveAt(wIndex);
+                verticalMatches.RemoveAt(vIndex);
                 horisontalMatches.RemoveAt(hIndex);
 
                 crosses.Add(new CrossMatchCombinationInfo(vMatch, hMatch));

@@ -226,14 +226,14 @@ namespace MatchController.CandyFieldStates
             foreach (var index in indexArr)
             {
                 var leftIndex = new Index2D(index.x - 1, index.y);
-                var rgightIndex = new Index2D(index.x + 1, index.y);
+                var rightIndex = new Index2D(index.x + 1, index.y);
                 var topIndex = new Index2D(index.x, index.y - 1);
                 var bottomIndex = new Index2D(index.x, index.y + 1);
 
                 if ((leftIndex.x >= 0) && (!indexArr.Contains(leftIndex)))
                     result.Add(leftIndex);
-                if ((rgightIndex.x < Field.WIDTH) && (!indexArr.Contains(rgightIndex)))
-                    result.Add(rgightIndex);
+                if ((rightIndex.x < Field.WIDTH) && (!indexArr.Contains(rightIndex)))
+                    result.Add(rightIndex);
                 if ((topIndex.y >= 0) && (!indexArr.Contains(topIndex)))
                     result.Add(topIndex);
                 if ((bottomIndex.y < Field.HEIGHT) && (!indexArr.Contains(bottomIndex)))
