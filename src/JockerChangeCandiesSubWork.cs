@@ -63,10 +63,7 @@ public class JockerChangeCandiesSubWork : BaseJockerRemoveCandiesSubWork
 		// effect.
 		while (_currentIndexToRemove < _indexesToRemove.Count)
 		{
-			List<Index2D> indexesToRemove = _indexesToRemove;
-			int currentIndexToRemove;
-			_currentIndexToRemove = (currentIndexToRemove = _currentIndexToRemove) + 1;
-			if (RemoveCandyWithEffectIfExists(indexesToRemove[currentIndexToRemove]))
+			if (RemoveCandyWithEffectIfExists(_indexesToRemove[_currentIndexToRemove++]))
 			{
 				break;
 			}
@@ -84,8 +81,8 @@ public class JockerChangeCandiesSubWork : BaseJockerRemoveCandiesSubWork
 
 	private void ChangeNextCandy()
 	{
-		KeyValuePair<Index2D, ICandy> keyValuePair = _candiesToChange[_currentIndexToChange];
-		ChangeCandyWithEffect(keyValuePair.Key, _candiesToChange[_currentIndexToChange++].Value);
+		KeyValuePair<Index2D, ICandy> candyToChange = _candiesToChange[_currentIndexToChange++];
+		ChangeCandyWithEffect(candyToChange.Key, candyToChange.Value);
 		_timeout = 0.1f;
 	}
 

@@ -53,10 +53,7 @@ public class JockerSeriasRemoveCandiesSubWork : BaseJockerRemoveCandiesSubWork
 		// Indexes that start no effect are skipped in the same call.
 		while (_currentIndexToRemove < _indexesToRemove.Count)
 		{
-			List<Index2D> indexesToRemove = _indexesToRemove;
-			int currentIndexToRemove;
-			_currentIndexToRemove = (currentIndexToRemove = _currentIndexToRemove) + 1;
-			if (RemoveCandyWithEffectIfExists(indexesToRemove[currentIndexToRemove]))
+			if (RemoveCandyWithEffectIfExists(_indexesToRemove[_currentIndexToRemove++]))
 			{
 				break;
 			}

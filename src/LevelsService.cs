@@ -6,8 +6,6 @@ public static class LevelsService
     public static List<int> GetPerfectLevelIds()
     {
         // Always returns an empty list.
-        var perfectLevelIds = new List<int>();
-
-        return perfectLevelIds;
+        return new List<int>();
     }
 }
