@@ -68,7 +68,7 @@ public class MapViewController
       {
         // Keys are zero-based list indexes while level ids start at 1, so the index of the last
         // played level is _lastLevel - 1.
-        List<KeyValuePair<int, Vector3>> lastLevelPositions = enumerator.Current.FindAll((Predicate<KeyValuePair<int, Vector3>>) (p => p.Key + 1 == _lastLevel));
+        List<KeyValuePair<int, Vector3>> lastLevelPositions = enumerator.Current.FindAll(p => p.Key + 1 == _lastLevel);
         if (lastLevelPositions.Count != 0)
           LastPosition = lastLevelPositions[0].Value.y;
       }
@@ -168,7 +168,7 @@ public class MapViewController
         KeyValuePair<int, Vector3> current = enumerator.Current;
         // A button already shown with this id is left as it is, so its view is only refreshed when
         // it is rebuilt after being pooled.
-        MapButton mapButton = items.Find((Predicate<MapButton>) (btn => btn.ViewId == current.Key + 1));
+        MapButton mapButton = items.Find(btn => btn.ViewId == current.Key + 1);
         if (mapButton == null)
         {
           mapButton = this.Add(type);
@@ -201,7 +201,7 @@ public class MapViewController
     switch (type)
     {
       case ItemType.Level:
-        this.LevelUpdateView((btn as Level), _infos.Find((Predicate<LevelInfo>) (i => i.LevelId == btn.Id)), _perfectLevelIds, _lastLevel);
+        this.LevelUpdateView((btn as Level), _infos.Find(i => i.LevelId == btn.Id), _perfectLevelIds, _lastLevel);
         this.SetAvatar(btn as Level, _avatars, _lastLevel);
         break;
       case ItemType.Bonus:
@@ -260,8 +260,8 @@ public class MapViewController
 
   private void BonusUpdateView(BonusLevel item, List<LevelInfo> infos, BonusLevelMeta meta, List<int> perfectLevelIds)
   {
-    LevelInfo nextLevelInfo = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == meta.AfterLevelId + 1));
-    LevelInfo bonusLevelInfo = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == meta.LevelId));
+    LevelInfo nextLevelInfo = infos.Find(i => i.LevelId == meta.AfterLevelId + 1);
+    LevelInfo bonusLevelInfo = infos.Find(i => i.LevelId == meta.LevelId);
     // A bonus level opens once the level after its AfterLevelId is unlocked, and counts as
     // complete once it has its own info.
     item.CurrentState = nextLevelInfo == null ? MapButton.State.Close : (bonusLevelInfo == null ? MapButton.State.Active : MapButton.State.Open);
@@ -275,8 +275,8 @@ public class MapViewController
   private void LockUpdateView(Lock item, List<LevelInfo> infos, MapSectorMeta sector)
   {
     item.LockViewId = sector.EndSectorLockInfo.ViewId;
-    LevelInfo lastLevelInfo = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == sector.LastLevelIndex));
-    LevelInfo nextSectorLevelInfo = infos.Find((Predicate<LevelInfo>) (i => i.LevelId == sector.LastLevelIndex + 1));
+    LevelInfo lastLevelInfo = infos.Find(i => i.LevelId == sector.LastLevelIndex);
+    LevelInfo nextSectorLevelInfo = infos.Find(i => i.LevelId == sector.LastLevelIndex + 1);
     // A lock is open when the first level of the next sector is unlocked; it is shown as next when
     // the sector's last level has at least one star.
     item.CurrentState = nextSectorLevelInfo != null ? MapButton.State.Open : (lastLevelInfo == null || lastLevelInfo.StarsCount == 0 ? MapButton.State.Close : MapButton.State.Active);
