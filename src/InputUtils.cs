@@ -49,11 +49,10 @@ public static class InputUtils
                 var deltaX = Position.x - StartPosition.x;
                 var deltaY = Position.y - StartPosition.y;
 
-                // Vertical moves are handled explicitly, and a zero move reports -90. Atan2 result
-                // times 57.29578 converts radians to degrees.
+                // Vertical moves are handled explicitly, and a zero move reports -90.
                 if (deltaX == 0) return deltaY > 0 ? 90 : -90;
 
-                return Mathf.Atan2(deltaY, deltaX) * 57.29578F;
+                return Mathf.Atan2(deltaY, deltaX) * Mathf.Rad2Deg;
             }
         }
 

@@ -78,10 +78,10 @@ public class JockerCandyMatcher : BaseCandyMatcher
     private static List<KeyValuePair<Index2D, ICandy>> ChangeOrdynaryCandiesToType(ICandyField field, List<Index2D> specialCandies, CandyColors color, Type candyType, List<Index2D> cellsToProcess)
     {
         var replacedCandies = new List<KeyValuePair<Index2D, ICandy>>();
-        // Hard-coded 9x9 board, the same as the 0..8 bounds in the other matchers.
-        for (int i = 0; i < 9; i++)
+        // The whole board, the same as the 0..8 bounds in the other matchers.
+        for (int i = 0; i < Field.WIDTH; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Field.HEIGHT; j++)
             {
                 var coloredCandy = field.Candies.GetItem(i, j) as BaseColoredCandy;
                 if(coloredCandy == null || coloredCandy.Color != color) continue;
@@ -125,9 +125,9 @@ public class JockerCandyMatcher : BaseCandyMatcher
 
     private static void RemoveAllCandies(ICandyField field, Index2D activatorIndex, List<Index2D> indexesForRemove, List<Index2D> specialCandies, List<Index2D> cellsToProcess, CandyColors? color = null)
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Field.WIDTH; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Field.HEIGHT; j++)
             {
                 var candy = field.Candies.GetItem(i, j);
                 if (color != null)

@@ -14,12 +14,12 @@ public static class MatchesFinder
     /// Inspects a selection with <see cref="width"/>, <see cref="height"/>; width and height can be changed to fit in <see cref="ICandyField"/> dimensions.
     /// </summary>
     /// <param name="field"><see cref="ICandyField"/></param>
-    public static List<ICombinationInfo> FindAllMatches(ICandyField field, int fromX = 0, int fromY = 0, int width = 9, int height = 9)
+    public static List<ICombinationInfo> FindAllMatches(ICandyField field, int fromX = 0, int fromY = 0, int width = Field.WIDTH, int height = Field.HEIGHT)
     {
         // The field is treated as 9 by 9, so the selection is clipped to end at index 8; for
         // example fromX 6 with width 9 gives width 3.
-        width = Mathf.Min(width, 9 - fromX);
-        height = Mathf.Min(height, 9 - fromY);
+        width = Mathf.Min(width, Field.WIDTH - fromX);
+        height = Mathf.Min(height, Field.HEIGHT - fromY);
 
         List<LinearMatchCombinationInfo> vertical = FindVerticalMatches(field, fromX, fromY, width, height);
         List<LinearMatchCombinationInfo> horisontal = FindHorisontalMatches(field, fromX, fromY, width, height);
