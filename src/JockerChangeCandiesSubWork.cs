@@ -63,10 +63,7 @@ public class JockerChangeCandiesSubWork : BaseJockerRemoveCandiesSubWork
 		// effect.
 		while (_currentIndexToRemove < _indexesToRemove.Count)
 		{
-			List<Index2D> indexesToRemove = _indexesToRemove;
-			int currentIndexToRemove;
-			_currentIndexToRemove = (currentIndexToRemove = _currentIndexToRemove) + 1;
-			if (RemoveCandyWithEffectIfExists(indexesToRemove[currentIndexToRemove]))
+			if (RemoveCandyWithEffectIfExists(_indexesToRemove[_currentIndexToRemove++]))
 			{
 				break;
 			}
@@ -84,21 +81,21 @@ public class JockerChangeCandiesSubWork : BaseJockerRemoveCandiesSubWork
 
 	private void ChangeNextCandy()
 	{
-		KeyValuePair<Index2D, ICandy> keyValuePair = _candiesToChange[_currentIndexToChange];
-		ChangeCandyWithEffect(keyValuePair.Key, _candiesToChange[_currentIndexToChange++].Value);
+		KeyValuePair<Index2D, ICandy> candyToChange = _candiesToChange[_currentIndexToChange++];
+		ChangeCandyWithEffect(candyToChange.Key, candyToChange.Value);
 		_timeout = 0.1f;
 	}
 
 	protected void ChangeCandyAtIndex(Index2D index, ICandy newCandy)
 	{
-		ICandyView item = _fieldView.CandyViews.GetItem(index);
-		if (item == null)
+		ICandyView candyView = _fieldView.CandyViews.GetItem(index);
+		if (candyView == null)
 		{
 			// A piece must still be at the index when its effect ends.
 			throw new Exception("Can't cnange empty item!");
 		}
 		EffectsManager.PlayEffect("SimpleDesroyEffect", GameFieldHelper.IndexToWorld(index, _fieldView.FieldDimensions));
-		GameTweenManager.Instance.ChangeCandyTween(item, delegate(ICandyView view)
+		GameTweenManager.Instance.ChangeCandyTween(candyView, delegate(ICandyView view)
 		{
 			view.DestroyCandy(false);
 		});

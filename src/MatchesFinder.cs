@@ -14,12 +14,12 @@ public static class MatchesFinder
     /// Inspects a selection with <see cref="width"/>, <see cref="height"/>; width and height can be changed to fit in <see cref="ICandyField"/> dimensions.
     /// </summary>
     /// <param name="field"><see cref="ICandyField"/></param>
-    public static List<ICombinationInfo> FindAllMatches(ICandyField field, int fromX = 0, int fromY = 0, int width = 9, int height = 9)
+    public static List<ICombinationInfo> FindAllMatches(ICandyField field, int fromX = 0, int fromY = 0, int width = Field.WIDTH, int height = Field.HEIGHT)
     {
         // The field is treated as 9 by 9, so the selection is clipped to end at index 8; for
         // example fromX 6 with width 9 gives width 3.
-        width = Mathf.Min(width, 9 - fromX);
-        height = Mathf.Min(height, 9 - fromY);
+        width = Mathf.Min(width, Field.WIDTH - fromX);
+        height = Mathf.Min(height, Field.HEIGHT - fromY);
 
         List<LinearMatchCombinationInfo> vertical = FindVerticalMatches(field, fromX, fromY, width, height);
         List<LinearMatchCombinationInfo> horisontal = FindHorisontalMatches(field, fromX, fromY, width, height);
@@ -49,9 +49,9 @@ public static class MatchesFinder
 
         // Both loops run backwards so that RemoveAt does not shift indexes that have not been
         // visited yet.
-        for (int wIndex = verticalMatches.Count - 1; wIndex >= 0; wIndex--)
+        for (int vIndex = verticalMatches.Count - 1; vIndex >= 0; vIndex--)
         {
-            LinearMatchCombinationInfo vMatch = verticalMatches[wIndex];
+            LinearMatchCombinationInfo vMatch = verticalMatches[vIndex];
             for (int hIndex = horisontalMatches.Count - 1; hIndex >= 0; hIndex--)
             {
                 LinearMatchCombinationInfo hMatch = horisontalMatches[hIndex];
@@ -65,7 +65,7 @@ public static class MatchesFinder
                     continue;
                 }
 
-                verticalMatches.RemoveAt(wIndex);
+                verticalMatches.RemoveAt(vIndex);
                 horisontalMatches.RemoveAt(hIndex);
 
                 crosses.Add(new CrossMatchCombinationInfo(vMatch, hMatch));
