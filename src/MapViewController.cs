@@ -62,16 +62,13 @@ public class MapViewController
     RemoveInVisible(_visibleLevels, -100, ItemType.Level);
     RemoveInVisible(_visibleBonuses, -100, ItemType.Bonus);
     RemoveInVisible(_visibleLocks, -100, ItemType.Lock);
-    using (Dictionary<int, List<KeyValuePair<int, Vector3>>>.ValueCollection.Enumerator enumerator = _levelsPos.Values.GetEnumerator())
+    foreach (List<KeyValuePair<int, Vector3>> positions in _levelsPos.Values)
     {
-      while (enumerator.MoveNext())
-      {
-        // Keys are zero-based list indexes while level ids start at 1, so the index of the last
-        // played level is _lastLevel - 1.
-        List<KeyValuePair<int, Vector3>> lastLevelPositions = enumerator.Current.FindAll(p => p.Key + 1 == _lastLevel);
-        if (lastLevelPositions.Count != 0)
-          LastPosition = lastLevelPositions[0].Value.y;
-      }
+      // Keys are zero-based list indexes while level ids start at 1, so the index of the last
+      // played level is _lastLevel - 1.
+      List<KeyValuePair<int, Vector3>> lastLevelPositions = positions.FindAll(p => p.Key + 1 == _lastLevel);
+      if (lastLevelPositions.Count != 0)
+        LastPosition = lastLevelPositions[0].Value.y;
     }
     // A last played level past the map's last level puts LastPosition at the final level position;
     // this reads the band with the highest count as a key, so it expects bands to be numbered from
@@ -116,32 +113,20 @@ public class MapViewController
   /// </summary>
   public MapButton GetMapButtonByPos(Vector2 worldPos)
   {
-    using (List<MapButton>.Enumerator enumerator = _visibleLevels.GetEnumerator())
+    foreach (MapButton button in _visibleLevels)
     {
-      while (enumerator.MoveNext())
-      {
-        MapButton current = enumerator.Current;
-        if (current.Rect.Contains(worldPos))
-          return current;
-      }
+      if (button.Rect.Contains(worldPos))
+        return button;
     }
-    using (List<MapButton>.Enumerator enumerator = this._visibleBonuses.GetEnumerator())
+    foreach (MapButton button in this._visibleBonuses)
     {
-      while (enumerator.MoveNext())
-      {
-        MapButton current = enumerator.Current;
-        if (current.Rect.Contains(worldPos))
-          return current;
-      }
+      if (button.Rect.Contains(worldPos))
+        return button;
     }
-    using (List<MapButton>.Enumerator enumerator = _visibleLocks.GetEnumerator())
+    foreach (MapButton button in _visibleLocks)
     {
-      while (enumerator.MoveNext())
-      {
-        MapButton current = enumerator.Current;
-        if (current.Rect.Contains(worldPos))
-          return current;
-      }
+      if (button.Rect.Contains(worldPos))
+        return button;
     }
     return null;
   }
@@ -161,22 +146,18 @@ public class MapViewController
 
   private void UpdateItems(float y, List<KeyValuePair<int, Vector3>> pos, List<MapButton> items, ItemType type)
   {
-    using (List<KeyValuePair<int, Vector3>>.Enumerator enumerator = pos.GetEnumerator())
+    foreach (KeyValuePair<int, Vector3> position in pos)
     {
-      while (enumerator.MoveNext())
+      // A button already shown with this id is left as it is, so its view is only refreshed when
+      // it is rebuilt after being pooled.
+      MapButton mapButton = items.Find(btn => btn.ViewId == position.Key + 1);
+      if (mapButton == null)
       {
-        KeyValuePair<int, Vector3> current = enumerator.Current;
-        // A button already shown with this id is left as it is, so its view is only refreshed when
-        // it is rebuilt after being pooled.
-        MapButton mapButton = items.Find(btn => btn.ViewId == current.Key + 1);
-        if (mapButton == null)
-        {
-          mapButton = this.Add(type);
-          mapButton.ViewId = mapButton.Id = current.Key + 1;
-          mapButton.transform.position = current.Value;
-          this.Init(type, mapButton);
-          items.Add(mapButton);
-        }
+        mapButton = this.Add(type);
+        mapButton.ViewId = mapButton.Id = position.Key + 1;
+        mapButton.transform.position = position.Value;
+        this.Init(type, mapButton);
+        items.Add(mapButton);
       }
     }
   }
