@@ -42,7 +42,7 @@ public class CrossRemoveCandiesSubWork : BaseRemoveCandiesSubWork
 			if (candy != null && !command.CandyIndexes.Contains(new Index2D(x, y)) && x != command.Source.SourceIndex.x && y != command.Source.SourceIndex.y)
 			{
 				TweenPosition positionTween = candy.gameObject.GetComponent<TweenPosition>();
-				if (!(positionTween != null) || !positionTween.enabled)
+				if (positionTween == null || !positionTween.enabled)
 				{
 					Vector2 offset = (Vector2)candy.transform.localPosition - crossPos;
 					// Push scales from 0.4 cells at the centre to 0 at half the field diagonal.

@@ -43,7 +43,7 @@ public class JockerCandyMatcher : BaseCandyMatcher
 
         // The source carries the replaced candies when there are any, otherwise the specials
         // queued to chain.
-        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(source, candyIndex, 100, (object)changedCandies ?? specialCandies, jockerCandy.CandyType));
+        var destroyCommand = new DestroyItemsCommand(indexesForRemove, new DestroyItemsCommand.RemoveSource(source, candyIndex, Scores.RemoveWithSpecialCandy, (object)changedCandies ?? specialCandies, jockerCandy.CandyType));
 
         // No effect command; the visuals go with the destroy source.
         return new SpecialCandyMatchInfo(null, destroyCommand, specialCandies, cellsToProcess);

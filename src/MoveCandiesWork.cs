@@ -25,7 +25,7 @@ public class MoveCandiesWork : BaseFieldWork
 		var percent = _command.DeltaMove.ToVector().magnitude / 9f;
 		// The field size is spread over nine cells per axis; y is negated because grid rows grow
 		// downward and world y grows up.
-		var delta = new Vector2(_command.DeltaMove.x * _fieldView.FieldDimensions.x / 9f, -_command.DeltaMove.y * _fieldView.FieldDimensions.y / 9f);
+		var delta = new Vector2(_command.DeltaMove.x * _fieldView.FieldDimensions.x / Field.WIDTH, -_command.DeltaMove.y * _fieldView.FieldDimensions.y / Field.HEIGHT);
 		// Iterates from the corner the block moves towards (mirrored on an axis with a negative
 		// move), so each target slot is vacated before an earlier cell writes into it.
 		for (var x = xTo; x >= xFrom; x--)

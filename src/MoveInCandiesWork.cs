@@ -38,8 +38,8 @@ public class MoveInCandiesWork : BaseFieldWork
 			// Every candy starts one row above the spawn index, so the fall is one row longer,
 			// e.g. deltaYIndex 2 gives a 3-row drop.
 			var deltaY = deltaYIndex - DeltaYPosition;
-			var percent = deltaY / 9f;
-			var delta = new Vector2(0, -deltaY * _fieldView.FieldDimensions.y / 9f);
+			var percent = deltaY / Field.HEIGHT;
+			var delta = new Vector2(0, -deltaY * _fieldView.FieldDimensions.y / Field.HEIGHT);
 			SetTween(movedIndex.x, movedIndex.y, percent, _command.Timeout + delayPerCandy * i, delta);
 		}
 	}

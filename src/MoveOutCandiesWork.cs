@@ -27,8 +27,8 @@ public class MoveOutCandiesWork : BaseFieldWork
 			// Each candy travels down to the removal row plus half a cell, e.g. 2 rows above it
 			// gives 2.5.
 			var deltaY = _command.RemoveAtIndex.y - y + AdditionalDeltaMove;
-			var percent = deltaY / 9f;
-			var delta = new Vector2(0, -deltaY * _fieldView.FieldDimensions.y / 9f);
+			var percent = deltaY / Field.HEIGHT;
+			var delta = new Vector2(0, -deltaY * _fieldView.FieldDimensions.y / Field.HEIGHT);
 			// The lowest candy starts first; each higher one waits 0.04 s more after StartTimeout.
 			SetTween(x, y, percent, _command.StartTimeout + (yTo - y) * trasitionStartDelayPerCandy, delta);
 		}

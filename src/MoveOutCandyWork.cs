@@ -12,9 +12,9 @@ public class MoveOutCandyWork : BaseFieldWork
 	public MoveOutCandyWork(ICandyFieldView fieldView, MoveOutCandyCommand command) : base(fieldView, command)
 	{
 		_command = command;
-		SetTween(command.CandyIndex.x, command.CandyIndex.y, DeltaMove / 9f,
+		SetTween(command.CandyIndex.x, command.CandyIndex.y, DeltaMove / Field.HEIGHT,
 			command.Timeout,
-			new Vector2(0, -DeltaMove * _fieldView.FieldDimensions.y / 9f));
+			new Vector2(0, -DeltaMove * _fieldView.FieldDimensions.y / Field.HEIGHT));
 	}
 
 	private void SetTween(int x, int y, float percent, float timeout, Vector2 delta)
